@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+
+public class AutoDeactive_enabled : MonoBehaviour
+{
+    public float delay = 1f;
+    public GameObject show;
+
+    private void OnEnable()
+    {
+        StartCoroutine(Show());
+    }
+
+    private void OnDisable()
+    {
+        StopCoroutine(Show());
+    }
+
+    /// <summary>
+    /// After delay seconds, hides show and disables this component, so enabling it again restarts
+    /// the countdown.
+    /// </summary>
+    private IEnumerator Show()
+    {
+        yield return new WaitForSeconds(delay);
+
+        show.SetActive(false);
+
+        enabled = false;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Horizon.Net {
+    /// <summary>
+    /// Creates HttpDownloadTask instances.
+    /// </summary>
+    public class HttpDowloadTaskFactory : DownloadTaskFactory {
+        public DownloadTask CreateTask() {
+            return new HttpDownloadTask();
+        }
+    }
+}

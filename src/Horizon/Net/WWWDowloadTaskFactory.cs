@@ -1,0 +1,10 @@
+namespace Horizon.Net {
+    /// <summary>
+    /// Creates WWWDownloadTask instances.
+    /// </summary>
+    public class WWWDowloadTaskFactory : DownloadTaskFactory {
+        public DownloadTask CreateTask() {
+            return new WWWDownloadTask();
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Horizon;
+
+/// <summary>
+/// Rebuilds scene renderers from the BundleBuilder data, then batches everything under this object.
+/// </summary>
+public class SceneBuilder : MonoBehaviour
+{
+    public void BuildScene()
+    {
+        BundleBuilder mSceneBuilder = GetComponent<BundleBuilder>();
+        if (((mSceneBuilder.m_BundleConfigs != null) && (mSceneBuilder.m_BundleConfigs.Count > 0)))
+        {
+            // Lightmaps must be set before the configs run, because they point renderers at
+            // lightmap slot 0.
+            LightmapData[] lightmaps = new LightmapData[mSceneBuilder.m_LightmapsColor.Count];
+            for (int i = 0; i < mSceneBuilder.m_LightmapsColor.Count; i++)
+            {
+                lightmaps[i] = new LightmapData();
+                lightmaps[i].lightmapColor = (Texture2D)ResourceLoadManager.Get().GetTexture(mSceneBuilder.m_LightmapsColor[i]);
+            }
+            LightmapSettings.lightmaps = lightmaps;
+            foreach (BundleConfig config in mSceneBuilder.m_BundleConfigs)
+            {
+                config.SetResource(true);
+            }
+        }
+
+        // Removed even when there are no configs, so a scene is built only once.
+        Destroy(mSceneBuilder);
+
+        // Static batching runs last, after meshes and materials are set; renderers changed
+        // afterwards are not rebatched.
+        StaticBatchingUtility.Combine(gameObject);
+    }
+}

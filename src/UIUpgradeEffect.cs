@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+public class UIUpgradeEffect : GameCtrlBase
+{
+	public static GameObject ShowUIUpgradeEffect(GameObject parent, string _effectName)
+	{
+		GameObject gameObject = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
+		gameObject.name = "UIUpgradeEffect";
+		gameObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		UIUpgradeEffect component = gameObject.GetComponent<UIUpgradeEffect>();
+		component.effectName = _effectName;
+		component.Init();
+		return gameObject;
+	}
+
+	protected override void Init()
+	{
+		this.InitUI();
+		base.Init();
+	}
+
+	private void InitUI()
+	{
+		// The sprite path is built from the name: effectName X loads Effects/Effect_XSuccess.
+		this["bg"].Set(Resources.Load<Sprite>("Effects/Effect_" + this.effectName + "Success"));
+		// Resizes the sprite to its native pixel size.
+		this["bg"].target.GetComponent<UI2DSprite>().MakePixelPerfect();
+		// The object is removed 1.25 s after the sprite is set.
+		UnityEngine.Object.Destroy(base.gameObject, 1.25f);
+	}
+
+	private void OnDisabel()
+	{
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+
+	private string effectName;
+}
