@@ -49,3 +49,12 @@ public enum EntityType
     UI = 10,
     Popup = 11
 }
+
+public enum ShaderPropertyType
+{
+    Color,
+    Vector,
+    Float,
+    Range,
+    TexEnv
+}
