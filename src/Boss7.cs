@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BehaviorDesigner.Runtime;
 
 /// <summary>
 /// Boss7 idles for 1.5 s, then starts one attack coroutine. Each attack ends in AttackCallBack,

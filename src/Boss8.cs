@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BehaviorDesigner.Runtime;
 
 /// <summary>
 /// Boss8 waits 2.5 s in Idle between attacks. Attacks 1, 3 and 4 turn it to face the player first.

@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using UnityEngine;
 
 public class Boss8Skill4 : MonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SELRETRO;
-using SELRETRO.Data;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 using Action = System.Action;
 

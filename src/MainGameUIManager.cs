@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using ICSharpCode.SharpZipLib.Zip;
 using PathologicalGames;
 using System.Collections;

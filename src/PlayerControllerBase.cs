@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using UnityEngine;
 using UnityEngine.EventSystems; 
 using UnityEngine.UI;
