@@ -1,0 +1,64 @@
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: a Hermite curve through keys.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve() { keys = new Keyframe[0]; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+
+        public int length => keys.Length;
+        public Keyframe this[int i] => keys[i];
+
+        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public int AddKey(Keyframe k)
+        {
+            var list = new System.Collections.Generic.List<Keyframe>(keys);
+            int i = list.FindIndex(o => o.time > k.time);
+            if (i < 0) i = list.Count;
+            list.Insert(i, k);
+            keys = list.ToArray();
+            return i;
+        }
+
+        public float Evaluate(float t)
+        {
+            if (keys == null || keys.Length == 0) return 0f;
+            if (t <= keys[0].time) return keys[0].value;
+            Keyframe last = keys[keys.Length - 1];
+            if (t >= last.time) return last.value;
+            int i = 1;
+            while (keys[i].time < t) i++;
+            Keyframe a = keys[i - 1], b = keys[i];
+            float dt = b.time - a.time;
+            if (dt <= 0f) return b.value;
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
+            float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+            return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
+                 + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+        }
+
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
+        {
+            float k = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
+            return new AnimationCurve(new Keyframe(t0, v0, 0f, k), new Keyframe(t1, v1, k, 0f));
+        }
+        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
+            new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
+        public static AnimationCurve Constant(float t0, float t1, float v) => Linear(t0, v, t1, v);
+    }
+}

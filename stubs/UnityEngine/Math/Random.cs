@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.Random: a seedable System.Random behind Unity's calls.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+        static int lastSeed;
+
+        public static void InitState(int seed) { lastSeed = seed; rng = new System.Random(seed); }
+        public static int seed { get => lastSeed; set => InitState(value); }
+
+        public static float value => (float)rng.NextDouble();
+        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
+
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
+                return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
+            }
+        }
+        public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
+        public static Vector2 insideUnitCircle
+        {
+            get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a)); }
+        }
+        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
+        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
+    }
+}
