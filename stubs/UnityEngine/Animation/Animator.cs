@@ -1,0 +1,180 @@
+// Stand-in for UnityEngine.Animator: stored parameters, named states with lengths and animation events from the prefab.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class AnimationEventData
+    {
+        public float time;
+        public string function;
+        public string stringParameter;
+        public float floatParameter;
+        public int intParameter;
+    }
+
+    [Serializable]
+    public class AnimatorStateData
+    {
+        public string name;
+        public float length = 1f;
+        public bool loop;
+        public string next;
+        public AnimationEventData[] events;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_name;
+        public int shortNameHash { get; internal set; }
+        public int fullPathHash { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public float speed { get; internal set; }
+        public bool loop { get; internal set; }
+        public bool IsName(string name) => m_name != null && (name == m_name || name == "Base Layer." + m_name);
+    }
+
+    public class Animator : Behaviour
+    {
+        public AnimatorStateData[] states;
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly HashSet<string> triggers = new HashSet<string>();
+        AnimatorStateData current;
+        float time;
+        int version;
+        bool begun;
+
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        AnimatorStateData Find(string name)
+        {
+            if (states != null) foreach (AnimatorStateData s in states) if (s.name == name) return s;
+            return null;
+        }
+
+        bool TryStart(string name)
+        {
+            AnimatorStateData s = Find(name);
+            if (s == null) return false;
+            Enter(s, 0f);
+            return true;
+        }
+
+        void Enter(AnimatorStateData s, float normalizedTime)
+        {
+            begun = true;
+            current = s;
+            time = normalizedTime * Math.Max(s.length, 1e-4f);
+            version++;
+        }
+
+        public void SetTrigger(string name) { if (!TryStart(name)) triggers.Add(name); }
+        public void ResetTrigger(string name) { triggers.Remove(name); }
+        public bool GetTrigger(string name) => triggers.Contains(name);
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            if (value && (current == null || current.name != name)) TryStart(name);
+        }
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            AnimatorStateData s = Find(stateName);
+            if (s != null) Enter(s, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+        }
+        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
+        public void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); ints.Clear(); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            if (!begun) Begin();
+            if (current == null) return new AnimatorStateInfo { speed = 1f };
+            float len = Math.Max(current.length, 1e-4f);
+            return new AnimatorStateInfo
+            {
+                m_name = current.name, shortNameHash = StringToHash(current.name), fullPathHash = StringToHash("Base Layer." + current.name),
+                normalizedTime = time / len, length = current.length, speed = speed, loop = current.loop
+            };
+        }
+
+        void OnDisable() { if (!gameObject.activeInHierarchy) Rebind(); }
+
+        void Begin()
+        {
+            begun = true;
+            if (states != null && states.Length > 0) Enter(states[0], 0f);
+        }
+
+        void Update()
+        {
+            if (!begun) Begin();
+            if (current == null) return;
+            float len = Math.Max(current.length, 1e-4f), from = time, to = time + Time.deltaTime * speed;
+            time = to;
+            int v = version;
+            AnimatorStateData s = current;
+            if (s.events != null && to > from)
+            {
+                int c0 = (int)Math.Floor(from / len), c1 = (int)Math.Floor(to / len);
+                if (!s.loop) { c0 = 0; c1 = 0; }
+                for (int c = c0; c <= c1; c++)
+                    foreach (AnimationEventData e in s.events)
+                    {
+                        float at = e.time + c * len;
+                        if (at < from || at >= to) continue;
+                        Fire(e);
+                        if (v != version || !this || !enabled) return;
+                    }
+            }
+            if (!s.loop && to >= len && !string.IsNullOrEmpty(s.next)) TryStart(s.next);
+        }
+
+        void Fire(AnimationEventData e)
+        {
+            foreach (Component c in gameObject.GetComponents<MonoBehaviour>())
+            {
+                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                        x => x.Name == e.function && x.GetParameters().Length <= 1);
+                    if (m == null) continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    object arg = ps.Length == 0 ? null : ps[0].ParameterType == typeof(string) ? e.stringParameter
+                        : ps[0].ParameterType == typeof(int) ? e.intParameter : ps[0].ParameterType == typeof(float) ? (object)e.floatParameter : null;
+                    try { m.Invoke(c, ps.Length == 0 ? null : new[] { arg }); }
+                    catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+                    break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+// Stand-in for UnityEngine.Material, MaterialPropertyBlock and Shader: hold the properties set on them; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+        public static Shader Find(string name)
+        {
+            if (!found.TryGetValue(name, out Shader s)) found[name] = s = new Shader { name = name };
+            return s;
+        }
+        public static int PropertyToID(string name)
+        {
+            if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
+            return id;
+        }
+    }
+
+    // Property values kept by name, shared by Material and MaterialPropertyBlock.
+    public class PropertyHolder
+    {
+        internal Dictionary<string, object> props = new Dictionary<string, object>();
+        T Get<T>(string n, T fallback) { return props.TryGetValue(n, out object v) && v is T t ? t : fallback; }
+
+        public void SetFloat(string name, float value) { props[name] = value; }
+        public float GetFloat(string name) { return Get(name, 0f); }
+        public void SetInt(string name, int value) { props[name] = (float)value; }
+        public int GetInt(string name) { return (int)Get(name, 0f); }
+        public void SetColor(string name, Color value) { props[name] = value; }
+        public Color GetColor(string name) { return Get(name, Color.white); }
+        public void SetVector(string name, Vector4 value) { props[name] = value; }
+        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
+        public void SetTexture(string name, Texture value) { props[name] = value; }
+        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+    }
+
+    public class MaterialPropertyBlock : PropertyHolder
+    {
+        public bool isEmpty { get { return props.Count == 0; } }
+        public void Clear() { props.Clear(); }
+    }
+
+    public class Material : Object
+    {
+        readonly PropertyHolder holder = new PropertyHolder();
+        readonly HashSet<string> keywords = new HashSet<string>();
+        public Shader shader;
+        public int renderQueue = 2000;
+
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source)
+        {
+            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+            holder.props = new Dictionary<string, object>(source.holder.props);
+            keywords = new HashSet<string>(source.keywords);
+        }
+        internal Material() { }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+
+        public bool HasProperty(string name) { return holder.props.ContainsKey(name); }
+        public void SetFloat(string name, float value) { holder.SetFloat(name, value); }
+        public float GetFloat(string name) { return holder.GetFloat(name); }
+        public void SetInt(string name, int value) { holder.SetInt(name, value); }
+        public int GetInt(string name) { return holder.GetInt(name); }
+        public void SetColor(string name, Color value) { holder.SetColor(name, value); }
+        public Color GetColor(string name) { return holder.GetColor(name); }
+        public void SetVector(string name, Vector4 value) { holder.SetVector(name, value); }
+        public Vector4 GetVector(string name) { return holder.GetVector(name); }
+        public void SetTexture(string name, Texture value) { holder.SetTexture(name, value); }
+        public Texture GetTexture(string name) { return holder.GetTexture(name); }
+        public void SetTextureScale(string name, Vector2 value) { holder.props[name + "_ST.scale"] = value; }
+        public Vector2 GetTextureScale(string name) { return holder.props.TryGetValue(name + "_ST.scale", out object v) ? (Vector2)v : Vector2.one; }
+        public void SetTextureOffset(string name, Vector2 value) { holder.props[name + "_ST.offset"] = value; }
+        public Vector2 GetTextureOffset(string name) { return holder.props.TryGetValue(name + "_ST.offset", out object v) ? (Vector2)v : Vector2.zero; }
+
+        public string[] shaderKeywords { get { return new List<string>(keywords).ToArray(); } set { keywords.Clear(); if (value != null) keywords.UnionWith(value); } }
+        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+        public bool SetPass(int pass) { return true; }
+    }
+}

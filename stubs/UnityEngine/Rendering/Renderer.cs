@@ -1,0 +1,133 @@
+// Stand-in for UnityEngine.Renderer and its kinds (mesh, skinned, particle, trail, line, sprite): hold materials and settings; nothing is drawn.
+using System;
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
+
+    namespace Rendering
+    {
+        public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+        public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume = 4, CustomProvided }
+        public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material[] sharedMaterials = new Material[0];
+        bool instanced;
+        MaterialPropertyBlock block;
+        public int lightmapIndex = -1;
+        public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
+        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
+        public bool receiveShadows = true;
+        public LightProbeUsage lightProbeUsage = LightProbeUsage.BlendProbes;
+        public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
+        public MotionVectorGenerationMode motionVectorGenerationMode = MotionVectorGenerationMode.Object;
+        public bool allowOcclusionWhenDynamic = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
+        }
+        // As in Unity, reading `material(s)` gives this renderer its own copies of the shared materials.
+        public Material[] materials
+        {
+            get
+            {
+                if (!instanced)
+                {
+                    instanced = true;
+                    for (int i = 0; i < sharedMaterials.Length; i++)
+                        if (sharedMaterials[i] != null) sharedMaterials[i] = new Material(sharedMaterials[i]) { name = sharedMaterials[i].name + " (Instance)" };
+                }
+                return (Material[])sharedMaterials.Clone();
+            }
+            set { sharedMaterials = value ?? new Material[0]; instanced = true; }
+        }
+        public Material material
+        {
+            get
+            {
+                if (sharedMaterials.Length == 0) sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+                return materials[0];
+            }
+            set { sharedMaterial = value; instanced = true; }
+        }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            block = new MaterialPropertyBlock();
+            if (properties != null) block.props = new System.Collections.Generic.Dictionary<string, object>(properties.props);
+        }
+        public void GetPropertyBlock(MaterialPropertyBlock dest)
+        {
+            dest.props.Clear();
+            if (block != null) foreach (var kv in block.props) dest.props[kv.Key] = kv.Value;
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+        public override Bounds bounds
+        {
+            get
+            {
+                MeshFilter f = GetComponent<MeshFilter>();
+                Mesh m = f != null ? f.sharedMesh : null;
+                if (m == null) return base.bounds;
+                Bounds b = m.bounds;
+                return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, Collider.Abs(transform.lossyScale)));
+            }
+        }
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh;
+        public Bounds localBounds;
+        public Transform[] bones = new Transform[0];
+        public Transform rootBone;
+        public bool updateWhenOffscreen;
+        public bool skinnedMotionVectors = true;
+        public SkinQuality quality;
+    }
+
+    public enum SkinQuality { Auto, Bone1, Bone2, Bone4 = 4 }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public Mesh mesh;
+        public Material trailMaterial;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+        public float startWidth = 1f, endWidth = 1f;
+        public bool emitting = true;
+        public void Clear() { }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] points = new Vector3[0];
+        public float startWidth = 1f, endWidth = 1f;
+        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+        public Vector3 GetPosition(int index) { return points[index]; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in for UnityEngine.Texture, Texture2D, RenderTexture and Sprite: sizes and settings only; no pixels are drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Shadowmap, RGB565, ARGB4444, ARGB1555, Default, ARGB2101010, DefaultHDR, R8 = 16 }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; } = 4;
+        public virtual int height { get; set; } = 4;
+        public float mipMapBias;
+        public FilterMode filterMode = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode;
+    }
+
+    public class Texture2D : Texture
+    {
+        internal Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public void Apply() { }
+    }
+
+    public class RenderTexture : Texture
+    {
+        static readonly List<RenderTexture> pool = new List<RenderTexture>();
+        public int depth;
+        public RenderTextureFormat format;
+        internal RenderTexture() { }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
+        {
+            RenderTexture t = pool.Find(r => r.width == width && r.height == height && r.depth == depthBuffer && r.format == format);
+            if (t == null) return new RenderTexture(width, height, depthBuffer) { format = format };
+            pool.Remove(t);
+            return t;
+        }
+        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null && !pool.Contains(temp)) pool.Add(temp); }
+        public bool Create() { return true; }
+        public void Release() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+    }
+}
