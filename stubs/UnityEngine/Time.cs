@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Time: the clock the player loop advances.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static bool s_inFixed;
+        internal static float s_time, s_delta, s_fixedTime;
+        public static float time { get { return s_inFixed ? s_fixedTime : s_time; } }
+        public static float deltaTime { get { return s_inFixed ? fixedDeltaTime : s_delta; } }
+        public static float timeScale { get; set; } = 1f;
+        public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime { get { return s_fixedTime; } }
+        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float timeSinceLevelLoad { get { return s_time - s_levelLoad; } }
+        internal static float s_levelLoad;
+        public static int frameCount { get; internal set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static bool inFixedTimeStep { get { return s_inFixed; } }
+    }
+}
