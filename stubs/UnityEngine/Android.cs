@@ -10,9 +10,7 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(methodName); }
-        public T Get<T>(string fieldName) { return Result<T>(fieldName); }
         public T GetStatic<T>(string fieldName) { return Result<T>(fieldName); }
         public void Dispose() { }
 

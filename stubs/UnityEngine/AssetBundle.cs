@@ -17,7 +17,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public Object LoadAsset(string name, Type type)
         {
             if (folder == null) return null;

@@ -15,6 +15,17 @@ namespace UnityEngine
         public int intParameter;
     }
 
+    // A transition taken when its parameter meets the condition (mode If/IfNot for bools and triggers, Greater/Less/Equals/NotEqual for numbers).
+    [Serializable]
+    public class AnimatorTransitionData
+    {
+        public string to;
+        public string param;
+        public string mode = "If";
+        public float threshold;
+    }
+
+    // A state: its length in seconds, whether it loops, the state it goes to when it ends (next), its transitions and its animation events.
     [Serializable]
     public class AnimatorStateData
     {
@@ -22,6 +33,7 @@ namespace UnityEngine
         public float length = 1f;
         public bool loop;
         public string next;
+        public AnimatorTransitionData[] transitions;
         public AnimationEventData[] events;
     }
 
@@ -36,8 +48,6 @@ namespace UnityEngine
         public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
         public bool IsName(string name) => m_name != null && (name == m_name || name == "Base Layer." + m_name);
     }
 
@@ -46,7 +56,6 @@ namespace UnityEngine
         public AnimatorStateData[] states;
         public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
 
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -92,7 +101,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { if (!TryStart(name)) triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
-        public bool GetTrigger(string name) => triggers.Contains(name);
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
@@ -102,7 +110,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
@@ -112,17 +119,17 @@ namespace UnityEngine
         }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-        public void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); ints.Clear(); }
+        void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); ints.Clear(); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (!begun) Begin();
-            if (current == null) return new AnimatorStateInfo { speed = 1f };
+            if (current == null) return new AnimatorStateInfo();
             float len = Math.Max(current.length, 1e-4f);
             return new AnimatorStateInfo
             {
                 m_name = current.name, shortNameHash = StringToHash(current.name), fullPathHash = StringToHash("Base Layer." + current.name),
-                normalizedTime = time / len, length = current.length, speed = speed, loop = current.loop
+                normalizedTime = time / len, length = current.length
             };
         }
 
@@ -134,10 +141,27 @@ namespace UnityEngine
             if (states != null && states.Length > 0) Enter(states[0], 0f);
         }
 
+        bool Holds(AnimatorTransitionData t)
+        {
+            float n = floats.TryGetValue(t.param, out float f) ? f : ints.TryGetValue(t.param, out int i) ? i : 0f;
+            switch (t.mode)
+            {
+                case "If": return GetBool(t.param) || triggers.Contains(t.param);
+                case "IfNot": return !GetBool(t.param);
+                case "Greater": return n > t.threshold;
+                case "Less": return n < t.threshold;
+                case "Equals": return n == t.threshold;
+                default: return n != t.threshold;
+            }
+        }
+
         void Update()
         {
             if (!begun) Begin();
             if (current == null) return;
+            if (current.transitions != null)
+                foreach (AnimatorTransitionData t in current.transitions)
+                    if (t.to != current.name && Holds(t)) { triggers.Remove(t.param); TryStart(t.to); break; }
             float len = Math.Max(current.length, 1e-4f), from = time, to = time + Time.deltaTime * speed;
             time = to;
             int v = version;

@@ -17,30 +17,22 @@ namespace UnityEngine
         public bool mute;
         public bool playOnAwake = true;
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
-        bool playing, paused;
-        float startTime, pausedAt;
+        bool playing;
+        float startTime;
 
-        float Elapsed { get { return (paused ? pausedAt : Time.unscaledTime) - startTime; } }
+        // A clip that does not loop ends after its length (in unscaled time, as audio ignores timeScale).
         public bool isPlaying
         {
             get
             {
-                if (playing && !loop && (clip == null || Elapsed * System.Math.Abs(pitch) >= clip.length)) playing = false;
-                return playing && !paused;
+                if (playing && !loop && (clip == null || (Time.unscaledTime - startTime) * System.Math.Abs(pitch) >= clip.length)) playing = false;
+                return playing;
             }
         }
-        public float time
-        {
-            get { if (!isPlaying && !paused || clip == null) return 0f; float t = Elapsed * System.Math.Abs(pitch); return loop && clip.length > 0f ? t % clip.length : t; }
-            set { startTime = Time.unscaledTime - value / System.Math.Max(System.Math.Abs(pitch), 1e-4f); }
-        }
 
-        public void Play() { playing = clip != null; paused = false; startTime = Time.unscaledTime; }
+        public void Play() { playing = clip != null; startTime = Time.unscaledTime; }
         public void PlayOneShot(AudioClip clip) { if (clip != null) oneShots.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() { if (isPlaying) { paused = true; pausedAt = Time.unscaledTime; } }
-        public void UnPause() { if (paused) { startTime += Time.unscaledTime - pausedAt; paused = false; } }
+        public void Stop() { playing = false; }
 
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
     }

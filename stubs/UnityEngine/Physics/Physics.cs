@@ -11,7 +11,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collision
@@ -19,16 +18,13 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const float contactOffset = 0.01f;
+        const float contactOffset = 0.01f;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers = true;
 
         static bool hooked;
         // The engine loop runs the step once per fixed step, after FixedUpdate, once a collider or rigidbody exists.
@@ -54,8 +50,6 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(origin, direction, out _, maxDistance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
@@ -63,24 +57,10 @@ namespace UnityEngine
             var ray = new Ray(origin, direction);
             foreach (Collider c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.isTrigger && !queriesHitTriggers) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (RaycastCollider(c, ray, maxDistance, out RaycastHit h) && (!found || h.distance < hitInfo.distance)) { hitInfo = h; found = true; }
             }
             return found;
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = new List<RaycastHit>();
-            var ray = new Ray(origin, direction);
-            foreach (Collider c in Colliders())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (!c.isTrigger || queriesHitTriggers) && RaycastCollider(c, ray, maxDistance, out RaycastHit h)) hits.Add(h);
-            return hits.ToArray();
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0)
-        {
-            return Colliders().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
         }
 
         // A ray that starts inside a collider does not hit it, as in Unity.
@@ -139,9 +119,12 @@ namespace UnityEngine
             }
         }
 
+        // The game's "Skip" layer is its no-collision layer: it takes part in no contacts or triggers.
+        static readonly int skipLayer = LayerMask.NameToLayer("Skip");
+
         public static void Simulate(float step)
         {
-            List<Collider> all = Colliders();
+            List<Collider> all = Colliders().FindAll(c => c.gameObject.layer != skipLayer);
             foreach (GameObject go in EngineLoop.liveObjects.ToArray())
                 if (go.live && go.activeInHierarchy)
                     foreach (Component c in go.m_components.ToArray())
@@ -186,12 +169,7 @@ namespace UnityEngine
         static void Deliver(Collider self, Collider other, string message, bool collision)
         {
             if (!self.active || !other.active && !message.EndsWith("Exit")) return;
-            object arg = other;
-            if (collision)
-            {
-                Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-                arg = new Collision { collider = other, relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero) };
-            }
+            object arg = collision ? new Collision { collider = other } : (object)other;
             GameObject go = self.gameObject;
             go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             Rigidbody r = self.attachedRigidbody;

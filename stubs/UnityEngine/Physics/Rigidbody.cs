@@ -8,20 +8,12 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         bool sleeping;
         public Rigidbody() { Physics.Hook(); }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public bool IsSleeping() { return sleeping; }
         public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
         static Vector3 Change(Vector3 v, ForceMode mode, float m)
         {
@@ -36,8 +28,6 @@ namespace UnityEngine
         }
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode) { if (isKinematic) return; sleeping = false; velocity += Change(force, mode, mass); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { if (isKinematic) return; sleeping = false; angularVelocity += Change(torque, mode, mass); }
 
         internal bool dynamic { get { return !isKinematic && !m_destroyed && gameObject.live && gameObject.activeInHierarchy; } }
@@ -46,13 +36,9 @@ namespace UnityEngine
         {
             if (sleeping) { if (velocity.sqrMagnitude > 0f) sleeping = false; else return; }
             if (useGravity) velocity += Physics.gravity * dt;
-            if (drag > 0f) velocity *= 1f / (1f + drag * dt);
             transform.position += velocity * dt;
             if (angularVelocity.sqrMagnitude > 0f)
-            {
-                if (angularDrag > 0f) angularVelocity *= 1f / (1f + angularDrag * dt);
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
-            }
         }
     }
 }

@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        static readonly List<string> names = new List<string>();
 
         public static Shader Find(string name)
         {
@@ -15,9 +16,10 @@ namespace UnityEngine
         }
         public static int PropertyToID(string name)
         {
-            if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
+            if (!ids.TryGetValue(name, out int id)) { names.Add(name); ids[name] = id = names.Count; }
             return id;
         }
+        internal static string NameOf(int id) { return id > 0 && id <= names.Count ? names[id - 1] : "#" + id; }
     }
 
     // Property values kept by name, shared by Material and MaterialPropertyBlock.
@@ -40,7 +42,6 @@ namespace UnityEngine
 
     public class MaterialPropertyBlock : PropertyHolder
     {
-        public bool isEmpty { get { return props.Count == 0; } }
         public void Clear() { props.Clear(); }
     }
 
@@ -65,7 +66,6 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return holder.props.ContainsKey(name); }
         public void SetFloat(string name, float value) { holder.SetFloat(name, value); }
         public float GetFloat(string name) { return holder.GetFloat(name); }
         public void SetInt(string name, int value) { holder.SetInt(name, value); }
@@ -75,16 +75,15 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { holder.SetVector(name, value); }
         public Vector4 GetVector(string name) { return holder.GetVector(name); }
         public void SetTexture(string name, Texture value) { holder.SetTexture(name, value); }
+        public void SetTexture(int nameID, Texture value) { holder.SetTexture(Shader.NameOf(nameID), value); }
         public Texture GetTexture(string name) { return holder.GetTexture(name); }
         public void SetTextureScale(string name, Vector2 value) { holder.props[name + "_ST.scale"] = value; }
         public Vector2 GetTextureScale(string name) { return holder.props.TryGetValue(name + "_ST.scale", out object v) ? (Vector2)v : Vector2.one; }
         public void SetTextureOffset(string name, Vector2 value) { holder.props[name + "_ST.offset"] = value; }
         public Vector2 GetTextureOffset(string name) { return holder.props.TryGetValue(name + "_ST.offset", out object v) ? (Vector2)v : Vector2.zero; }
 
-        public string[] shaderKeywords { get { return new List<string>(keywords).ToArray(); } set { keywords.Clear(); if (value != null) keywords.UnionWith(value); } }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
         public bool SetPass(int pass) { return true; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer and its kinds (mesh, skinned, particle, trail, line, sprite): hold materials and settings; nothing is drawn.
+// Stand-in for UnityEngine.Renderer and its kinds (mesh, skinned, particle, trail): hold materials and settings; nothing is drawn.
 using System;
 using UnityEngine.Rendering;
 
@@ -27,8 +27,6 @@ namespace UnityEngine
         public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
         public MotionVectorGenerationMode motionVectorGenerationMode = MotionVectorGenerationMode.Object;
         public bool allowOcclusionWhenDynamic = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         public Material sharedMaterial
         {
@@ -60,7 +58,6 @@ namespace UnityEngine
             set { sharedMaterial = value; instanced = true; }
         }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
             block = new MaterialPropertyBlock();
@@ -96,10 +93,7 @@ namespace UnityEngine
         public Transform rootBone;
         public bool updateWhenOffscreen;
         public bool skinnedMotionVectors = true;
-        public SkinQuality quality;
     }
-
-    public enum SkinQuality { Auto, Bone1, Bone2, Bone4 = 4 }
 
     public class ParticleSystemRenderer : Renderer
     {
@@ -109,25 +103,5 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public float startWidth = 1f, endWidth = 1f;
-        public bool emitting = true;
-        public void Clear() { }
-    }
-
-    public class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-        public float startWidth = 1f, endWidth = 1f;
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX, flipY;
     }
 }
