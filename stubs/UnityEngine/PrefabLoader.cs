@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             var go = new GameObject(Str(e, "name") ?? "GameObject", true);
             if (e.TryGetProperty("tag", out JsonElement v)) go.tag = v.GetString();
-            if (e.TryGetProperty("layer", out v)) go.layer = v.GetInt32();
+            if (e.TryGetProperty("layer", out v)) go.layer = v.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(v.GetString()) : v.GetInt32();
             if (e.TryGetProperty("active", out v)) go.m_activeSelf = v.GetBoolean();
             Transform t = go.transform;
             if (e.TryGetProperty("position", out v)) t.localPosition = (Vector3)Convert(v, typeof(Vector3), null);
