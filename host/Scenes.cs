@@ -1,0 +1,60 @@
+// The scene builders (one per scene name, found by [Scene]) and the screen printers (found by [Printer]).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[AttributeUsage(AttributeTargets.Method)]
+public sealed class SceneAttribute : Attribute
+{
+    public readonly string[] names;
+    public SceneAttribute(params string[] names) { this.names = names; }
+}
+
+[AttributeUsage(AttributeTargets.Method)]
+public sealed class PrinterAttribute : Attribute { }
+
+public static partial class Scenes
+{
+    // What `screen` prints after the scene name and resolution.
+    public static readonly List<Action<TextWriter>> printers = new List<Action<TextWriter>>();
+
+    // Registers every [Scene] method of this class as the builder of its scenes
+    // (a builder may take the scene name), and every [Printer] method.
+    public static void Register()
+    {
+        printers.Clear();
+        foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            SceneAttribute s = m.GetCustomAttribute<SceneAttribute>();
+            if (s != null)
+                foreach (string n in s.names)
+                    SceneManager.builders[n] = m.GetParameters().Length == 0 ? (Action)(() => m.Invoke(null, null)) : () => m.Invoke(null, new object[] { n });
+            if (m.GetCustomAttribute<PrinterAttribute>() != null)
+                printers.Add(w => m.Invoke(null, new object[] { w }));
+        }
+    }
+
+    public static void Print(TextWriter w)
+    {
+        w.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        w.WriteLine("resolution: " + Screen.width + "x" + Screen.height);
+        foreach (Action<TextWriter> p in printers) p(w);
+    }
+
+    // A path from the root, as GameObject.Find takes it.
+    public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+    // Logo: the splash, with the audio manager and the billing bridge that live on through the game.
+    [Scene("Logo")]
+    static void Logo()
+    {
+        var go = new GameObject("Logo");
+        go.AddComponent<Logo>();
+        go.AddComponent<GameAudioManager>();
+        go.AddComponent<PurchaseManager>();
+    }
+}
