@@ -41,10 +41,9 @@ public class GameDataEnemy {
 			Defense = stEnemy.defense * LevelManager.Instance.stMap.enemyDefenseRatio;
 			AttackSpeed = stEnemy.attackspeed;
 			MovementSpeed = stEnemy.movementspeed;
-			// The table's Y warning value fills WarningDistanceX, and its X value fills
-			// WarningDistanceY.
-			WarningDistanceX = stEnemy.warningdistanceY;
-			WarningDistanceY = stEnemy.warningdistanceX;
+			Dodge = stEnemy.dodge;
+			WarningDistanceX = stEnemy.warningdistanceX;
+			WarningDistanceY = stEnemy.warningdistanceY;
 			AttackDistance = stEnemy.attackdistance;
 			DeadTime = stEnemy.deadtime;
 			Build = stEnemy.build;

@@ -49,3 +49,108 @@ public enum EntityType
     UI = 10,
     Popup = 11
 }
+
+public enum ShaderPropertyType
+{
+    Color,
+    Vector,
+    Float,
+    Range,
+    TexEnv,
+}
+
+[System.Serializable]
+public class ShaderProperty
+{
+    public string propertyName;
+    public ShaderPropertyType type;
+    public Color colorValue;
+    public Vector4 vectorValue;
+    public float floatValue;
+    public string stringValue;
+}
+
+public enum DataBaseName
+{
+    staticdb,
+    dynamicdb,
+}
+
+/// <summary>
+/// Each member's name is its SQL table name.
+/// </summary>
+public enum TableName
+{
+    playerinfo,
+    dy_role,
+    dy_gun,
+    dy_map,
+    dy_material,
+    dy_purchase,
+    dy_chapterreward,
+    dy_expcard,
+    dy_talking,
+    dy_bullet,
+    st_gun,
+    st_map,
+    st_role,
+    st_material,
+    st_equipment,
+    st_upgrade,
+    st_chapterreward,
+    st_enemy,
+    st_expcard,
+    st_talking,
+}
+
+public enum ColumnType
+{
+    INTEGER,
+    REAL,
+    TEXT,
+}
+
+/// <summary>
+/// Parsed by name from st_map.type.
+/// </summary>
+public enum Game_Type_Enum
+{
+    Normal,
+    ForceMoving,
+    Vertical,
+    VerticalBoss,
+}
+
+/// <summary>
+/// Parsed from st_enemy.type.
+/// </summary>
+public enum Enemy_Drop_Type
+{
+    E_None = 0,
+    E_Normal = 1,
+}
+
+public enum Material_Quality_Enum
+{
+    E_Normal = 1,
+    E_Good = 2,
+    E_Excellent = 3,
+    E_Rare = 4,
+}
+
+public enum Material_Prefix_Enum
+{
+    E_Tier1 = 1,
+    E_Tier2 = 2,
+    E_Tier3 = 3,
+}
+
+public enum Material_Part_Enum
+{
+    E_Equipment = 0,
+    E_Barrel = 1,
+    E_Stock = 2,
+    E_Scope = 3,
+    E_Magazine = 4,
+    E_Trigger = 5,
+}

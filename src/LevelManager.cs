@@ -190,7 +190,7 @@ public class LevelManager : MonoBehaviour
 
 
         m_BuffManager = GetComponent<BuffManager>();
-        StartTime = 0f; //对局开始时间
+        StartTime = Time.time; //对局开始时间
 
         PlayerControllerBase.isShowByUI = false;
         gameIsBegin = false;
@@ -570,7 +570,7 @@ public class LevelManager : MonoBehaviour
     public SettleData GetResultData()
     {
         SettleData FResult = new SettleData();
-        // Play time counts from StartTime, which is 0 here, so it is the time since startup.
+        // Play time counts from StartTime, set when the level starts.
         FResult.PlayTime = Time.time - StartTime;
         // Remaining health as a fraction, e.g. 30 of 120 gives 0.25.
         FResult.Hp = (float)PlayerController.curPlayer.Data.Hp / (float)PlayerController.curPlayer.Data.MaxHp;
@@ -586,9 +586,8 @@ public class LevelManager : MonoBehaviour
         go.name = "Boss" + (int)bossType;
         go.transform.position = pos;
         BossAIData bossAIData = go.GetComponent<BossAIData>();
-        // Uses Enemy1's shared entry as a template; its hp and attackdamage are overwritten in the
-        // shared dictionary.
-        StEnemy stenemy = enemyData[Enemy_Type_Enum.E_Enemy1];
+        // Uses a fresh copy of Enemy1's row as a template, so the shared entry keeps its values.
+        StEnemy stenemy = LocalDataService.GetStEnemy((int)Enemy_Type_Enum.E_Enemy1);
         stenemy.hp = stMap.bossHp;
         stenemy.attackdamage = stMap.bossAttack;
         bossAIData.Build(stenemy);

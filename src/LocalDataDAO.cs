@@ -654,7 +654,7 @@ public static class LocalDataDAO
     /// <returns></returns>
     public static E[] GetDBOneColumnValues<T, E>(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
     {
-        E[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, attchDb.ToString(), DbNickName).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
+        E[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
         return result;
     }
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// The settings that LocalSaveService keeps in its JSON file.
+/// </summary>
+public class LocalSave
+{
+    public bool musicLock;
+    public bool soundLock;
+    public string lastGetTime;
+}
