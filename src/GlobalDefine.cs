@@ -35,7 +35,7 @@ public enum EditorAssetsLoadType
     /// Zero makes Resource the default for any unset field of this type.
     /// </summary>
     Resource = 0,
-    AssetBundle,
+    AssetBundle
 }
 
 public enum EntityType
@@ -56,7 +56,7 @@ public enum ShaderPropertyType
     Vector,
     Float,
     Range,
-    TexEnv,
+    TexEnv
 }
 
 [System.Serializable]
@@ -73,7 +73,7 @@ public class ShaderProperty
 public enum DataBaseName
 {
     staticdb,
-    dynamicdb,
+    dynamicdb
 }
 
 /// <summary>
@@ -100,14 +100,14 @@ public enum TableName
     st_chapterreward,
     st_enemy,
     st_expcard,
-    st_talking,
+    st_talking
 }
 
 public enum ColumnType
 {
     INTEGER,
     REAL,
-    TEXT,
+    TEXT
 }
 
 /// <summary>
@@ -118,7 +118,7 @@ public enum Game_Type_Enum
     Normal,
     ForceMoving,
     Vertical,
-    VerticalBoss,
+    VerticalBoss
 }
 
 /// <summary>
@@ -127,7 +127,7 @@ public enum Game_Type_Enum
 public enum Enemy_Drop_Type
 {
     E_None = 0,
-    E_Normal = 1,
+    E_Normal = 1
 }
 
 public enum Material_Quality_Enum
@@ -135,14 +135,14 @@ public enum Material_Quality_Enum
     E_Normal = 1,
     E_Good = 2,
     E_Excellent = 3,
-    E_Rare = 4,
+    E_Rare = 4
 }
 
 public enum Material_Prefix_Enum
 {
     E_Tier1 = 1,
     E_Tier2 = 2,
-    E_Tier3 = 3,
+    E_Tier3 = 3
 }
 
 public enum Material_Part_Enum
@@ -152,5 +152,5 @@ public enum Material_Part_Enum
     E_Stock = 2,
     E_Scope = 3,
     E_Magazine = 4,
-    E_Trigger = 5,
+    E_Trigger = 5
 }
