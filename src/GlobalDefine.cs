@@ -35,7 +35,7 @@ public enum EditorAssetsLoadType
     /// Zero makes Resource the default for any unset field of this type.
     /// </summary>
     Resource = 0,
-    AssetBundle
+    AssetBundle,
 }
 
 public enum EntityType
