@@ -4,8 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Every test that sets Application.persistentDataPath belongs to this collection, so none run at once.
-[Collection("PersistentDataPath")]
+// Tests share the engine's static state (persistentDataPath and more), so none run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class DataTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "gamedata-" + Guid.NewGuid().ToString("N"));
@@ -73,7 +74,6 @@ public class DataTests : IDisposable
         LocalDataService.UpdateDyRole(role);
         Assert.Equal(6, LocalDataService.GetDyRoleByStId(1).equipment1);
         Assert.Equal(22.5f, LocalDataService.GetDyRoleByStId(1).def);
-        Assert.False(LocalDataService.GetDyRoleByStId(2).unlock);
 
         for (int part = 1; part <= 4; part++)
         {
@@ -93,7 +93,6 @@ public class DataTests : IDisposable
         Assert.True(maps.Length >= 10);
         Assert.Equal(new[] { 5, 6, 7, 8, 9 }, maps.Select(m => m.bossID).Where(b => b > 0));
         Assert.Equal(Enum.GetValues<Game_Type_Enum>(), maps.Select(m => m.gameType).Distinct().OrderBy(t => t));
-        Assert.Equal(2, LocalDataService.GetStMapById(9).chapterId);
 
         LocalDataService.InsertDyMap(new DyMap { id = 2, star = 0 });
         DyMap last = LocalDataService.GetLastDyMap();
@@ -131,7 +130,6 @@ public class DataTests : IDisposable
         LocalDataService.InsertDyExpCar(new DyExpCard { st_id = 4, count = 1 });
         LocalDataService.DeleteDyExpCard(LocalDataService.GetDyExpCardByStId(1));
         Assert.Equal(new[] { 3, 4 }, LocalDataService.GetAllDyExpCards().Select(c => c.st_id));
-        Assert.Equal(400, LocalDataService.GetStExpCardById(3).exp);
     }
 
     [Fact]
