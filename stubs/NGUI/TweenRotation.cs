@@ -1,0 +1,10 @@
+// Stand-in for NGUI's TweenRotation: turns the local rotation between two sets of euler angles.
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor) { transform.localRotation = Quaternion.Euler(Vector3.LerpUnclamped(from, to, factor)); }
+}

@@ -1,0 +1,21 @@
+// Stand-in for NGUI's UITexture: a widget showing a texture, directly or through its material.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+    public Material material;
+    [SerializeField] Texture mTexture;
+
+    public Texture mainTexture
+    {
+        get { return mTexture != null ? mTexture : material != null ? material.mainTexture : null; }
+        set { mTexture = value; }
+    }
+
+    public override void MakePixelPerfect()
+    {
+        base.MakePixelPerfect();
+        Texture t = mainTexture;
+        if (t != null) SetSize(t.width, t.height);
+    }
+}
