@@ -64,13 +64,8 @@ namespace Horizon.Net {
                 resServer = conf.mac_res_server_url;
             }
 
-            // This overrides the type chosen above: without conf.fact the factory is always
-            // WWW-based.
             if (conf.fact != null) {
                 factory = conf.fact;
-            }
-            else {
-                factory = new WWWDowloadTaskFactory();
             }
         }
 
