@@ -15,7 +15,7 @@ public class BossSpawnTrigger : SceneObjectScriptableBase
         // properties is [phase number, direction]. Any direction other than "L" or "R" becomes
         // none.
         phase = int.Parse(properties[0]);
-        direction = properties[1].Equals("L") ? Boss_Direction_Enum.left : properties[1].Equals("R") ? Boss_Direction_Enum.right : Boss_Direction_Enum.none;
+        direction = properties[1].Equals("L") ? Boss_Direction_Enum.Boss_Direction_Left : properties[1].Equals("R") ? Boss_Direction_Enum.Boss_Direction_Right : Boss_Direction_Enum.none;
     }
 
     private void OnTriggerEnter(Collider collider)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System;
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 

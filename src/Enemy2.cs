@@ -136,7 +136,7 @@ public class Enemy2 : EnemyGroundAI
     {
       // Direction values are negated to turn around, so the left and right enum values must be
       // opposite integers.
-      MDirection = (Enemy_Direction) -(int) MDirection;
+      MDirection = (Enemy_Direction)(-(int) MDirection);
       RotateLookAtTarget();
       // Each patrol leg lasts a random 2 to 3 s before turning.
       patrolTime = Random.Range(2f, 3f);
@@ -201,7 +201,7 @@ public class Enemy2 : EnemyGroundAI
     else if (m_EnemyAIData.distanceY >= 0.25f && MDirection == Enemy_Direction.enemy_dir_left && m_ColliderLeft || (MDirection == Enemy_Direction.enemy_dir_right && m_ColliderRight || MDirection == Enemy_Direction.enemy_dir_left && !m_ColliderLeftBelow) || MDirection == Enemy_Direction.enemy_dir_right && !m_ColliderRightBelow)
     {
       m_Target = null;
-      MDirection = (Enemy_Direction) -(int) MDirection;
+      MDirection = (Enemy_Direction)(-(int) MDirection);
       RotateLookAtTarget();
       enemyAI = Enemy_GROUND_AI.enemy_ground_normal;
       // After turning, searching is suppressed for 2 s so it does not immediately re-target across

@@ -13,7 +13,7 @@ public class ExplosionEffect : MonoBehaviour
     /// Pass _damageIsDone as true for a harmless explosion; otherwise the first player contact
     /// deals damage once. The collider is live for disableTime seconds.
     /// </summary>
-    public void Build(float _damage, float _explosionRadius, bool _damageIsDone, float disableTime, bool _needKnockUp)
+    public void Build(float _damage, float _explosionRadius, bool _damageIsDone = false, float disableTime = 0.4f, bool _needKnockUp = false)
     {
         damage = _damage;
         curCollider.radius = _explosionRadius;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Briviria;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -82,7 +81,7 @@ public class MainGameResultUIManager : GameCtrlBase
             // 关卡目标
             SettleData data = LevelManager.Instance.GetResultData();
             this["target1"].Set(stMap.star1);
-            this["target2"].Set(Briviria.MyTools.FormatSecondsToMMSS(stMap.star2) + "Mission Complete");
+            this["target2"].Set(MyTools.FormatSecondsToMMSS(stMap.star2) + "Mission Complete");
             this["target3"].Set("HP" + stMap.star3 + "%+");
             // A win always earns the first star. The other two depend on time and remaining HP.
             starCount++;

@@ -155,7 +155,7 @@ public static class MyTools
         child.localScale = Vector3.one;
         child.gameObject.SetActive(enable);
     }
-    public static void AddChild_ClearPos(Transform child, Transform parent, bool enable)
+    public static void AddChild_ClearPos(this Transform child, Transform parent, bool enable)
     {
         child.parent = parent;
         child.localPosition = Vector3.zero;

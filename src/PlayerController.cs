@@ -1122,7 +1122,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
     /// <summary>
     /// 主角受到的伤害
     /// </summary>
-    public void TakeDamage(float damage, DAMAGE_TYPE_ENUM damageType)
+    public void TakeDamage(float damage, DAMAGE_TYPE_ENUM damageType = DAMAGE_TYPE_ENUM.damage_type_normal)
     {
         if (!LevelManager.gameIsBegin || LevelManager.gameIsOver)
         {

@@ -1,0 +1,5 @@
+namespace Horizon.Resource {
+    public class AssetRef {
+        public UnityEngine.Object Asset;
+    }
+}

@@ -1,0 +1,4 @@
+public interface ITakeDamage
+{
+    void TakeDamage(float damage, DAMAGE_TYPE_ENUM damageType);
+}
