@@ -159,7 +159,7 @@ public class DataTests : IDisposable
 
         for (int i = 1; i <= 19; i++)
         {
-            Assert.Equal(Enemy_Drop_Type.E_Normal, LocalDataService.GetStEnemy(i).enemyDropType);
+            Assert.Equal((Enemy_Drop_Type)1, LocalDataService.GetStEnemy(i).enemyDropType);
         }
         Assert.Null(LocalDataService.GetStEnemy(20));
     }
