@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.AudioSource and AudioClip: Play records the clip and the source plays for the clip's length; no sound is made.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        bool playing;
+        float startTime;
+
+        // A clip that does not loop ends after its length (in unscaled time, as audio ignores timeScale).
+        public bool isPlaying
+        {
+            get
+            {
+                if (playing && !loop && (clip == null || (Time.unscaledTime - startTime) * System.Math.Abs(pitch) >= clip.length)) playing = false;
+                return playing;
+            }
+        }
+
+        public void Play() { playing = clip != null; startTime = Time.unscaledTime; }
+        public void PlayOneShot(AudioClip clip) { if (clip != null) oneShots.Add(clip); }
+        public void Stop() { playing = false; }
+
+        void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
+    }
+}
