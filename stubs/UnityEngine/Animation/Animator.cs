@@ -77,9 +77,11 @@ namespace UnityEngine
             return (int)~crc;
         }
 
+        // Without a state table (a placeholder), any name that is triggered or played becomes a one-second state.
         AnimatorStateData Find(string name)
         {
-            if (states != null) foreach (AnimatorStateData s in states) if (s.name == name) return s;
+            if (states == null || states.Length == 0) return new AnimatorStateData { name = name };
+            foreach (AnimatorStateData s in states) if (s.name == name) return s;
             return null;
         }
 
@@ -87,19 +89,19 @@ namespace UnityEngine
         {
             AnimatorStateData s = Find(name);
             if (s == null) return false;
-            Enter(s, 0f);
+            begun = true;
+            current = s;
+            time = 0f;
+            version++;
             return true;
         }
 
-        void Enter(AnimatorStateData s, float normalizedTime)
+        // A trigger naming a state starts it, unless that state is already playing (a looping one, or one not yet ended).
+        public void SetTrigger(string name)
         {
-            begun = true;
-            current = s;
-            time = normalizedTime * Math.Max(s.length, 1e-4f);
-            version++;
+            if (current != null && current.name == name && (current.loop || time < current.length)) return;
+            if (!TryStart(name)) triggers.Add(name);
         }
-
-        public void SetTrigger(string name) { if (!TryStart(name)) triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value)
         {
@@ -110,15 +112,8 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            AnimatorStateData s = Find(stateName);
-            if (s != null) Enter(s, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
-        }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
+        public void Play(string stateName) { TryStart(stateName); }
+        public void CrossFade(string stateName, float transitionDuration) { TryStart(stateName); }
         void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); ints.Clear(); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -138,7 +133,7 @@ namespace UnityEngine
         void Begin()
         {
             begun = true;
-            if (states != null && states.Length > 0) Enter(states[0], 0f);
+            if (states != null && states.Length > 0) TryStart(states[0].name);
         }
 
         bool Holds(AnimatorTransitionData t)

@@ -8,13 +8,11 @@ namespace UnityEngine
         internal override bool loopEnabled { get { return enabled; } }
         public Collider() { Physics.Hook(); }
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get { for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
         }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.RaycastCollider(this, ray, maxDistance, out hitInfo); }
 
         internal bool active { get { return enabled && !m_destroyed && gameObject != null && gameObject.live && gameObject.activeInHierarchy; } }
 
