@@ -97,6 +97,7 @@ namespace UnityEngine
         {
             s_suspend++;
             try { build(); }
+            catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
             finally
             {
                 if (--s_suspend == 0)
