@@ -31,7 +31,7 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
             if (at.HasValue) { root.transform.position = at.Value.pos; root.transform.rotation = at.Value.rot; }
-            else if (parent != null && worldSpace) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
+            else if (parent == null || worldSpace) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
             MakeLive(root);
             if (root.activeInHierarchy) EngineLoop.ActivationChanged(root, false);
             return (Object)map[original];
