@@ -90,6 +90,7 @@ namespace UnityEngine
             Time.unscaledTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
             SceneManagement.SceneManager.s_active = "";
             Input.Clear();
+            Resources.UnloadUnusedAssets();
         }
 
         // Objects created inside build get Awake/OnEnable only after it returns, as in a loaded scene.
