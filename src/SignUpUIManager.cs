@@ -77,6 +77,7 @@ public class SignUpUIManager : GameCtrlBase
                 if (dyExpCard == null)
                 {
                     dyExpCard = new DyExpCard();
+                    dyExpCard.st_id = 3;
                     // A new card record starts at count 1; an existing one gains one.
                     dyExpCard.count = 1;
                     LocalDataService.InsertDyExpCar(dyExpCard);
