@@ -146,7 +146,7 @@ namespace UnityEngine
                 ConstructorInfo ctor = t.GetConstructors().First(c => c.GetParameters().Length == n.Length);
                 return ctor.Invoke(ctor.GetParameters().Select((p, i) => System.Convert.ChangeType(n[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
             }
-            object o = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+            object o = t.IsValueType ? Activator.CreateInstance(t) : t.GetConstructor(All, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             SetMembers(o, v, root);
             return o;
         }
