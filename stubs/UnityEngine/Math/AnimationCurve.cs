@@ -24,17 +24,6 @@ namespace UnityEngine
         public int length => keys.Length;
         public Keyframe this[int i] => keys[i];
 
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe k)
-        {
-            var list = new System.Collections.Generic.List<Keyframe>(keys);
-            int i = list.FindIndex(o => o.time > k.time);
-            if (i < 0) i = list.Count;
-            list.Insert(i, k);
-            keys = list.ToArray();
-            return i;
-        }
-
         public float Evaluate(float t)
         {
             if (keys == null || keys.Length == 0) return 0f;
@@ -51,14 +40,5 @@ namespace UnityEngine
             return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
                  + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
         }
-
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-        {
-            float k = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
-            return new AnimationCurve(new Keyframe(t0, v0, 0f, k), new Keyframe(t1, v1, k, 0f));
-        }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-            new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve Constant(float t0, float t1, float v) => Linear(t0, v, t1, v);
     }
 }
