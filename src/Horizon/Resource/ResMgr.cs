@@ -1,0 +1,37 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Horizon.Resource {
+    /// <summary>
+    /// Finds resources by name in the bundles through its index map, and holds the scene load
+    /// settings that SceneBundleMgr reads.
+    /// </summary>
+    public class ResMgr {
+        public ResLoader Loader { get; private set; }
+        public ResIdxMap ResIdxMap { get; private set; }
+        public Action<AsyncOperation> AsyncLoadCallback { get; set; }
+        public Dictionary<string, bool> NoAdditiveSceneDict { get; private set; }
+
+        public ResMgr() {
+            this.Loader = new ResLoader();
+            this.ResIdxMap = new ResIdxMap();
+            this.NoAdditiveSceneDict = new Dictionary<string, bool>();
+        }
+
+        // the listener gets (name, asset, errno) a frame later; errno is -1 when nothing was found
+        public void GetAssetAsync(string name, AssetLoadListener listener) {
+            Coroutines.Run(LoadAsset(name, listener));
+        }
+
+        private IEnumerator LoadAsset(string name, AssetLoadListener listener) {
+            yield return null;
+            string bundle = this.ResIdxMap.GetBundle(name);
+            UnityEngine.Object asset = BundleLoadManager.Get().Load(bundle == null ? name : bundle + "/" + name, false).assets;
+            AssetRef assetRef = new AssetRef();
+            assetRef.Asset = asset;
+            listener.Invoke(name, assetRef, asset == null ? -1 : 0);
+        }
+    }
+}
