@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Horizon
 {
@@ -21,10 +24,16 @@ namespace Horizon
             Object asset = null;
             if (index > 0)
             {
-                AssetBundle bundle = GetBundle(path.Substring(0, index));
-                if (bundle != null)
+                string bundleName = path.Substring(0, index);
+                string bundlePath = Path.Combine(Application.streamingAssetsPath, bundleName);
+                string file = Directory.Exists(bundlePath) ? Directory.GetFiles(bundlePath, assetName + ".*").FirstOrDefault() : null;
+                if (file != null)
                 {
-                    asset = bundle.LoadAsset(assetName);
+                    if (!bundles.ContainsKey(bundleName))
+                    {
+                        bundles.Add(bundleName, AssetBundle.LoadFromFile(bundlePath));
+                    }
+                    asset = bundles[bundleName].LoadAsset(assetName, AssetType(file));
                 }
             }
             if (asset == null)
@@ -44,16 +53,23 @@ namespace Horizon
             return data;
         }
 
-        private AssetBundle GetBundle(string bundleName)
+        // a bundle file's kind comes from its extension, as in the bundles the editor builds
+        private static Type AssetType(string file)
         {
-            AssetBundle bundle;
-            if (!bundles.TryGetValue(bundleName, out bundle))
+            switch (Path.GetExtension(file))
             {
-                string bundlePath = Path.Combine(Application.streamingAssetsPath, bundleName);
-                bundle = Directory.Exists(bundlePath) ? AssetBundle.LoadFromFile(bundlePath) : null;
-                bundles.Add(bundleName, bundle);
+                case ".png":
+                case ".jpg":
+                case ".tga":
+                case ".exr":
+                    return typeof(Texture2D);
+                case ".wav":
+                case ".ogg":
+                case ".mp3":
+                    return typeof(AudioClip);
+                default:
+                    return typeof(GameObject);
             }
-            return bundle;
         }
 
         public void ReleaseLoader(int loaderId)

@@ -1,5 +1,4 @@
 using Horizon;
-using Horizon.Core.EAGroup;
 using Horizon.Resource;
 using System.Collections;
 using System.Collections.Generic;

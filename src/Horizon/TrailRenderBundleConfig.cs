@@ -1,4 +1,3 @@
-using Horizon.Core.EAGroup;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
