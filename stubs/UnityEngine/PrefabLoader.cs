@@ -87,7 +87,7 @@ namespace UnityEngine
         {
             foreach (JsonProperty p in obj.EnumerateObject())
             {
-                if (p.Name == "type") continue;
+                if (p.Name == "type" && target is Component) continue;
                 FieldInfo f = null;
                 PropertyInfo pi = null;
                 for (Type t = target.GetType(); t != null && f == null && pi == null; t = t.BaseType)

@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using Horizon;
+using Horizon.Resource;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ResourceTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "gameres-" + Guid.NewGuid().ToString("N"));
+
+    public ResourceTests()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = dir;
+        ResourceLoadManager.Get().Clear();
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void ResourceManagerCachesByPathAndInstantiatesSyncAndAsync()
+    {
+        ResourceManager rm = NewSingleton<ResourceManager>.ShareInstance;
+        string path = PathTool.GetPathByResType(Resource_Type_Enum.E_EnemyDestoryEffect);
+        GameObject a = rm.LoadSyncAndInstantiate(path) as GameObject;
+        Assert.Equal("Enemydeadeffect(Clone)", a.name);
+        Assert.Same(rm.LoadSync(path), rm.GetAssetDataByPath(path).Obj);
+
+        UnityEngine.Object b = null, c = null;
+        float progress = -1;
+        rm.LoadAsyncAndInstantiate(path, o => b = o, p => progress = p);
+        rm.LoadSyncAndInstantiate(path, o => c = o);
+        EngineLoop.Step(0.02f);
+        Assert.True(b != null && c != null && b != a && c != b);
+        Assert.Equal(6, rm.GetAssetDataByPath(path).RefCount);
+    }
+
+    [Fact]
+    public void ResourceLoadManagerCachesParksAndClearsBundleAssets()
+    {
+        ResourceLoadManager rlm = ResourceLoadManager.Get();
+        GameObject mesh = rlm.GetMesh("scene_ground");
+        Assert.Same(mesh, rlm.GetMesh("scene_ground"));
+        Assert.False(mesh.activeSelf);
+        Assert.Equal("Pool_Resource", mesh.transform.parent.name);
+        Texture tex = rlm.GetTexture("tex_ground");
+        Assert.IsType<Texture2D>(tex);
+        Assert.Same(tex, rlm.GetTexture("tex_ground"));
+        Assert.False(rlm.GetMaterial("mat_none").Value);
+        Assert.Same(rlm.GetShader("Mobile/Diffuse"), rlm.GetMaterial("mat_none").Key.shader);
+
+        rlm.Clear();
+        EngineLoop.Step(0.02f);
+        Assert.True(mesh == null);
+        Assert.Empty(rlm.TextureCacheMap);
+        Assert.NotSame(tex, rlm.GetTexture("tex_ground"));
+    }
+
+    [Fact]
+    public void SceneBuilderRebuildsEachConfiguredRendererFromTheBundles()
+    {
+        GameObject scene = UnityEngine.Object.Instantiate(PrefabLoader.Named("BundleScene"));
+        scene.GetComponent<SceneBuilder>().BuildScene();
+        EngineLoop.Step(0.02f);
+
+        GameObject ground = scene.transform.Find("Ground").gameObject;
+        Assert.Equal("ground", ground.GetComponent<MeshFilter>().sharedMesh.name);
+        MeshRenderer mr = ground.GetComponent<MeshRenderer>();
+        Material mat = mr.sharedMaterial;
+        Assert.Equal(("mat_ground", "Mobile/Diffuse"), (mat.name, mat.shader.name));
+        Assert.Equal(new Color(1, 0.5f, 0.5f, 1), mat.GetColor("_Color"));
+        Assert.Equal("tex_ground", mat.GetTexture("_MainTex").name);
+        Assert.Equal(new Vector2(2, 2), mat.GetTextureScale("_MainTex"));
+        Assert.Equal((0, new Vector4(0.5f, 0.5f, 0, 0)), (mr.lightmapIndex, mr.lightmapScaleOffset));
+        Assert.Equal("Lightmap-0", LightmapSettings.lightmaps[0].lightmapColor.name);
+        Assert.True(ground.GetComponent<BundleConfig>() == null && scene.GetComponent<BundleBuilder>() == null);
+        Assert.True(ResourceLoadManager.Get().GetMaterial("mat_ground").Value);
+    }
+
+    [Fact]
+    public void MeshAndTextureBundleConfigsSetTheirAssetsOnStart()
+    {
+        GameObject scene = UnityEngine.Object.Instantiate(PrefabLoader.Named("BundleScene"));
+        EngineLoop.Run(0.1f);
+
+        MeshFilterBundleConfig rock = scene.GetComponentInChildren<MeshFilterBundleConfig>();
+        Assert.True(rock.isAssetLoaded);
+        Assert.Equal("ground", rock.GetComponent<MeshFilter>().sharedMesh.name);
+        Renderer sign = scene.transform.Find("Sign").GetComponent<MeshRenderer>();
+        Renderer trail = scene.transform.Find("Trail").GetComponent<TrailRenderer>();
+        Assert.Equal("tex_ground", sign.sharedMaterials[0].GetTexture("_MainTex").name);
+        Assert.Equal("tex_ground", trail.sharedMaterials[0].GetTexture("_MainTex").name);
+        Assert.True(sign.enabled && trail.enabled);
+    }
+
+    string loaded;
+
+    void OnSceneLoaded(string name, int errno)
+    {
+        loaded = name + errno;
+    }
+
+    [Fact]
+    public void SceneBundleMgrLoadsASceneFromItsBundleAndCallsItsListener()
+    {
+        Scenes.Register();
+        SceneBundleMgr mgr = new SceneBundleMgr(Singleton<ResMgr>.Get());
+        Action<Scene, LoadSceneMode> onLoaded = (s, m) => mgr.OnLevelLoaded();
+        SceneManager.sceneLoaded += onLoaded;
+        mgr.GetScene("Logo", new SceneLoadListener(this, "OnSceneLoaded"));
+        Assert.Null(loaded);
+        EngineLoop.Step(0.02f);
+        SceneManager.sceneLoaded -= onLoaded;
+        Assert.Equal("Logo", SceneManager.GetActiveScene().name);
+        Assert.Equal("Logo0", loaded);
+    }
+
+    [Fact]
+    public void LoaderBuildsBundleUrlsAndReadsThem()
+    {
+        Assert.Equal("file://" + Application.dataPath + "/../android/", Loader.DataPath);
+        Assert.Equal(Loader.DataPath + "main/ui/bundle_menu.assetbundle", Loader.LoadBundle("main", "ui/menu").url);
+        Loader.OverridePath("res", "file://" + Application.streamingAssetsPath + "/");
+        WWW www = Loader.Load("res", "Obj/scene_ground.json");
+        while (!www.isDone) EngineLoop.Step(0.02f);
+        Assert.Contains("\"ground\"", www.text);
+        Assert.EndsWith("/scene_Logo.assetbundle", Loader.LoadScene("res", "Logo").url);
+    }
+}
