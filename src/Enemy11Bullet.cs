@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Projectile that reaches out 5 units along its facing while its chain mesh stretches, hurting the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Flying enemy whose AIType2 variant starts hidden and plays an entrance animation before it

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Straight-line bullet aimed at where the player's center is at the moment it is fired; it does

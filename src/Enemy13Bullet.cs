@@ -1,7 +1,6 @@
 using System;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Bullet with three behaviours chosen by type: 1 flies straight, 2 is thrown as a physics arc, and

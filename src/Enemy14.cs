@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Ground enemy with two random attacks, the first repeating three times, and a leap that drops it

@@ -1,7 +1,6 @@
 using System;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Type 1 flies at the player's position at fire time, and type 2 flies along its given rotation.

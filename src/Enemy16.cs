@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Ground enemy whose AIType2 variant fires on a timer and rises 2.5 units on each special attack.

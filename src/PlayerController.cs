@@ -6,10 +6,8 @@ using System.Linq;
 
 using RootMotion.FinalIK;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using DigitalOpus.MB.Core;
 using System;
 using Random = UnityEngine.Random;

@@ -29,8 +29,6 @@ namespace RootMotion.Demos
                 animator.SetTrigger("Reborn");
                 userControl.state.reborn = false;
             }
-            animator.SetFloat("Forward", Mathf.Abs(s.move.x));
-            animator.SetBool("Crouch", s.crouch);
             last = s;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Final IK demo's UserControlThirdPerson: holds the state the game's controller sets.
+// Stand-in for the Final IK demo's UserControlThirdPerson and its character: holds the state the game sets and moves the body by it.
 using UnityEngine;
 
 namespace RootMotion.Demos
@@ -12,5 +12,33 @@ namespace RootMotion.Demos
         }
 
         public State state;
+        public float moveSpeed = 2f;
+        public float jumpSpeed = 8f;
+        private Rigidbody body;
+        private int jumps;
+        private bool jumpHeld;
+
+        private void Awake()
+        {
+            body = GetComponent<Rigidbody>();
+        }
+
+        // The physics step stops a landed body, so a zero vertical speed here means it stands on something; one more jump is allowed in the air.
+        private void FixedUpdate()
+        {
+            if (body == null)
+                return;
+            Vector3 v = body.velocity;
+            if (v.y == 0f)
+                jumps = 0;
+            v.x = state.die ? 0f : state.move.x * moveSpeed;
+            if (state.jump && !jumpHeld && !state.die && jumps < 2)
+            {
+                v.y = jumpSpeed;
+                jumps++;
+            }
+            jumpHeld = state.jump;
+            body.velocity = v;
+        }
     }
 }
