@@ -90,6 +90,7 @@ namespace UnityEngine
             Time.unscaledTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
             SceneManagement.SceneManager.s_active = "";
             Input.Clear();
+            Resources.UnloadUnusedAssets();
         }
 
         // Objects created inside build get Awake/OnEnable only after it returns, as in a loaded scene.
@@ -97,6 +98,7 @@ namespace UnityEngine
         {
             s_suspend++;
             try { build(); }
+            catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
             finally
             {
                 if (--s_suspend == 0)
