@@ -141,13 +141,11 @@ public class MenuTests : IDisposable
         Click("ComposePanel/Type5");
         Click("ComposePanel/weaponPanel5/weaponGrid5/ComposeItem(Clone)");
         // Seeds whose part rolls give four successes, then one (a piece roll of at most 10), then one (no piece).
-        foreach (int seed in new[] { 0, 8773, 79 })
+        foreach (var (seed, popup) in new[] { (0, "RewardPanel"), (8773, "RewardPanel"), (79, "MessageBox") })
         {
             UnityEngine.Random.InitState(seed);
             Click("ComposePanel/Compose", 2.5f);
-            GameCtrlBase result = (GameCtrlBase)UnityEngine.Object.FindObjectOfType<RewardUIManager>() ?? UnityEngine.Object.FindObjectOfType<MessageBoxCtrl>();
-            result.Close();
-            EngineLoop.Run(0.1f);
+            Click("Popup Root/" + popup + "/Ok");
         }
         Assert.Equal(4700, Info.coin);
         Assert.Equal(1, Info.weaponpiece);
@@ -156,6 +154,25 @@ public class MenuTests : IDisposable
         Assert.Equal("材料不足", Text("ComposePanel/weaponPanel5/weaponGrid5/ComposeItem(Clone)/composable"));
         Click("ComposePanel/Compose");
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Gift3Popup>());
+    }
+
+    [Fact]
+    public void TwoOfFourPartRollsMakeTheGunAndEachRollMeetsTheChanceOfTheGunsQuality()
+    {
+        foreach (int part in new[] { 1, 4, 7, 10, 3, 6, 9, 12 }) SetMaterial(part, 1);
+        Open(4);
+        Click("ComposePanel/Type5");
+        Transform grid = GameObject.Find("UI Root/ComposePanel/weaponPanel5/weaponGrid5").transform;
+        // Seed 770 rolls two parts in 66..95 and two above 95: MP5 (quality 1, 95%) gets two, G28 (quality 4, 65%) none.
+        foreach (int i in new[] { 0, 1 })
+        {
+            grid.GetChild(i).SendMessage("OnClick");
+            UnityEngine.Random.InitState(770);
+            Click("ComposePanel/Compose", 2.5f);
+            Click("Popup Root/" + (i == 0 ? "RewardPanel" : "MessageBox") + "/Ok");
+        }
+        Assert.Equal(new[] { 1, 2, 5 }, LocalDataService.GetAllDyGuns().Select(g => g.stgun_id));
+        Assert.Equal(0, Info.weaponpiece);
     }
 
     [Fact]
@@ -219,7 +236,7 @@ public class MenuTests : IDisposable
     {
         LocalDataService.DeleteDyExpCard(LocalDataService.GetDyExpCardByStId(3));
         Open();
-        SignUpUIManager.OpenSignUpPanel();
+        Click("MainMenuPanel/SignUp");
         for (int day = 1; day <= 7; day++)
         {
             PlayerInfo before = Info;
@@ -243,7 +260,7 @@ public class MenuTests : IDisposable
     public void TheGiftPackSpends1000CoinsForOneToFiveOfSixMaterials()
     {
         Open();
-        SignUpUIManager.OpenSignUpPanel();
+        Click("MainMenuPanel/SignUp");
         Click("SignUpPanel/Tab2");
         Click("SignUpPanel/subpanel2/Buy");
         Assert.Equal(4000, Info.coin);
