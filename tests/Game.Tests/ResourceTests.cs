@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Horizon;
 using Horizon.Resource;
 using UnityEngine;
@@ -131,5 +132,34 @@ public class ResourceTests : IDisposable
         while (!www.isDone) EngineLoop.Step(0.02f);
         Assert.Contains("\"ground\"", www.text);
         Assert.EndsWith("/scene_Logo.assetbundle", Loader.LoadScene("res", "Logo").url);
+    }
+
+    [Fact]
+    public void GameAudioManagerPlaysByThePlayersSoundAndMusicSettings()
+    {
+        PlayerInfo info = LocalDataService.GetPlayerInfo();
+        info.music = false;
+        LocalDataService.UpdatePlayerInfo(info);
+        Scenes.Register();
+        EngineLoop.OpenScene("Logo");
+        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
+        GameAudioManager.PlayAudio("attack1");
+        GameAudioManager.PlayAudio("attack1");
+        GameAudioManager.PlayBGM("ui_back");
+        GameAudioManager.bgm = GameAudioManager.PlayLoopBGM("bgm_game");
+        EngineLoop.Step(0.02f);
+        AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
+        Assert.Equal(new[] { 0f, 1f }, sources.Where(s => s.clip.name == "attack1").Select(s => s.volume).OrderBy(v => v));
+        Assert.Contains(sources, s => s.clip.name == "ui_back" && s.isPlaying);
+        Assert.True(GameAudioManager.bgm.loop && GameAudioManager.bgm.mute && GameAudioManager.bgm.isPlaying);
+
+        info.music = true;
+        LocalDataService.UpdatePlayerInfo(info);
+        GameAudioManager.UpdateBGMVolume();
+        Assert.False(GameAudioManager.bgm.mute);
+        EngineLoop.Run(1.1f);
+        UIManager.playerInfo.sound = false;
+        GameAudioManager.PlayAudio("attack1");
+        Assert.Equal(new[] { GameAudioManager.bgm }, UnityEngine.Object.FindObjectsOfType<AudioSource>());
     }
 }
