@@ -54,7 +54,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void ANewDayResetsTheSignInAndDailyPurchasesAndTheMenuOpensOnTheHomeTab()
+    public void ANewDayResetsTheSignInAndDailyPurchasesAndTheMenuOpensOnTheHomeOrMapTab()
     {
         PlayerInfo info = Info;
         info.lastLoginDay = DateTime.Now.DayOfYear % 365 + 1;
@@ -69,6 +69,10 @@ public class MenuTests : IDisposable
         Assert.Equal(1, UIManager.currentCommonPanel.curPanelIndex);
         Assert.Equal("主页", Text("CommonPanel/Title/title"));
         Assert.Equal("5000", Text("CommonPanel/Money/coin"));
+        // Back from a level, the menu opens on the map tab once.
+        UIManager.isMap = true;
+        Open();
+        Assert.Equal((2, false), (UIManager.currentCommonPanel.curPanelIndex, UIManager.isMap));
     }
 
     [Fact]
