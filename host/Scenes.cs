@@ -48,20 +48,13 @@ public static partial class Scenes
     // A path from the root, as GameObject.Find takes it.
     public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-    // Adds a game component by type name (logs an error while that type is not in the build).
-    public static Component Add(GameObject go, string type)
-    {
-        try { return go.AddComponent(PrefabLoader.FindType(type, typeof(Component))); }
-        catch (ArgumentException e) { Debug.LogError(e.Message); return null; }
-    }
-
     // Logo: the splash, with the audio manager and the billing bridge that live on through the game.
     [Scene("Logo")]
     static void Logo()
     {
         var go = new GameObject("Logo");
         go.AddComponent<Logo>();
-        Add(go, "GameAudioManager");
+        go.AddComponent<GameAudioManager>();
         go.AddComponent<PurchaseManager>();
     }
 }
