@@ -36,8 +36,9 @@ public class Flamethrower : SceneObjectBase
     [SerializeField]
     private float cdStartTime;
 
-    protected void Start()
+    protected override void Start()
     {
+        base.Start();
         currentActionState = ActionState.Idle;
         flamethrowerReadys = flamethrowerReady.GetComponentsInChildren<ParticleSystem>();
         flamethrowerFires = flamethrowerFire.GetComponentsInChildren<ParticleSystem>();

@@ -17,8 +17,9 @@ public class LaserTurret : SceneObjectBase,ITakeDamage
     [SerializeField]
     private GameObject Shield;
 
-    private void Start()
+    protected override void Start()
     {
+        base.Start();
         // Faces right (1) when the parent has no Y rotation, otherwise left (-1).
         direction = transform.parent.localEulerAngles.y == 0 ? 1f : -1f;
     }

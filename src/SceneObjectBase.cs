@@ -58,7 +58,7 @@ public class SceneObjectBase : MonoBehaviour
 
     private float ingoreTargetTime = 0.5f;
 
-    private void Start()
+    protected virtual void Start()
     {
         SetData();
         if (needHpBar)
