@@ -202,6 +202,7 @@ public class LevelManager : MonoBehaviour
 
         // Enemy pools are built before the player so spawners have them ready.
         InitEnemySpawnPool();
+        sceneManager.BuildScene();
         InitPlayer();
         InitCamera();
         UIManager.IsGame = true;

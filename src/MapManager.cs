@@ -42,7 +42,8 @@ public class MapManager : MonoBehaviour
         leftBound = leftAirWall.transform;
         rightAirWall = GameObject.Find("RightAirWall").transform;
         rightBound = rightAirWall.transform;
-        // BuildScene on the SceneBuilder component is called here, not this class's BuildScene.
+        // BuildScene on the SceneBuilder component is called here; this class's BuildScene runs
+        // from LevelManager.Start, once the enemy pool exists.
         GetComponent<SceneBuilder>().BuildScene();
     }
 

@@ -1038,7 +1038,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         roleState = RoleState.skilling;
         MainGameUIManager.Instance.UseSkill();
         // Both input and skills stay blocked once the skill starts. SkillEndingEvent clears
-        // neither flag.
+        // inputBlock; the skill cooldown clears skillBlock.
         inputBlock = true;
         skillBlock = true;
         GameAudioManager.PlayBGM("skill1_player" + UIManager.playerInfo.character);
@@ -1052,6 +1052,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
             weapons.GetChild(Data.PrimaryWeapon.ID - 1).gameObject.SetActive(true);
         }
         roleState = RoleState.idle;
+        inputBlock = false;
     }
     public void InputSkillCancel()
     {
