@@ -49,6 +49,8 @@ public class MapUIManager : GameCtrlBase
         {
             this["map" + curMapIndex + "select"].target.gameObject.SetActive(false);
             curMapIndex = 0;
+            this["mapname"].Set("");
+            this["target"].Set("");
         }
         curChapter = int.Parse(index);
         dyMaps = LocalDataService.GetDyMapsByChapterId(curChapter);
