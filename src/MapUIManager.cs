@@ -27,8 +27,8 @@ public class MapUIManager : GameCtrlBase
 
     protected override void Init()
     {
-        // Opens on the last unlocked map, in its chapter.
-        int lastMapId = LocalDataService.GetLastDyMap().id;
+        // Opens on the last unlocked map, in its chapter; a map unlocked past the last one opens the last.
+        int lastMapId = Mathf.Min(LocalDataService.GetLastDyMap().id, LocalDataService.GetAllStMaps().Length);
         SelectChapter(LocalDataService.GetStMapById(lastMapId).chapterId.ToString());
         SelectMap(((lastMapId - 1) % 8 + 1).ToString());
         SelectDifficulty("1");
