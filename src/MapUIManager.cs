@@ -164,13 +164,14 @@ public class MapUIManager : GameCtrlBase
     }
 
     /// <summary>
-    /// LevelManager and PlayerController read the map from the scene name scene_map_&lt;id&gt;.
+    /// LevelManager reads the mode, difficulty and map from gameData; PlayerController needs the
+    /// scene name scene_map_&lt;id&gt;.
     /// </summary>
     public void StartGame()
     {
         if (curMapIndex == 0) return;
         int mapId = (curChapter - 1) * 8 + curMapIndex;
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_customs;
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
         UIManager.gameData.Difficulty = (Difficulty_Type_Enum)(curDifficulty - 1);
         UIManager.gameData.CurrentLevel = mapId;
         Loading.NextScene = "scene_map_" + mapId;

@@ -69,7 +69,7 @@ public class PanelTests : IDisposable
         Click("MapPanel/Start");
         Debug.logWriter = Console.Error;
         Assert.Equal(("scene_loading", "scene_map_1"), (SceneManager.GetActiveScene().name, Loading.NextScene));
-        Assert.Equal((PLAY_MODE_ENUM.play_mode_customs, Difficulty_Type_Enum.E_Hell, 1), (UIManager.gameData.GameMode, UIManager.gameData.Difficulty, UIManager.gameData.CurrentLevel));
+        Assert.Equal((PLAY_MODE_ENUM.play_mode_endless, Difficulty_Type_Enum.E_Hell, 1), (UIManager.gameData.GameMode, UIManager.gameData.Difficulty, UIManager.gameData.CurrentLevel));
         // The level scene has no builder yet: reported as Unity reports a scene missing from the build.
         Assert.Contains("Scene 'scene_map_1' couldn't be loaded", log.ToString());
     }
