@@ -63,6 +63,6 @@ public static partial class Scenes
         GameDataWeapon a = p.Data.PrimaryWeapon, b = p.Data.AssistantWeapon;
         Vector3 at = p.transform.position;
         w.WriteLine("player at " + at.x.ToString("0.0") + "," + at.y.ToString("0.0") + ": hp " + p.Data.Hp + "/" + p.Data.MaxHp + ", bullets " + a.CurBulletCount + "/" + a.BulletCount
-            + (b != null ? ", assistant " + b.CurBulletCount + "/" + b.BulletCount : "") + ", state " + LevelManager.Instance.GameState + " " + p.roleState);
+            + (b != null ? ", assistant " + b.CurBulletCount + "/" + b.BulletCount : "") + ", state " + LevelManager.Instance.GameState);
     }
 }

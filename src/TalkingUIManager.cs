@@ -216,6 +216,7 @@ public class TalkingUIManager : GameCtrlBase
         {
             LevelManager.Instance.maingameUI.SetActive(true);
         }
+        if (subPanelIndex == 1) MainGameUIManager.Instance.HideTargetUI(true);
 
         // ResumeGame is called for both subpanel variants before onFinished, so the callback runs
         // with the game resumed.
