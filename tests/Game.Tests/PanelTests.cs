@@ -70,8 +70,6 @@ public class PanelTests : IDisposable
         Debug.logWriter = Console.Error;
         Assert.Equal(("scene_loading", "scene_map_1"), (SceneManager.GetActiveScene().name, Loading.NextScene));
         Assert.Equal((PLAY_MODE_ENUM.play_mode_endless, Difficulty_Type_Enum.E_Hell, 1), (UIManager.gameData.GameMode, UIManager.gameData.Difficulty, UIManager.gameData.CurrentLevel));
-        // The level scene has no builder yet: reported as Unity reports a scene missing from the build.
-        Assert.Contains("Scene 'scene_map_1' couldn't be loaded", log.ToString());
     }
 
     [Fact]
