@@ -107,7 +107,6 @@ public class LevelTests : IDisposable
             GameObject.Find("UI Root/MainGamePanel/Primary/Icon").GetComponent<UISprite>().spriteName));
         Touch(510, -40, 1.3f);
         Assert.Equal((1, "8"), (Spawned("GrenadeExplosion"), Text("MainGamePanel/BtnGrenade/Cd")));
-        P.roleState = RoleState.idle;
         Touch(360, -90, 0.5f);
         Assert.True(P.inputBlock && Spawned("prefab_fx_skill_01") == 1 && Text("MainGamePanel/BtnSkill/Cd") == "29");
         EngineLoop.Run(1.5f);
@@ -128,7 +127,6 @@ public class LevelTests : IDisposable
         Assert.True(Text("MainGamePanel/BtnGrenade/Cd") == "" && !P.grenadeBlock);
         Touch(510, -40);
         Assert.Equal("9", Text("MainGamePanel/BtnGrenade/Cd"));
-        P.roleState = RoleState.idle;
         Touch(360, -90, 2f);
         Touch(360, -90);
         Assert.Equal("27", Text("MainGamePanel/BtnSkill/Cd"));
