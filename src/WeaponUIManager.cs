@@ -355,14 +355,17 @@ public class WeaponUIManager : GameCtrlBase {
 
     public void Upgrade() {
         if (selectedExpCard == null) {
+            upgradePress = false;
             MessageBoxCtrl.ShowUp("请选择经验卡!", null);
             return;
         }
         if (selectedExpCard.dyExpCard.count <= 0) {
+            upgradePress = false;
             MessageBoxCtrl.ShowUp("经验卡已用完!", null);
             return;
         }
         if (UIManager.playerInfo.coin < selectedExpCard.stExpCard.price) {
+            upgradePress = false;
             MessageBoxCtrl.ShowUp("金币不足!", null);
             return;
         }

@@ -138,6 +138,22 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void HoldingUpgradeSpendsACardEachTenthOfASecondAndStopsWithOneMessageWhenTheyRunOut()
+    {
+        Open(3);
+        Click("WeaponPanel/Slot1/Upgrade");
+        Click("WeaponPanel/Upgrade/expgrid/9");
+        GameObject button = GameObject.Find("UI Root/WeaponPanel/Upgrade/Upgrade");
+        button.SendMessage("OnPress", true);
+        EngineLoop.Run(0.25f);
+        Assert.Equal(2, LocalDataService.GetDyExpCardByStId(1).count);
+        EngineLoop.Run(1f);
+        Assert.Equal(0, LocalDataService.GetDyExpCardByStId(1).count);
+        Assert.Equal(1, EngineLoop.Objects.Count(g => g.activeInHierarchy && g.GetComponent<UILabel>() != null && g.GetComponent<UILabel>().text == "经验卡已用完!"));
+        button.SendMessage("OnPress", false);
+    }
+
+    [Fact]
     public void ComposingGivesAGunAPieceOrNothingAndMissingPartsOpenTheMaterialsPack()
     {
         foreach (int part in new[] { 1, 4, 7, 10 }) SetMaterial(part, 3);
