@@ -24,9 +24,7 @@ public class IceCone : SceneHarmfulObject
         }
         if (PlayerController.curPlayer != null)
         {
-            // The player's local x is compared with this object's world x, so this holds only when
-            // the player has no offset parent.
-            distance = Mathf.Abs(PlayerController.curPlayer.transform.localPosition.x - transform.position.x);
+            distance = Mathf.Abs(PlayerController.curPlayer.transform.position.x - transform.position.x);
             if (distance <= distanceByPlayer)
             {
                 Trigger();

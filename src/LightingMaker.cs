@@ -31,11 +31,10 @@ public class LightingMaker : SceneObjectBase
     {
         if (PlayerController.curPlayer != null)
         {
-            // base.Update runs only inside range, so distance is refreshed only there; leaving
-            // range resets the cycle to Idle.
+            // Leaving range resets the cycle to Idle.
+            base.Update();
             if (distance <= data.triggerEnterDistance)
             {
-                base.Update();
                 switch (currentActionState)
                 {
                     case ActionState.Idle:
