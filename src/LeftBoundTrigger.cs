@@ -16,7 +16,7 @@ public class LeftBoundTrigger : SceneObjectScriptableBase
     private LeftBoundTriggerType leftBoundTriggerType;
     [SerializeField]
     private BoxCollider trigger;
-    private GameObject leftBound;
+    private static GameObject leftBound;
     private Transform leftBoundPos;
 
     public override void Build(params string[] properties)
@@ -57,8 +57,7 @@ public class LeftBoundTrigger : SceneObjectScriptableBase
 
     private void DestroyLeftBound()
     {
-        // Only destroys a bound created by this same instance; a Destroy-type trigger has none of
-        // its own.
+        // Destroys the bound made by the last Create-type trigger.
         Destroy(leftBound);
         LevelManager.Instance.sceneManager.leftBound = LevelManager.Instance.sceneManager.leftAirWall.transform;
         LevelManager.Instance.sceneManager.rightBound = LevelManager.Instance.sceneManager.rightAirWall.transform;

@@ -100,11 +100,13 @@ INSERT INTO st_enemy VALUES
 INSERT INTO st_expcard VALUES
 (1,'Exp Card I',1,50,100),(2,'Exp Card II',2,150,200),(3,'Exp Card III',3,400,400),(4,'Exp Card IV',4,1000,800);
 
--- dialogue of map 1 at positions 1-5 (1: start, 3, 4: win, 5: terminal; 2 is read by id through TalkingTrigger)
+-- dialogue of map 1 at positions 1-5 (1: start, 3, 4: win, 5: terminal; 2 is read by id through TalkingTrigger); map 2: the hostage freed at the terminal
 INSERT INTO st_talking VALUES
 (1,1,'1','head_LJ','林嘉恩博士','城市已经沦陷，找到幸存者。'),
 (2,1,'1','head_HL','猎手','收到，马上出发。'),
 (3,1,'2','head_LJ','林嘉恩博士','前方有敌人的巡逻队。'),
 (4,1,'3','head_HL','猎手','弹药不多了，得省着用。'),
 (5,1,'4','head_LJ','林嘉恩博士','干得好，区域已肃清。'),
-(6,1,'5','head_HL','猎手','已到达撤离点，请求接应。');
+(6,1,'5','head_HL','猎手','已到达撤离点，请求接应。'),
+(7,2,'5','head_Manzu','人质','得救了！谢谢你。'),
+(8,2,'5','head_Manzu','人质','我先撤了，外面见。');
