@@ -168,6 +168,7 @@ public class LevelTests : IDisposable
         Assert.Equal((80, P.Data.MaxHp, -3f, Game_State_Enum.S_Normal),
             (LocalDataService.GetPlayerInfo().diamond, P.Data.Hp, Mathf.Round(P.transform.position.x), L.GameState));
         EngineLoop.Run(2.1f);
+        P.Data.Dodge = 0;
         P.TakeDamage(P.Data.MaxHp * 10);
         EngineLoop.Run(1.6f);
         Click("RebornPopup/BtnClose", 0.2f);
