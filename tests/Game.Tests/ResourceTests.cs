@@ -162,4 +162,42 @@ public class ResourceTests : IDisposable
         GameAudioManager.PlayAudio("attack1");
         Assert.Equal(new[] { GameAudioManager.bgm }, UnityEngine.Object.FindObjectsOfType<AudioSource>());
     }
+
+    class Target : MonoBehaviour, ITakeDamage
+    {
+        public float taken;
+        public void TakeDamage(float damage, DAMAGE_TYPE_ENUM damageType) { taken += damage; }
+    }
+
+    [Fact]
+    public void FxManagerSpawnsPoolsAndRemovesSkillEffectsThatHitOnTheirCooldown()
+    {
+        Scenes.Register();
+        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
+        UIManager.gameData.CurrentLevel = 1;
+        EngineLoop.OpenScene("scene_map_1");
+        EngineLoop.Run(0.7f);
+        GameObject.Find("UI Root/TalkingPanel/BtnSkip").SendMessage("OnClick");
+        GameObject enemy = new GameObject("Enemy1") { tag = "Enemy" };
+        enemy.transform.position = new Vector3(20, 1, 0);
+        enemy.AddComponent<BoxCollider>();
+        Target target = enemy.AddComponent<Target>();
+
+        FxBase fx = FxManager.Get().SpawnFx("fx_nos", enemy.transform);
+        Assert.Same(enemy.transform, fx.transform.parent);
+        EngineLoop.Run(0.5f);
+        bool crit;
+        Assert.True(target.taken > 0);
+        Assert.Equal(3 * PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_skill, 0, 0, out crit), target.taken, 3);
+
+        fx.OnHide();
+        EngineLoop.Run(0.6f);
+        Assert.False(fx.gameObject.activeSelf);
+        Assert.Equal("Pool_Fx", fx.transform.parent.name);
+        Assert.Same(fx, FxManager.Get().SpawnFx("fx_nos", enemy.transform));
+        Assert.True(fx.gameObject.activeInHierarchy && fx.GetComponentInChildren<ParticleSystem>().main.loop);
+        FxManager.Get().RemoveFx(fx, false, EntityType.Fx);
+        EngineLoop.Step(0.02f);
+        Assert.True(fx == null);
+    }
 }
