@@ -178,6 +178,7 @@ public class ResourceTests : IDisposable
         EngineLoop.OpenScene("scene_map_1");
         EngineLoop.Run(0.7f);
         GameObject.Find("UI Root/TalkingPanel/BtnSkip").SendMessage("OnClick");
+        Assert.Equal("ground", GameObject.Find("Scene/CommonRoot/Ground").GetComponent<MeshFilter>().sharedMesh.name);
         GameObject enemy = new GameObject("Enemy1") { tag = "Enemy" };
         enemy.transform.position = new Vector3(20, 1, 0);
         enemy.AddComponent<BoxCollider>();
