@@ -573,6 +573,8 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
             // The horizontal input is doubled. Holding down past −0.5 crouches.
             userControlThirdPerson.state.move = new Vector3(move.x * 2, 0);
             userControlThirdPerson.state.crouch = move.y <= -0.5f ? true : false;
+            if (move.x != 0)
+                curDirection = move.x < 0 ? PlayerDirection.left : PlayerDirection.right;
         }
         else
         {

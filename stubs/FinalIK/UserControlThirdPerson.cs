@@ -32,6 +32,8 @@ namespace RootMotion.Demos
             if (v.y == 0f)
                 jumps = 0;
             v.x = state.die ? 0f : state.move.x * moveSpeed;
+            if (v.x != 0f)
+                transform.rotation = Quaternion.Euler(0f, v.x > 0f ? 90f : -90f, 0f);
             if (state.jump && !jumpHeld && !state.die && jumps < 2)
             {
                 v.y = jumpSpeed;

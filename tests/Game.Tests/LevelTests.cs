@@ -102,6 +102,10 @@ public class LevelTests : IDisposable
         Assert.Equal(("7", 1), (Text("MainGamePanel/Primary/Count"), Spawned("Bullet1")));
         EngineLoop.Run(4f);
         Assert.Equal(("8", 0), (Text("MainGamePanel/Primary/Count"), Spawned("Bullet1")));
+        Touch(-440, -160, 0.1f, -100f);
+        Touch(510, -210, 0.1f);
+        Transform shot = GameObject.Find("PlayerBulletPool").transform.Cast<Transform>().First(t => t.name == "Bullet1" && t.gameObject.activeSelf);
+        Assert.True(shot.GetComponentInChildren<BulletBase>().transform.position.x < shot.position.x - 1f);
         Touch(510, 120);
         Assert.Equal((2, "30", "weapon2"), (P.Data.PrimaryWeapon.ID, Text("MainGamePanel/Primary/Count"),
             GameObject.Find("UI Root/MainGamePanel/Primary/Icon").GetComponent<UISprite>().spriteName));
