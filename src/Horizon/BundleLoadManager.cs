@@ -53,7 +53,7 @@ namespace Horizon
             return data;
         }
 
-        // a bundle file's kind comes from its extension, as in the bundles the editor builds
+        // A bundle file's kind comes from its extension; art and audio files are empty placeholders.
         private static Type AssetType(string file)
         {
             switch (Path.GetExtension(file))
@@ -93,10 +93,7 @@ namespace Horizon
             }
             foreach (AssetBundle bundle in bundles.Values)
             {
-                if (bundle != null)
-                {
-                    bundle.Unload(true);
-                }
+                bundle.Unload(true);
             }
             bundles.Clear();
         }

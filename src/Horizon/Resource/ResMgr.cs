@@ -20,7 +20,7 @@ namespace Horizon.Resource {
             this.NoAdditiveSceneDict = new Dictionary<string, bool>();
         }
 
-        // the listener gets (name, asset, errno) a frame later; errno is -1 when nothing was found
+        // the listener gets (name, asset, errno 0) a frame later
         public void GetAssetAsync(string name, AssetLoadListener listener) {
             Coroutines.Run(LoadAsset(name, listener));
         }
@@ -28,10 +28,9 @@ namespace Horizon.Resource {
         private IEnumerator LoadAsset(string name, AssetLoadListener listener) {
             yield return null;
             string bundle = this.ResIdxMap.GetBundle(name);
-            UnityEngine.Object asset = BundleLoadManager.Get().Load(bundle == null ? name : bundle + "/" + name, false).assets;
             AssetRef assetRef = new AssetRef();
-            assetRef.Asset = asset;
-            listener.Invoke(name, assetRef, asset == null ? -1 : 0);
+            assetRef.Asset = BundleLoadManager.Get().Load(bundle == null ? name : bundle + "/" + name, false).assets;
+            listener.Invoke(name, assetRef, 0);
         }
     }
 }
