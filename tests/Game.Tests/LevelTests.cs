@@ -175,10 +175,18 @@ public class LevelTests : IDisposable
         P.Data.Dodge = 0;
         P.TakeDamage(P.Data.MaxHp * 10);
         EngineLoop.Run(1.6f);
+        UIManager.playerInfo.diamond = 10;
+        Click("RebornPopup/BtnDiamond");
+        Click("Gift2Popup/Close");
         Click("RebornPopup/BtnClose", 0.2f);
         Assert.True(!LevelManager.IsWin && L.GameState == Game_State_Enum.S_RealOver);
         Assert.Equal("chapter1", Text("MainGameResultPanel/Defeat/Chapter"));
-        Assert.Equal(80, LocalDataService.GetPlayerInfo().diamond);
+        Assert.Equal(10, LocalDataService.GetPlayerInfo().diamond);
+        foreach (int pack in new[] { 1, 2, 3 })
+        {
+            Click("MainGameResultPanel/Gift" + pack);
+            Click("Gift" + pack + "Popup/Close");
+        }
     }
 
     [Fact]
