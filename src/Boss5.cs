@@ -291,5 +291,6 @@ public class Boss5 : BossAIBase
             LevelManager.Instance.enemySpawnPool.Despawn(skill2);
             skill2 = null;
         }
+        base.OnDie();
     }
 }

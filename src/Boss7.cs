@@ -235,7 +235,7 @@ public class Boss7 : BossAIBase
 
     private void RandomAttackType()
     {
-        switch (attackTypeList[Random.Range(1, attackTypeList.Count)])
+        switch (attackTypeList[Random.Range(0, attackTypeList.Count)])
         {
             default:
                 break;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Arcing shot. The parent is the pooled object, so despawns act on transform.parent.
+/// Arcing shot. This object is the pooled one, so despawns act on transform.
 /// </summary>
 public class Boss8Skill1 : MonoBehaviour
 {
@@ -60,14 +60,13 @@ public class Boss8Skill1 : MonoBehaviour
         {
             PlayerController.curPlayer.TakeDamage(LevelManager.Instance.boss.Data.AttackDamage, DAMAGE_TYPE_ENUM.damage_type_normal);
             LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill1Explosion", transform.position, Quaternion.identity);
-            // Despawns the parent so the whole rig returns to the pool.
-            LevelManager.Instance.enemySpawnPool.Despawn(transform.parent);
+            LevelManager.Instance.enemySpawnPool.Despawn(transform);
         }
 
         if (collider.tag.Equals("Wall"))
         {
             LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill1Explosion", transform.position, Quaternion.identity);
-            LevelManager.Instance.enemySpawnPool.Despawn(transform.parent);
+            LevelManager.Instance.enemySpawnPool.Despawn(transform);
         }
     }
 }
