@@ -10,6 +10,7 @@ public class Enemy10Bullet : EnemyBullet
     {
         m_Direction = direction;
         m_Damage = damage;
+        m_LiveTime = 2f;
         explosion = _explosion;
         transform.eulerAngles = eulerAngles;
     }

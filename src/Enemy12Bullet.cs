@@ -18,6 +18,7 @@ public class Enemy12Bullet : EnemyBullet
 
         m_Damage = damage;
 
+        m_LiveTime = 2f;
         explosion = _explosion;
 
         m_TargetPosition = PlayerController.curPlayer.center.position;

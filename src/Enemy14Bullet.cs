@@ -27,6 +27,7 @@ public class Enemy14Bullet : EnemyBullet
 
         m_TargetPosition = PlayerController.curPlayer.center.position;
 
+        m_LiveTime = 2f;
         explosion = _explosion;
 
         if (type == 1)

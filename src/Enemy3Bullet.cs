@@ -37,9 +37,7 @@ public class Enemy3Bullet : EnemyBullet
             DestorySelf();
             return;
         }
-        // dir is in world terms but Translate uses local space, so the rotation set above also
-        // affects the path.
-        transform.Translate(dir * Time.deltaTime * moveSpeed);
+        transform.Translate(dir * Time.deltaTime * moveSpeed, Space.World);
     }
 
     protected override void OnColliderTakeDamage(Collider collider, float damage)

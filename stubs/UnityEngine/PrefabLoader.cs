@@ -71,7 +71,8 @@ namespace UnityEngine
             if (e.TryGetProperty("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
                 {
-                    Type type = FindType(c.GetProperty("type").GetString(), typeof(Component));
+                    // The class is the string "type"; a component's own field named type is given as a second, non-string "type".
+                    Type type = FindType(c.EnumerateObject().First(p => p.Name == "type" && p.Value.ValueKind == JsonValueKind.String).Value.GetString(), typeof(Component));
                     Component comp = type == typeof(Transform) ? t : (Component)Activator.CreateInstance(type, true);
                     if (comp != t) go.Attach(comp);
                     pending.Add((comp, c));
@@ -87,7 +88,7 @@ namespace UnityEngine
         {
             foreach (JsonProperty p in obj.EnumerateObject())
             {
-                if (p.Name == "type" && target is Component) continue;
+                if (p.Name == "type" && target is Component && p.Value.ValueKind == JsonValueKind.String) continue;
                 FieldInfo f = null;
                 PropertyInfo pi = null;
                 for (Type t = target.GetType(); t != null && f == null && pi == null; t = t.BaseType)
