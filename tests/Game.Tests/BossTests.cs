@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The boss maps and the tutorial, played on the level builder's scenes.
+public class BossTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "gameboss-" + Guid.NewGuid().ToString("N"));
+
+    public BossTests()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = dir;
+        Screen.SetDisplay(1280, 720);
+        Scenes.Register();
+        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        Directory.Delete(dir, true);
+    }
+
+    static PlayerController P { get { return PlayerController.curPlayer; } }
+    static LevelManager L { get { return LevelManager.Instance; } }
+
+    // Opens the map as the map tab does; `place` adds placeholders before the level starts.
+    static void Play(int map, Action<Transform> place = null)
+    {
+        new GameObject("Audio").AddComponent<GameAudioManager>();
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
+        UIManager.gameData.CurrentLevel = map;
+        LevelManager.IsWin = false;
+        EngineLoop.OpenScene("scene_map_" + map);
+        place?.Invoke(GameObject.Find("Scene/TriggerRoot").transform);
+        EngineLoop.Run(0.7f);
+    }
+
+    static bool Shown(string prefix) { return EngineLoop.Objects.Any(g => g.activeInHierarchy && g.name.StartsWith(prefix)); }
+
+    [Theory]
+    [InlineData(4, 5)]
+    [InlineData(8, 6)]
+    [InlineData(10, 7)]
+    [InlineData(12, 8)]
+    [InlineData(16, 9)]
+    public void TheBossTriggerClosesTheArenaAndTheBossAttacksUntilItsDeathWinsTheLevel(int map, int n)
+    {
+        Play(map);
+        P.transform.position = GameObject.Find("Scene/TriggerRoot").transform.GetChild(0).position;
+        EngineLoop.Run(0.1f);
+        Assert.Equal("bgm_boss", GameAudioManager.bgm.clip.name);
+        Assert.False(L.sceneManager.leftAirWall.gameObject.activeSelf || L.sceneManager.rightAirWall.gameObject.activeSelf);
+        Assert.Equal(3, L.sceneManager.bossRoot.GetComponentsInChildren<BoxCollider>().Length);
+        EngineLoop.Run(2f);
+        BossAIData boss = L.boss;
+        Assert.True(L.sceneCamera.isBossTime && boss.name == "Boss" + n);
+        for (int i = 0; i < 120 && !Shown("Boss" + n + "Skill") && !Shown("BossSkill"); i++) EngineLoop.Run(0.1f);
+        Assert.True(Shown("Boss" + n + "Skill") || Shown("BossSkill"), "no attack");
+        // Hits come through the hurt part, as the player's bullets send them; the HUD shows the hp left.
+        ITakeDamage hurt = boss.GetComponentInChildren<BossHurtPart>().takeDamage;
+        hurt.TakeDamage(100, DAMAGE_TYPE_ENUM.damage_type_normal);
+        Assert.Equal(boss.Data.MaxHp - 100, boss.Data.Hp);
+        Assert.Equal((boss.Data.MaxHp - 100).ToString(), GameObject.Find("UI Root/MainGamePanel/Boss/Hp").GetComponent<UILabel>().text);
+        // The trigger's minion has come 4 s after it.
+        EngineLoop.Run(1f);
+        Assert.Contains(GameObject.Find("EnemyPool").transform.Cast<Transform>(), t => t.gameObject.activeSelf && t.GetComponent<EnemyControll>() != null);
+        hurt.TakeDamage(boss.Data.Hp, DAMAGE_TYPE_ENUM.damage_type_normal);
+        Assert.True(boss.isDead && LevelManager.gameIsOver && L.GameState == Game_State_Enum.S_Win);
+        EngineLoop.Run(3f);
+        Assert.True(LevelManager.IsWin);
+    }
+
+    // Guide placeholders as a map holds them: GuideTrigger-<step> with a GuideSign or CameraPos marker.
+    static void Guide(Transform root, int step, float x, string marker, float dx)
+    {
+        var t = new GameObject("GuideTrigger-" + step) { tag = "SceneObjectScriptable" }.transform;
+        t.SetParent(root, false);
+        t.localPosition = new Vector3(x, 0f, 0f);
+        var m = new GameObject(marker).transform;
+        m.SetParent(t, false);
+        m.localPosition = new Vector3(dx, 1f, 0f);
+    }
+
+    static void Guides(Transform root)
+    {
+        Guide(root, 1, 0f, "GuideSign", 1.5f);
+        Guide(root, 2, 2.5f, "CameraPos", 5f);
+    }
+
+    [Fact]
+    public void GuideTriggersOpenTheirGuideOnceAndSaveTheStep()
+    {
+        Play(1, Guides);
+        GameObject.Find("UI Root/TalkingPanel/BtnSkip").SendMessage("OnClick");
+        EngineLoop.Run(0.2f);
+        Assert.True(GameObject.Find("UI Root/GuidePanel/Guide1").activeSelf);
+        Assert.Equal(1, LocalDataService.GetPlayerInfo().gameguidestep);
+        // The sign that step 1 put up closes its guide.
+        P.transform.position = new Vector3(1.5f, 0f, 0f);
+        EngineLoop.Run(0.2f);
+        Assert.Null(GameObject.Find("UI Root/GuidePanel"));
+        // Step 2 pans the camera to its point first, then opens guide 2, whose button fires and closes it.
+        P.transform.position = new Vector3(2.5f, 0f, 0f);
+        EngineLoop.Run(0.2f);
+        Assert.True(L.sceneCamera.needSmoothFollowByGuide && GameGuideManager.isGuiding);
+        EngineLoop.Run(2f);
+        GameObject.Find("UI Root/GuidePanel/Guide2/Fire").SendMessage("OnClick");
+        EngineLoop.Run(0.1f);
+        Assert.True(GameObject.Find("UI Root/GuidePanel") == null && !GameGuideManager.isGuiding);
+        Assert.Equal(2, LocalDataService.GetPlayerInfo().gameguidestep);
+        // Saved steps don't come back.
+        Play(1, Guides);
+        Assert.DoesNotContain(EngineLoop.Objects, g => g.GetComponent<GuideTrigger>() != null);
+    }
+}
