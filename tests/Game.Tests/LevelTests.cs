@@ -107,7 +107,6 @@ public class LevelTests : IDisposable
             GameObject.Find("UI Root/MainGamePanel/Primary/Icon").GetComponent<UISprite>().spriteName));
         Touch(510, -40, 1.3f);
         Assert.Equal((1, "8"), (Spawned("GrenadeExplosion"), Text("MainGamePanel/BtnGrenade/Cd")));
-        P.roleState = RoleState.idle;
         Touch(360, -90, 0.5f);
         Assert.True(P.inputBlock && Spawned("prefab_fx_skill_01") == 1 && Text("MainGamePanel/BtnSkill/Cd") == "29");
         EngineLoop.Run(1.5f);
@@ -128,7 +127,6 @@ public class LevelTests : IDisposable
         Assert.True(Text("MainGamePanel/BtnGrenade/Cd") == "" && !P.grenadeBlock);
         Touch(510, -40);
         Assert.Equal("9", Text("MainGamePanel/BtnGrenade/Cd"));
-        P.roleState = RoleState.idle;
         Touch(360, -90, 2f);
         Touch(360, -90);
         Assert.Equal("27", Text("MainGamePanel/BtnSkill/Cd"));
@@ -170,6 +168,7 @@ public class LevelTests : IDisposable
         Assert.Equal((80, P.Data.MaxHp, -3f, Game_State_Enum.S_Normal),
             (LocalDataService.GetPlayerInfo().diamond, P.Data.Hp, Mathf.Round(P.transform.position.x), L.GameState));
         EngineLoop.Run(2.1f);
+        P.Data.Dodge = 0;
         P.TakeDamage(P.Data.MaxHp * 10);
         EngineLoop.Run(1.6f);
         Click("RebornPopup/BtnClose", 0.2f);
