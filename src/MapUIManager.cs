@@ -27,8 +27,8 @@ public class MapUIManager : GameCtrlBase
 
     protected override void Init()
     {
-        // Opens on the last unlocked map, in its chapter.
-        int lastMapId = LocalDataService.GetLastDyMap().id;
+        // Opens on the last unlocked map, in its chapter; a map unlocked past the last one opens the last.
+        int lastMapId = Mathf.Min(LocalDataService.GetLastDyMap().id, LocalDataService.GetAllStMaps().Length);
         SelectChapter(LocalDataService.GetStMapById(lastMapId).chapterId.ToString());
         SelectMap(((lastMapId - 1) % 8 + 1).ToString());
         SelectDifficulty("1");
@@ -49,6 +49,8 @@ public class MapUIManager : GameCtrlBase
         {
             this["map" + curMapIndex + "select"].target.gameObject.SetActive(false);
             curMapIndex = 0;
+            this["mapname"].Set("");
+            this["target"].Set("");
         }
         curChapter = int.Parse(index);
         dyMaps = LocalDataService.GetDyMapsByChapterId(curChapter);
@@ -162,13 +164,14 @@ public class MapUIManager : GameCtrlBase
     }
 
     /// <summary>
-    /// LevelManager and PlayerController read the map from the scene name scene_map_&lt;id&gt;.
+    /// LevelManager reads the mode, difficulty and map from gameData; PlayerController needs the
+    /// scene name scene_map_&lt;id&gt;.
     /// </summary>
     public void StartGame()
     {
         if (curMapIndex == 0) return;
         int mapId = (curChapter - 1) * 8 + curMapIndex;
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_customs;
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
         UIManager.gameData.Difficulty = (Difficulty_Type_Enum)(curDifficulty - 1);
         UIManager.gameData.CurrentLevel = mapId;
         Loading.NextScene = "scene_map_" + mapId;
