@@ -202,8 +202,8 @@ public class LevelManager : MonoBehaviour
 
         // Enemy pools are built before the player so spawners have them ready.
         InitEnemySpawnPool();
-        sceneManager.BuildScene();
         InitPlayer();
+        sceneManager.BuildScene();
         InitCamera();
         UIManager.IsGame = true;
 
