@@ -7,5 +7,6 @@ public static partial class Scenes
             "Enemy1Bullet", "Enemy3Bullet", "Enemy6Bullet", "Enemy7Bullet", "Enemy8Bullet1", "Enemy8Bullet2", "Enemy8Bullet3", "Enemy10Bullet", "Enemy11Bullet", "Enemy12Bullet",
             "Enemy13Bullet1", "Enemy13Bullet2", "Enemy13Bullet3", "Enemy14Bullet1", "Enemy14Bullet2", "Enemy14Bullet3", "Enemy17Bullet1", "Enemy17Bullet2",
             "Effect_EnemyHit", "Effect_EnemyHit1", "Effect_EnemyHit2", "Effect_EnemyHit3", "Effect_EnemySlash", "Effect_EnemyDead", "Rope" });
+        enemyPoolPrefabs.AddRange(bossPoolPrefabs);
     }
 }
