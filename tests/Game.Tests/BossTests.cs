@@ -74,21 +74,21 @@ public class BossTests : IDisposable
         Assert.True(LevelManager.IsWin);
     }
 
-    // Guide placeholders as a map holds them: GuideTrigger-<step> with a GuideSign or CameraPos marker.
-    static void Guide(Transform root, int step, float x, string marker, float dx)
-    {
-        var t = new GameObject("GuideTrigger-" + step) { tag = "SceneObjectScriptable" }.transform;
-        t.SetParent(root, false);
-        t.localPosition = new Vector3(x, 0f, 0f);
-        var m = new GameObject(marker).transform;
-        m.SetParent(t, false);
-        m.localPosition = new Vector3(dx, 1f, 0f);
-    }
-
+    // Guide placeholders as a map holds them: GuideTrigger-<step>, with CameraPos and GuideSign markers on step 1.
     static void Guides(Transform root)
     {
-        Guide(root, 1, 0f, "GuideSign", 1.5f);
-        Guide(root, 2, 2.5f, "CameraPos", 5f);
+        for (int step = 1; step <= 2; step++)
+        {
+            var t = new GameObject("GuideTrigger-" + step) { tag = "SceneObjectScriptable" }.transform;
+            t.SetParent(root, false);
+            t.localPosition = new Vector3(2.5f * (step - 1), 0f, 0f);
+            for (int i = 0; step == 1 && i < 2; i++)
+            {
+                var m = new GameObject(i == 0 ? "CameraPos" : "GuideSign").transform;
+                m.SetParent(t, false);
+                m.localPosition = new Vector3(i == 0 ? 5f : 1.5f, 1f, 0f);
+            }
+        }
     }
 
     [Fact]
@@ -97,20 +97,22 @@ public class BossTests : IDisposable
         Play(1, Guides);
         GameObject.Find("UI Root/TalkingPanel/BtnSkip").SendMessage("OnClick");
         EngineLoop.Run(0.2f);
-        Assert.True(GameObject.Find("UI Root/GuidePanel/Guide1").activeSelf);
+        // Step 1 (the player starts on it) pans the camera to its point, then opens guide 1.
+        Assert.True(L.sceneCamera.needSmoothFollowByGuide && GameGuideManager.isGuiding);
         Assert.Equal(1, LocalDataService.GetPlayerInfo().gameguidestep);
+        EngineLoop.Run(2f);
+        Assert.True(GameObject.Find("UI Root/GuidePanel/Guide1").activeSelf);
         // The sign that step 1 put up closes its guide.
         P.transform.position = new Vector3(1.5f, 0f, 0f);
         EngineLoop.Run(0.2f);
-        Assert.Null(GameObject.Find("UI Root/GuidePanel"));
-        // Step 2 pans the camera to its point first, then opens guide 2, whose button fires and closes it.
+        Assert.True(GameObject.Find("UI Root/GuidePanel") == null && !GameGuideManager.isGuiding);
+        // Guide 2's button fires for the player and closes it.
         P.transform.position = new Vector3(2.5f, 0f, 0f);
         EngineLoop.Run(0.2f);
-        Assert.True(L.sceneCamera.needSmoothFollowByGuide && GameGuideManager.isGuiding);
-        EngineLoop.Run(2f);
         GameObject.Find("UI Root/GuidePanel/Guide2/Fire").SendMessage("OnClick");
         EngineLoop.Run(0.1f);
-        Assert.True(GameObject.Find("UI Root/GuidePanel") == null && !GameGuideManager.isGuiding);
+        Assert.Null(GameObject.Find("UI Root/GuidePanel"));
+        Assert.Equal(7, P.Data.PrimaryWeapon.CurBulletCount);
         Assert.Equal(2, LocalDataService.GetPlayerInfo().gameguidestep);
         // Saved steps don't come back.
         Play(1, Guides);
