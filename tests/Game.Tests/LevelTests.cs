@@ -102,6 +102,10 @@ public class LevelTests : IDisposable
         Assert.Equal(("7", 1), (Text("MainGamePanel/Primary/Count"), Spawned("Bullet1")));
         EngineLoop.Run(4f);
         Assert.Equal(("8", 0), (Text("MainGamePanel/Primary/Count"), Spawned("Bullet1")));
+        Touch(-440, -160, 0.1f, -100f);
+        Touch(510, -210, 0.1f);
+        Transform shot = GameObject.Find("PlayerBulletPool").transform.Cast<Transform>().First(t => t.name == "Bullet1" && t.gameObject.activeSelf);
+        Assert.True(shot.GetComponentInChildren<BulletBase>().transform.position.x < shot.position.x - 1f);
         Touch(510, 120);
         Assert.Equal((2, "30", "weapon2"), (P.Data.PrimaryWeapon.ID, Text("MainGamePanel/Primary/Count"),
             GameObject.Find("UI Root/MainGamePanel/Primary/Icon").GetComponent<UISprite>().spriteName));
@@ -171,10 +175,18 @@ public class LevelTests : IDisposable
         P.Data.Dodge = 0;
         P.TakeDamage(P.Data.MaxHp * 10);
         EngineLoop.Run(1.6f);
+        UIManager.playerInfo.diamond = 10;
+        Click("RebornPopup/BtnDiamond");
+        Click("Gift2Popup/Close");
         Click("RebornPopup/BtnClose", 0.2f);
         Assert.True(!LevelManager.IsWin && L.GameState == Game_State_Enum.S_RealOver);
         Assert.Equal("chapter1", Text("MainGameResultPanel/Defeat/Chapter"));
-        Assert.Equal(80, LocalDataService.GetPlayerInfo().diamond);
+        Assert.Equal(10, LocalDataService.GetPlayerInfo().diamond);
+        foreach (int pack in new[] { 1, 2, 3 })
+        {
+            Click("MainGameResultPanel/Gift" + pack);
+            Click("Gift" + pack + "Popup/Close");
+        }
     }
 
     [Fact]
