@@ -89,7 +89,7 @@ namespace UnityEngine
             Time.frameCount = 0; Time.s_time = Time.s_delta = Time.s_fixedTime = Time.s_levelLoad = 0f;
             Time.unscaledTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
             SceneManagement.SceneManager.s_active = "";
-            Input.Clear();
+            Input.Clear(); Random.InitState(0);
             Resources.UnloadUnusedAssets();
         }
 

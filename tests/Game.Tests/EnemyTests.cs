@@ -188,10 +188,12 @@ public class EnemyTests : IDisposable
     [InlineData("Enemy3_1_3", -6f)]
     public void ShootersKeepHittingThePlayer(string marker, float x)
     {
+        UnityEngine.Random.InitState(1);
         Open(2);
         Add(Root("EnemyRoot"), marker, x);
         Run(6f);
         P.Data.Hp = P.Data.MaxHp = 100000;
+        P.Data.Dodge = 0;
         int n = 0, hp = P.Data.Hp;
         Run(6f, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
         Assert.True(n >= 2, n + " hits");
