@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly Dictionary<string, byte[]> cache = new Dictionary<string, byte[]>();
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         volatile bool done;
+        bool seen;
         float prog;
         byte[] data;
         string err;
@@ -31,7 +32,9 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
+        // The end of a read shows from the poll after the one that first finds it, as Unity updates a
+        // request between frames, so the last progress read before isDone is the final one.
+        public bool isDone { get { if (done && !seen) { seen = true; return false; } return done; } }
         public float progress { get { return prog; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
