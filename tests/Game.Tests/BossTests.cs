@@ -74,27 +74,10 @@ public class BossTests : IDisposable
         Assert.True(LevelManager.IsWin);
     }
 
-    // Guide placeholders as a map holds them: GuideTrigger-<step>, with CameraPos and GuideSign markers on step 1.
-    static void Guides(Transform root)
-    {
-        for (int step = 1; step <= 2; step++)
-        {
-            var t = new GameObject("GuideTrigger-" + step) { tag = "SceneObjectScriptable" }.transform;
-            t.SetParent(root, false);
-            t.localPosition = new Vector3(2.5f * (step - 1), 0f, 0f);
-            for (int i = 0; step == 1 && i < 2; i++)
-            {
-                var m = new GameObject(i == 0 ? "CameraPos" : "GuideSign").transform;
-                m.SetParent(t, false);
-                m.localPosition = new Vector3(i == 0 ? 5f : 1.5f, 1f, 0f);
-            }
-        }
-    }
-
     [Fact]
     public void GuideTriggersOpenTheirGuideOnceAndSaveTheStep()
     {
-        Play(1, Guides);
+        Play(1);
         GameObject.Find("UI Root/TalkingPanel/BtnSkip").SendMessage("OnClick");
         EngineLoop.Run(0.2f);
         // Step 1 (the player starts on it) pans the camera to its point, then opens guide 1.
@@ -115,7 +98,7 @@ public class BossTests : IDisposable
         Assert.Equal(7, P.Data.PrimaryWeapon.CurBulletCount);
         Assert.Equal(2, LocalDataService.GetPlayerInfo().gameguidestep);
         // Saved steps don't come back.
-        Play(1, Guides);
-        Assert.DoesNotContain(EngineLoop.Objects, g => g.GetComponent<GuideTrigger>() != null);
+        Play(1);
+        Assert.Equal(2, EngineLoop.Objects.Count(g => g.GetComponent<GuideTrigger>() != null));
     }
 }

@@ -33,6 +33,14 @@ public class EnemyTests : IDisposable
         UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_customs;
         UIManager.gameData.CurrentLevel = map;
         EngineLoop.OpenScene("scene_map_" + map);
+        Bare();
+    }
+
+    // Turns off what the map's own layout adds to the plain Level.json, so that a test meets only its own placeholders.
+    public static void Bare()
+    {
+        var plain = PrefabLoader.Named("Level").GetComponentsInChildren<Transform>(true).Select(t => t.name).ToList();
+        foreach (Transform t in GameObject.Find("Scene").GetComponentsInChildren<Transform>()) if (!plain.Contains(t.name)) t.gameObject.SetActive(false);
     }
 
     static Transform Add(Transform parent, string name, float x, float y = 0f, string tag = null)

@@ -18,6 +18,9 @@ public class LevelTests : IDisposable
         Screen.SetDisplay(1280, 720);
         Scenes.Register();
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
+        // Past map 1's tutorial.
+        UIManager.playerInfo.gameguidestep = 4;
+        LocalDataService.UpdatePlayerInfo(UIManager.playerInfo);
     }
 
     public void Dispose()

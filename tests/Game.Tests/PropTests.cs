@@ -34,6 +34,7 @@ public class PropTests : IDisposable
         UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
         UIManager.gameData.CurrentLevel = map;
         EngineLoop.OpenScene("scene_map_" + map);
+        EnemyTests.Bare();
         foreach (string p in places) Place(p);
         EngineLoop.Run(0.7f);
         P.Data.Dodge = 0;
