@@ -174,6 +174,7 @@ public class ResourceTests : IDisposable
     {
         Scenes.Register();
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
+        UIManager.playerInfo.gameguidestep = 4;
         UIManager.gameData.CurrentLevel = 1;
         EngineLoop.OpenScene("scene_map_1");
         EngineLoop.Run(0.7f);
