@@ -5,23 +5,11 @@ using UnityEngine;
 using Xunit;
 
 // The boss maps and the tutorial, played on the level builder's scenes.
-public class BossTests : IDisposable
+public class BossTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gameboss-" + Guid.NewGuid().ToString("N"));
-
     public BossTests()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Screen.SetDisplay(1280, 720);
-        Scenes.Register();
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
     }
 
     static PlayerController P { get { return PlayerController.curPlayer; } }
@@ -39,7 +27,7 @@ public class BossTests : IDisposable
         EngineLoop.Run(0.7f);
     }
 
-    static bool Shown(string prefix) { return EngineLoop.Objects.Any(g => g.activeInHierarchy && g.name.StartsWith(prefix)); }
+    static new bool Shown(string prefix) { return EngineLoop.Objects.Any(g => g.activeInHierarchy && g.name.StartsWith(prefix)); }
 
     [Theory]
     [InlineData(4, 5)]

@@ -4,24 +4,19 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class EnemyTests : IDisposable
+public class EnemyTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gameenemy-" + Guid.NewGuid().ToString("N"));
     readonly int errors;
 
     public EnemyTests()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Scenes.Register();
         errors = Debug.errorCount;
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         Assert.Equal(errors, Debug.errorCount);
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
+        base.Dispose();
     }
 
     static PlayerController P { get { return PlayerController.curPlayer; } }

@@ -7,26 +7,14 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // A level as its builder builds it, played through the HUD's touch controls and panels.
-public class LevelTests : IDisposable
+public class LevelTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gamelevel-" + Guid.NewGuid().ToString("N"));
-
     public LevelTests()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Screen.SetDisplay(1280, 720);
-        Scenes.Register();
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
         // Past map 1's tutorial.
         UIManager.playerInfo.gameguidestep = 4;
         LocalDataService.UpdatePlayerInfo(UIManager.playerInfo);
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
     }
 
     static PlayerController P { get { return PlayerController.curPlayer; } }
@@ -43,14 +31,6 @@ public class LevelTests : IDisposable
         if (skip) Click("TalkingPanel/BtnSkip", 0.2f);
     }
 
-    static void Click(string path, float wait = 0.1f)
-    {
-        GameObject go = GameObject.Find("UI Root/" + path);
-        Assert.True(go != null, "no object " + path);
-        go.SendMessage("OnClick");
-        EngineLoop.Run(wait);
-    }
-
     // A finger on the HUD at (x, y) from the screen's centre, held (and moved by dx) for `hold` seconds, then lifted.
     static void Touch(float x, float y, float hold = 0.05f, float dx = 0f)
     {
@@ -62,7 +42,6 @@ public class LevelTests : IDisposable
         EngineLoop.Run(0.05f);
     }
 
-    static string Text(string path) { return GameObject.Find("UI Root/" + path).GetComponent<UILabel>().text; }
     static int Spawned(string name) { return GameObject.Find("PlayerBulletPool").transform.Cast<Transform>().Count(t => t.name == name && t.gameObject.activeSelf); }
 
     // Walks onto the terminal and closes the two dialogues of the win.

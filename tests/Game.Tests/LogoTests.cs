@@ -4,24 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class LogoTests : IDisposable
+public class LogoTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gamelogo-" + Guid.NewGuid().ToString("N"));
-
-    public LogoTests()
-    {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Screen.SetDisplay(1280, 720);
-        Scenes.Register();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
-    }
-
     [Theory]
     [InlineData("low", 769, 433)]
     [InlineData("midium", 897, 505)]

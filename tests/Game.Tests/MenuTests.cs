@@ -4,23 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gamemenu-" + Guid.NewGuid().ToString("N"));
-
-    public MenuTests()
-    {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Scenes.Register();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
-    }
-
     static PlayerInfo Info { get { return LocalDataService.GetPlayerInfo(); } }
 
     static void Open(int tab = 0)
@@ -31,20 +16,6 @@ public class MenuTests : IDisposable
     }
 
     // Clicks the object at the path below "UI Root", as NGUI's UICamera would, and runs a few frames.
-    static void Click(string path, float wait = 0.1f)
-    {
-        GameObject go = GameObject.Find("UI Root/" + path);
-        Assert.True(go != null, "no object " + path);
-        go.SendMessage("OnClick");
-        EngineLoop.Run(wait);
-    }
-
-    static string Text(string path) { return GameObject.Find("UI Root/" + path).GetComponent<UILabel>().text; }
-
-    static bool Shown(string text)
-    {
-        return EngineLoop.Objects.Any(g => g.activeInHierarchy && g.GetComponent<UILabel>() != null && g.GetComponent<UILabel>().text == text);
-    }
 
     static void SetMaterial(int stId, int num)
     {

@@ -6,24 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The map, armory, settings, packs and ads, clicked from the menu that Logo opens.
-public class PanelTests : IDisposable
+public class PanelTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gamepanels-" + Guid.NewGuid().ToString("N"));
-
-    public PanelTests()
-    {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Screen.SetDisplay(1280, 720);
-        Scenes.Register();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
-    }
-
     static PlayerInfo Info { get { return LocalDataService.GetPlayerInfo(); } }
 
     static void Boot(int tab = 0)
@@ -31,19 +15,6 @@ public class PanelTests : IDisposable
         EngineLoop.OpenScene("Logo");
         EngineLoop.Run(4.1f);
         if (tab > 0) Click("CommonPanel/Tab" + tab);
-    }
-
-    static void Click(string path, float wait = 0.1f)
-    {
-        GameObject go = GameObject.Find("UI Root/" + path);
-        Assert.True(go != null, "no object " + path);
-        go.SendMessage("OnClick");
-        EngineLoop.Run(wait);
-    }
-
-    static bool Shown(string text)
-    {
-        return EngineLoop.Objects.Any(g => g.activeInHierarchy && g.GetComponent<UILabel>() != null && g.GetComponent<UILabel>().text == text);
     }
 
     // What the platform does once a purchase or an ad has gone through.

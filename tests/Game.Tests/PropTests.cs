@@ -5,23 +5,11 @@ using UnityEngine;
 using Xunit;
 
 // Turrets, hazards, lifts, bounds, pickups, hostage, helicopter and camera: placeholders that MapManager turns into scene objects in a running level.
-public class PropTests : IDisposable
+public class PropTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gameprops-" + Guid.NewGuid().ToString("N"));
-
     public PropTests()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
-        Screen.SetDisplay(1280, 720);
-        Scenes.Register();
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Directory.Delete(dir, true);
     }
 
     static PlayerController P { get { return PlayerController.curPlayer; } }

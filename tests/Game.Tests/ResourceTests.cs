@@ -7,21 +7,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class ResourceTests : IDisposable
+public class ResourceTests : SceneTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "gameres-" + Guid.NewGuid().ToString("N"));
-
     public ResourceTests()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = dir;
         ResourceLoadManager.Get().Clear();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
 
     [Fact]
