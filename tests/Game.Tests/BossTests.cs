@@ -18,11 +18,8 @@ public class BossTests : SceneTest
     // Opens the map as the map tab does; `place` adds placeholders before the level starts.
     static void Play(int map, Action<Transform> place = null)
     {
-        new GameObject("Audio").AddComponent<GameAudioManager>();
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
-        UIManager.gameData.CurrentLevel = map;
         LevelManager.IsWin = false;
-        EngineLoop.OpenScene("scene_map_" + map);
+        OpenLevel(map);
         place?.Invoke(GameObject.Find("Scene/TriggerRoot").transform);
         EngineLoop.Run(0.7f);
     }

@@ -23,10 +23,7 @@ public class LevelTests : SceneTest
     // Opens map 1 as the map tab does (with the audio manager that Logo leaves), past its opening dialogue.
     static void Play(bool skip = true)
     {
-        new GameObject("Audio").AddComponent<GameAudioManager>();
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
-        UIManager.gameData.CurrentLevel = 1;
-        EngineLoop.OpenScene("scene_map_1");
+        OpenLevel(1);
         EngineLoop.Run(0.7f);
         if (skip) Click("TalkingPanel/BtnSkip", 0.2f);
     }

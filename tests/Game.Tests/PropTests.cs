@@ -18,10 +18,7 @@ public class PropTests : SceneTest
     // Opens a map as the map tab does, adds the placeholders before LevelManager.Start builds the scene, and waits for the game to begin.
     static void Play(int map, params string[] places)
     {
-        new GameObject("Audio").AddComponent<GameAudioManager>();
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
-        UIManager.gameData.CurrentLevel = map;
-        EngineLoop.OpenScene("scene_map_" + map);
+        OpenLevel(map);
         EnemyTests.Bare();
         foreach (string p in places) Place(p);
         EngineLoop.Run(0.7f);

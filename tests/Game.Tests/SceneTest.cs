@@ -23,6 +23,15 @@ public abstract class SceneTest : IDisposable
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
 
+    // Opens the map's level as the map tab does, with the audio manager that Logo leaves; no frame runs yet.
+    protected static void OpenLevel(int map)
+    {
+        new GameObject("Audio").AddComponent<GameAudioManager>();
+        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
+        UIManager.gameData.CurrentLevel = map;
+        EngineLoop.OpenScene("scene_map_" + map);
+    }
+
     // Clicks the object at the path below "UI Root", as NGUI's UICamera would, and runs a few frames.
     protected static void Click(string path, float wait = 0.1f)
     {
