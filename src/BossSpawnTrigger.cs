@@ -83,6 +83,13 @@ public class BossSpawnTrigger : SceneObjectScriptableBase
                 Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(enemyRoot.GetChild(i).name.Split('_')[0]);
                 ee.position = enemyRoot.GetChild(i).position;
 
+                // Special AI 2 needs a spawn point, taken from the marker's first child.
+                if (int.Parse((enemyRoot.GetChild(i).name.Split('_')[1])) == 2)
+                {
+                    ee.GetComponent<EnemyControll>().SetSpawnPoint(enemyRoot.GetChild(i).GetChild(0));
+                }
+                ee.GetComponent<EnemyControll>().Init((Enemy_Speical_AI)int.Parse(enemyRoot.GetChild(i).name.Split('_')[1]), (Enemy_Speical_AI_Type)int.Parse(enemyRoot.GetChild(i).name.Split('_')[2]));
+
                 EnemyGroundAI enemyGroundAI = ee.GetComponent<EnemyGroundAI>();
                 if (enemyGroundAI)
                 {
@@ -96,12 +103,6 @@ public class BossSpawnTrigger : SceneObjectScriptableBase
                     enemyAirAI.m_EnemyAIData.Data.WarningDistanceX *= 10;
                 }
 
-                // Special AI 2 needs a spawn point, taken from the marker's first child.
-                if (int.Parse((enemyRoot.GetChild(i).name.Split('_')[1])) == 2)
-                {
-                    ee.GetComponent<EnemyControll>().SetSpawnPoint(enemyRoot.GetChild(i).GetChild(0));
-                }
-                ee.GetComponent<EnemyControll>().Init((Enemy_Speical_AI)int.Parse(enemyRoot.GetChild(i).name.Split('_')[1]), (Enemy_Speical_AI_Type)int.Parse(enemyRoot.GetChild(i).name.Split('_')[2]));
                 enemyList.Add(ee);
                 yield return new WaitForSeconds(1);
             }

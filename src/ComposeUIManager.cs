@@ -112,6 +112,7 @@ public class ComposeUIManager : GameCtrlBase
         }        
         
         selectedComposeItem = composeItem;
+        selectedComposeItem.UpdateUI();
 
         // Fixed at four slots; a weapon with other than four parts does not fill materialInfoList
         // correctly.

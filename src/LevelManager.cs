@@ -193,6 +193,7 @@ public class LevelManager : MonoBehaviour
         StartTime = Time.time; //对局开始时间
 
         PlayerControllerBase.isShowByUI = false;
+        GameGuideManager.isGuiding = false;
         gameIsBegin = false;
         gameIsOver = false;
         // Both wait timers start at zero, so the first lose or win frame ends at once; they are
@@ -589,8 +590,8 @@ public class LevelManager : MonoBehaviour
         BossAIData bossAIData = go.GetComponent<BossAIData>();
         // Uses a fresh copy of Enemy1's row as a template, so the shared entry keeps its values.
         StEnemy stenemy = LocalDataService.GetStEnemy((int)Enemy_Type_Enum.E_Enemy1);
-        stenemy.hp = stMap.bossHp;
-        stenemy.attackdamage = stMap.bossAttack;
+        stenemy.hp = GetBossHp();
+        stenemy.attackdamage = GetBossAttack();
         bossAIData.Build(stenemy);
         boss = bossAIData;
         go.GetComponent<BossAIBase>().Build(phase, direction);

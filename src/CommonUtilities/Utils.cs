@@ -99,7 +99,7 @@ namespace CommonUtilities
         }
         public static byte[] Decompress(byte[] gzip, int length)
         {
-            Stream stream = null;
+            Stream stream = new ICSharpCode.SharpZipLib.GZip.GZipInputStream(new MemoryStream(gzip, 0, length));
             byte[] buffer = new byte[4096];
             MemoryStream memStream = new MemoryStream();
             int rdLength = 0;

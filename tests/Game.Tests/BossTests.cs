@@ -16,10 +16,10 @@ public class BossTests : SceneTest
     static LevelManager L { get { return LevelManager.Instance; } }
 
     // Opens the map as the map tab does; `place` adds placeholders before the level starts.
-    static void Play(int map, Action<Transform> place = null)
+    static void Play(int map, Action<Transform> place = null, Difficulty_Type_Enum difficulty = Difficulty_Type_Enum.E_Normal)
     {
         LevelManager.IsWin = false;
-        OpenLevel(map);
+        OpenLevel(map, difficulty);
         place?.Invoke(GameObject.Find("Scene/TriggerRoot").transform);
         EngineLoop.Run(0.7f);
     }
@@ -60,6 +60,30 @@ public class BossTests : SceneTest
     }
 
     [Fact]
+    public void OnABossMapThePlayerStandsOnTheArenaFloorAndSwapsWeapons()
+    {
+        Play(4);
+        EngineLoop.Run(0.5f);
+        P.ChangeWeapon();
+        Assert.Equal((RoleState.idle, 2), (P.roleState, P.Data.PrimaryWeapon.ID));
+    }
+
+    [Fact]
+    public void TheBossHpAndAttackGrowWithTheChosenDifficulty()
+    {
+        var seen = new System.Collections.Generic.List<(int, float)>();
+        foreach (Difficulty_Type_Enum d in new[] { Difficulty_Type_Enum.E_Normal, Difficulty_Type_Enum.E_Hell })
+        {
+            Play(4, null, d);
+            P.transform.position = GameObject.Find("Scene/TriggerRoot").transform.GetChild(0).position;
+            EngineLoop.Run(2.1f);
+            seen.Add((L.boss.Data.MaxHp, L.boss.Data.AttackDamage));
+        }
+        // Map 4's bossHp 3000 and bossAttack 60, times 50 and 20 on Hell, times the map's enemy ratios 1.3.
+        Assert.Equal(new[] { (3899, 78f), (195000, 1560f) }, seen);
+    }
+
+    [Fact]
     public void GuideTriggersOpenTheirGuideOnceAndSaveTheStep()
     {
         Play(1);
@@ -85,5 +109,18 @@ public class BossTests : SceneTest
         // Saved steps don't come back.
         Play(1);
         Assert.Equal(2, EngineLoop.Objects.Count(g => g.GetComponent<GuideTrigger>() != null));
+    }
+
+    [Fact]
+    public void RestartingDuringAGuideLeavesTheNewRunsControlsFree()
+    {
+        Play(1);
+        Click("TalkingPanel/BtnSkip", 2.2f);
+        Assert.True(GameObject.Find("UI Root/GuidePanel/Guide1").activeSelf);
+        Click("MainGamePanel/BtnPause");
+        Click("MainGamePanel/Pause/BtnRestart", 3f);
+        Click("TalkingPanel/BtnSkip", 0.2f);
+        P.InputAttack();
+        Assert.Equal(7, P.Data.PrimaryWeapon.CurBulletCount);
     }
 }

@@ -120,6 +120,19 @@ public class HorizonTests
     }
 
     [Fact]
+    public void UtilsDecompressesTheGivenLengthOfAGzip()
+    {
+        var zipped = new MemoryStream();
+        using (var gz = new System.IO.Compression.GZipStream(zipped, System.IO.Compression.CompressionMode.Compress, true))
+        {
+            gz.Write(System.Text.Encoding.UTF8.GetBytes("城市已经沦陷 ok"));
+        }
+        int length = (int)zipped.Length;
+        zipped.Write(new byte[] { 1, 2, 3 });
+        Assert.Equal("城市已经沦陷 ok", Utils.DecompressToStr(zipped.ToArray(), length));
+    }
+
+    [Fact]
     public void EncryptToolRoundTripsDesAndHashesMd5()
     {
         string secret = EncryptTool.Encrypt("coins=100");

@@ -167,6 +167,28 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
+    public void AGunChosenAfterComposingAnotherReadsTheirSharedPartsAfresh()
+    {
+        SetMaterial(13, 2);
+        Open(4);
+        Click("ComposePanel/Type5");
+        Click("ComposePanel/weaponPanel5/weaponGrid5/ComposeItem(Clone)");
+        for (int i = 0; i < 2; i++)
+        {
+            UnityEngine.Random.InitState(0);
+            Click("ComposePanel/Compose", 2.5f);
+            Click("Popup Root/RewardPanel/Ok");
+        }
+        // The M870 shares parts 4, 7 and 10 with the MP5, now used up.
+        Click("ComposePanel/Type1");
+        Click("ComposePanel/weaponPanel1/weaponGrid1/ComposeItem(Clone)");
+        Assert.Equal("材料不足", Text("ComposePanel/weaponPanel1/weaponGrid1/ComposeItem(Clone)/composable"));
+        Click("ComposePanel/Compose");
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Gift3Popup>());
+        Assert.Equal((0, 2), (LocalDataService.GetDyMaterialByStId(4).num, LocalDataService.GetDyMaterialByStId(13).num));
+    }
+
+    [Fact]
     public void EachCharacterIsPreviewedWithItsRoleInfo()
     {
         Open(5);

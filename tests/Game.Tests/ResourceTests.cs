@@ -90,24 +90,23 @@ public class ResourceTests : SceneTest
         Assert.True(sign.enabled && trail.enabled);
     }
 
-    string loaded;
+    string loaded = "";
 
     void OnSceneLoaded(string name, int errno)
     {
-        loaded = name + errno;
+        loaded += name + errno;
     }
 
     [Fact]
-    public void SceneBundleMgrLoadsASceneFromItsBundleAndCallsItsListener()
+    public void SceneBundleMgrLoadsASceneFromItsBundleAndCallsItsListenerOnce()
     {
         Scenes.Register();
         SceneBundleMgr mgr = new SceneBundleMgr(Singleton<ResMgr>.Get());
-        Action<Scene, LoadSceneMode> onLoaded = (s, m) => mgr.OnLevelLoaded();
-        SceneManager.sceneLoaded += onLoaded;
         mgr.GetScene("Logo", new SceneLoadListener(this, "OnSceneLoaded"));
-        Assert.Null(loaded);
+        Assert.Equal("", loaded);
         EngineLoop.Step(0.02f);
-        SceneManager.sceneLoaded -= onLoaded;
+        SceneManager.LoadScene("Logo");
+        EngineLoop.Step(0.02f);
         Assert.Equal("Logo", SceneManager.GetActiveScene().name);
         Assert.Equal("Logo0", loaded);
     }

@@ -24,10 +24,11 @@ public abstract class SceneTest : IDisposable
     }
 
     // Opens the map's level as the map tab does, with the audio manager that Logo leaves; no frame runs yet.
-    protected static void OpenLevel(int map)
+    protected static void OpenLevel(int map, Difficulty_Type_Enum difficulty = Difficulty_Type_Enum.E_Normal)
     {
         new GameObject("Audio").AddComponent<GameAudioManager>();
         UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_endless;
+        UIManager.gameData.Difficulty = difficulty;
         UIManager.gameData.CurrentLevel = map;
         EngineLoop.OpenScene("scene_map_" + map);
     }

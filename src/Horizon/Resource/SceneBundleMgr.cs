@@ -37,6 +37,7 @@ namespace Horizon.Resource {
 
 		public SceneBundleMgr(ResMgr owner) {
 			this.owner = owner;
+			SceneManager.sceneLoaded += (scene, mode) => OnLevelLoaded();
 		}
 
 		public void Start() {
