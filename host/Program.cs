@@ -41,7 +41,7 @@ public static class Program
             case "click":
             case "press":
             case "release":
-                GameObject go = GameObject.Find(arg);
+                GameObject go = Scenes.Find(arg);
                 if (go == null) { Console.WriteLine("no object " + arg); return true; }
                 if (cmd == "click") go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 else go.SendMessage("OnPress", cmd == "press", SendMessageOptions.DontRequireReceiver);

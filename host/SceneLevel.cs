@@ -6,9 +6,18 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // The pools' prefabs (Assets/Prefabs) that the code spawns by name but never adds itself.
+    // The pools' prefabs (Assets/Prefabs) that the code spawns by name but never adds itself: the player's effects; the enemies
+    // LevelManager doesn't load, their bullets, effects and ropes, and the bosses' skills, warnings and effects.
     public static readonly List<string> playerPoolPrefabs = new List<string> { "Effect_PlayerFire", "Grenade", "GrenadeExplosion", "Effect_ReBorn", "DamageLabel" };
-    public static readonly List<string> enemyPoolPrefabs = new List<string> { "Effect_Explosion", "Effect_AddHp" };
+    public static readonly List<string> enemyPoolPrefabs = new List<string> { "Effect_Explosion", "Effect_AddHp",
+        "New/Enemy/Enemy10", "New/Enemy/Enemy15", "New/Enemy/Enemy16", "New/Enemy/Enemy17", "New/Enemy/Enemy18", "New/Enemy/Enemy19",
+        "Enemy1Bullet", "Enemy3Bullet", "Enemy6Bullet", "Enemy7Bullet", "Enemy8Bullet1", "Enemy8Bullet2", "Enemy8Bullet3", "Enemy10Bullet", "Enemy11Bullet", "Enemy12Bullet",
+        "Enemy13Bullet1", "Enemy13Bullet2", "Enemy13Bullet3", "Enemy14Bullet1", "Enemy14Bullet2", "Enemy14Bullet3", "Enemy17Bullet1", "Enemy17Bullet2",
+        "Effect_EnemyHit", "Effect_EnemyHit1", "Effect_EnemyHit2", "Effect_EnemyHit3", "Effect_EnemySlash", "Effect_EnemyDead", "Rope",
+        "BossSkillAreaWarning", "BossSkillWarning", "Boss5ShowUp1", "Boss5ShowUp2", "Boss5Skill1", "Boss5Skill2", "Boss5Skill3", "Boss5Skill4",
+        "Boss6Skill1", "Boss6Skill2", "Boss6Skill1Explison", "Boss6Skill2Explison", "Boss7Skill1", "Boss7Skill2", "Boss7Skill2Explison", "Boss7Skill3", "Boss7Skill4",
+        "Boss8Skill1", "Boss8Skill1Explosion", "Boss8Skill2", "Boss8Skill3Charge", "Boss8Skill3", "Boss8Skill3Explosion", "Boss8Skill4",
+        "Boss9ShowUp", "Boss9Skill1", "Boss9Skill1Charge", "Boss9Skill1Explosion", "Boss9Skill2", "Boss9Skill2Charge", "Boss9Skill2Explosion", "Boss9Skill3", "Boss9Skill4" };
 
     // The placeholders come from Assets/Prefabs/Level<id>.json if there is one, else the shared Level.json.
     [Scene("scene_map_1", "scene_map_2", "scene_map_3", "scene_map_4", "scene_map_5", "scene_map_6", "scene_map_7", "scene_map_8",
@@ -35,14 +44,6 @@ public static partial class Scenes
         string layout = File.Exists(Path.Combine(Application.dataPath, "Prefabs", "Level" + id + ".json")) ? "Level" + id : "Level";
         var scene = Object.Instantiate(PrefabLoader.Named(layout));
         scene.name = "Scene";
-        // A dialogue of the map's position 2 is met on the way (TalkingTrigger-<first id>-<last id>).
-        List<StTalking> talks = LocalDataService.GetStTalkingsByMapIdAndPosition(id, 2);
-        if (talks.Count > 0)
-        {
-            var t = new GameObject("TalkingTrigger-" + talks[0].id + "-" + talks[talks.Count - 1].id) { tag = "SceneObjectScriptable" };
-            t.transform.SetParent(scene.transform.Find("TriggerRoot"), false);
-            t.transform.localPosition = new Vector3(4f, 0f, 0f);
-        }
         new GameObject("FontCreate").AddComponent<FontCreate>();
         var level = new GameObject("LevelManager");
         level.AddComponent<BuffManager>();

@@ -45,10 +45,29 @@ public static partial class Scenes
         foreach (Action<TextWriter> p in printers) p(w);
     }
 
-    // A path from the root, as GameObject.Find takes it.
-    public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+    // A path from the root, as Find takes it: the second and later siblings of one name are Name#2, Name#3, ...
+    public static string PathOf(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int n = t.parent.Cast<Transform>().TakeWhile(c => c != t).Count(c => c.name == t.name) + 1;
+        return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
+    }
 
-    // Logo: the splash, with the audio manager and the billing bridge that live on through the game.
+    // The active object at a path that PathOf prints; one without # is GameObject.Find's.
+    public static GameObject Find(string path)
+    {
+        if (!path.Contains('#')) return GameObject.Find(path);
+        string[] p = path.Split('/');
+        Transform t = EngineLoop.Objects.FirstOrDefault(g => g.transform.parent == null && g.name == p[0] && g.activeSelf)?.transform;
+        for (int i = 1; t != null && i < p.Length; i++)
+        {
+            string[] s = p[i].Split('#');
+            t = t.Cast<Transform>().Where(c => c.name == s[0]).Skip(s.Length > 1 ? int.Parse(s[1]) - 1 : 0).FirstOrDefault();
+        }
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
+
+    // Logo: the splash, with the audio manager, the billing bridge and the quit keys that live on through the game.
     [Scene("Logo")]
     static void Logo()
     {
@@ -56,5 +75,6 @@ public static partial class Scenes
         go.AddComponent<Logo>();
         go.AddComponent<GameAudioManager>();
         go.AddComponent<PurchaseManager>();
+        go.AddComponent<Exit>();
     }
 }
