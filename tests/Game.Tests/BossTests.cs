@@ -7,14 +7,6 @@ using Xunit;
 // The boss maps and the tutorial, played on the level builder's scenes.
 public class BossTests : SceneTest
 {
-    public BossTests()
-    {
-        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
-    }
-
-    static PlayerController P { get { return PlayerController.curPlayer; } }
-    static LevelManager L { get { return LevelManager.Instance; } }
-
     // Opens the map as the map tab does; `place` adds placeholders before the level starts.
     static void Play(int map, Action<Transform> place = null)
     {

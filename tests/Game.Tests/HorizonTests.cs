@@ -94,7 +94,8 @@ public class HorizonTests
     [Fact]
     public void OptionsKeepValuesThroughSecurePrefs()
     {
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        Application.persistentDataPath = dir;
         bool changed = false;
         Options.SettingsChanged += () => changed = true;
         Options.Music = 0.25f;
@@ -103,6 +104,7 @@ public class HorizonTests
         Assert.Equal(0.25f, Options.Music);
         Assert.True(Options.UseImperial);
         Assert.Equal(1f, Options.SFX);
+        Directory.Delete(dir, true);
     }
 
     [Fact]

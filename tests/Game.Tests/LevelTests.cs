@@ -11,14 +11,10 @@ public class LevelTests : SceneTest
 {
     public LevelTests()
     {
-        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
         // Past map 1's tutorial.
         UIManager.playerInfo.gameguidestep = 4;
         LocalDataService.UpdatePlayerInfo(UIManager.playerInfo);
     }
-
-    static PlayerController P { get { return PlayerController.curPlayer; } }
-    static LevelManager L { get { return LevelManager.Instance; } }
 
     // Opens map 1 as the map tab does (with the audio manager that Logo leaves), past its opening dialogue.
     static void Play(bool skip = true)

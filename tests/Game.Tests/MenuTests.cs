@@ -6,16 +6,12 @@ using Xunit;
 
 public class MenuTests : SceneTest
 {
-    static PlayerInfo Info { get { return LocalDataService.GetPlayerInfo(); } }
-
     static void Open(int tab = 0)
     {
         EngineLoop.OpenScene("scene_ui");
         EngineLoop.Run(0.1f);
         if (tab > 0) Click("CommonPanel/Tab" + tab);
     }
-
-    // Clicks the object at the path below "UI Root", as NGUI's UICamera would, and runs a few frames.
 
     static void SetMaterial(int stId, int num)
     {

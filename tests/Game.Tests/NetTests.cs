@@ -70,7 +70,7 @@ public class NetTests
     [Theory]
     [InlineData(DownloadTaskType.HttpDownload, "Http Download Task Exception")]
     [InlineData(DownloadTaskType.WWWDownlad, "404 Not Found")]
-    public async Task EachTaskKind_DownloadsFile_AndReportsMissingFileAfterRetries(DownloadTaskType type, string error)
+    public async Task EachTaskKindDownloadsAFileAndReportsAMissingFileAfterItsRetries(DownloadTaskType type, string error)
     {
         using FileServer srv = new FileServer();
         DownloadMgr mgr = StartMgr(srv, type);
@@ -89,7 +89,7 @@ public class NetTests
     }
 
     [Fact]
-    public async Task WWWTask_WithUrl_ReportsProgressUpToOne()
+    public async Task AWWWTaskWithAUrlReportsProgressUpToOne()
     {
         using FileServer srv = new FileServer();
         DownloadMgr mgr = StartMgr(srv, DownloadTaskType.WWWDownlad);
@@ -104,7 +104,7 @@ public class NetTests
     }
 
     [Fact]
-    public async Task Shutdown_CancelsRunningHttpTask()
+    public async Task ShutdownCancelsARunningHttpTask()
     {
         using FileServer srv = new FileServer();
         DownloadMgr mgr = StartMgr(srv, DownloadTaskType.HttpDownload);
@@ -116,7 +116,7 @@ public class NetTests
     }
 
     [Fact]
-    public async Task SimpleDownloader_DownloadsFullUrl()
+    public async Task SimpleDownloaderDownloadsAFullUrl()
     {
         using FileServer srv = new FileServer();
         DownloadStatus st = null;

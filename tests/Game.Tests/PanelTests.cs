@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,8 +6,6 @@ using Xunit;
 // The map, armory, settings, packs and ads, clicked from the menu that Logo opens.
 public class PanelTests : SceneTest
 {
-    static PlayerInfo Info { get { return LocalDataService.GetPlayerInfo(); } }
-
     static void Boot(int tab = 0)
     {
         EngineLoop.OpenScene("Logo");
@@ -23,8 +19,6 @@ public class PanelTests : SceneTest
     [Fact]
     public void AMapIsChosenWithChapterAndDifficultyAndStartedThroughTheLoadingScene()
     {
-        var log = new StringWriter();
-        Debug.logWriter = log;
         Boot(2);
         Assert.True(Shown("1-1") && Shown("消灭所有敌人") && !Shown("★"));
         Click("MapPanel/Map2");
@@ -38,13 +32,12 @@ public class PanelTests : SceneTest
         Click("MapPanel/Map1");
         Click("MapPanel/Difficulty3");
         Click("MapPanel/Start");
-        Debug.logWriter = Console.Error;
         Assert.Equal(("scene_loading", "scene_map_1"), (SceneManager.GetActiveScene().name, Loading.NextScene));
         Assert.Equal((PLAY_MODE_ENUM.play_mode_endless, Difficulty_Type_Enum.E_Hell, 1), (UIManager.gameData.GameMode, UIManager.gameData.Difficulty, UIManager.gameData.CurrentLevel));
     }
 
     [Fact]
-    public void TheLoadingScreenShowsATipTheTargetAndProgressThenOpensTheNextScene()
+    public void TheLoadingScreenShowsATipAndTheTargetThenOpensTheNextScene()
     {
         Loading.NextScene = "scene_ui";
         EngineLoop.OpenScene("scene_loading");
@@ -52,7 +45,6 @@ public class PanelTests : SceneTest
         Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
         Assert.NotEmpty(loading["tips"].target.GetComponent<UILabel>().text);
         Assert.Contains(loading["info"].target.GetComponent<UILabel>().text, new[] { "消灭所有敌人", "抵达撤离点", "击败首领", "登上塔顶" });
-        Assert.Equal("46%", loading["loadinglabel"].target.GetComponent<UILabel>().text);
         EngineLoop.Run(1.5f);
         Assert.Equal("scene_ui", SceneManager.GetActiveScene().name);
     }

@@ -100,7 +100,6 @@ public class ResourceTests : SceneTest
     [Fact]
     public void SceneBundleMgrLoadsASceneFromItsBundleAndCallsItsListener()
     {
-        Scenes.Register();
         SceneBundleMgr mgr = new SceneBundleMgr(Singleton<ResMgr>.Get());
         Action<Scene, LoadSceneMode> onLoaded = (s, m) => mgr.OnLevelLoaded();
         SceneManager.sceneLoaded += onLoaded;
@@ -130,7 +129,6 @@ public class ResourceTests : SceneTest
         PlayerInfo info = LocalDataService.GetPlayerInfo();
         info.music = false;
         LocalDataService.UpdatePlayerInfo(info);
-        Scenes.Register();
         EngineLoop.OpenScene("Logo");
         UIManager.playerInfo = LocalDataService.GetPlayerInfo();
         GameAudioManager.PlayAudio("attack1");
@@ -162,8 +160,6 @@ public class ResourceTests : SceneTest
     [Fact]
     public void FxManagerSpawnsPoolsAndRemovesSkillEffectsThatHitOnTheirCooldown()
     {
-        Scenes.Register();
-        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
         UIManager.playerInfo.gameguidestep = 4;
         UIManager.gameData.CurrentLevel = 1;
         EngineLoop.OpenScene("scene_map_1");

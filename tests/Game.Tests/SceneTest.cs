@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The base of the tests that build scenes: each test gets a fresh engine, save folder and screen.
+// The base of the tests that build scenes: each test gets a fresh engine, save folder, screen and player info.
 public abstract class SceneTest : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
@@ -15,6 +15,7 @@ public abstract class SceneTest : IDisposable
         Application.persistentDataPath = dir;
         Screen.SetDisplay(1280, 720);
         Scenes.Register();
+        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
     }
 
     public virtual void Dispose()
@@ -22,6 +23,10 @@ public abstract class SceneTest : IDisposable
         EngineLoop.Reset();
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
+
+    protected static PlayerController P { get { return PlayerController.curPlayer; } }
+    protected static LevelManager L { get { return LevelManager.Instance; } }
+    protected static PlayerInfo Info { get { return LocalDataService.GetPlayerInfo(); } }
 
     // Opens the map's level as the map tab does, with the audio manager that Logo leaves; no frame runs yet.
     protected static void OpenLevel(int map)
