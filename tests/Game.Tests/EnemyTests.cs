@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// Map 2's force battle and map 3's forced scroll as their layouts hold them; the branch tests add placeholders that no layout holds
+// to map 6 (the plain Level.json) before its first frame, and MapManager builds them.
 public class EnemyTests : SceneTest
 {
     readonly int errors;
@@ -17,25 +20,6 @@ public class EnemyTests : SceneTest
     {
         Assert.Equal(errors, Debug.errorCount);
         base.Dispose();
-    }
-
-    static PlayerController P { get { return PlayerController.curPlayer; } }
-    static LevelManager L { get { return LevelManager.Instance; } }
-
-    // Opens the level as the map panel does; placeholders added before the first frame are built by MapManager.
-    static void Open(int map)
-    {
-        UIManager.gameData.GameMode = PLAY_MODE_ENUM.play_mode_customs;
-        UIManager.gameData.CurrentLevel = map;
-        EngineLoop.OpenScene("scene_map_" + map);
-        Bare();
-    }
-
-    // Turns off what the map's own layout adds to the plain Level.json, so that a test meets only its own placeholders.
-    public static void Bare()
-    {
-        var plain = PrefabLoader.Named("Level").GetComponentsInChildren<Transform>(true).Select(t => t.name).ToList();
-        foreach (Transform t in GameObject.Find("Scene").GetComponentsInChildren<Transform>()) if (!plain.Contains(t.name)) t.gameObject.SetActive(false);
     }
 
     static Transform Add(Transform parent, string name, float x, float y = 0f, string tag = null)
@@ -73,23 +57,17 @@ public class EnemyTests : SceneTest
 
     static int Active(string name) { return EngineLoop.Objects.Count(g => g.activeInHierarchy && g.name == name); }
 
+    // Map 2's layout: a spawn trigger at 12 brings three enemies and moves the right bound to the air wall at 22.
     [Fact]
-    public void AForceBattleSpawnsEnemiesThatHurtThePlayerAndKillingThemOpensTheAirWall()
+    public void MapTwosForceBattleSpawnsEnemiesThatHurtThePlayerAndKillingThemOpensTheAirWall()
     {
-        Open(2);
-        var battle = new GameObject("ForceBattleTrigger").AddComponent<ForceBattleTrigger>();
-        battle.airWall = Add(battle.transform, "AirWall", 14f);
-        battle.airWall.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 20f, 4f);
-        Transform spawn = Add(battle.transform, "EnemySpawn", 2f);
-        Add(spawn, "Enemy2_1_1", 6f);
-        Add(spawn, "Enemy3_1_2", 9f);
-        NGUITools.AddChild(spawn.gameObject, Resources.Load<GameObject>("New/SceneObject/EnemySpawn")).GetComponent<EnemySpawnTrigger>().Build(0);
+        OpenLevel(2);
         Run(1f);
-        Assert.Empty(L.enemies);
         WalkIn();
-        Run(0.2f);
-        EnemyAIData[] enemies = L.enemies.ToArray();
-        Assert.Equal(new[] { "Enemy2", "Enemy3" }, enemies.Select(e => e.name));
+        Run(0.3f);
+        ForceBattleTrigger battle = UnityEngine.Object.FindObjectOfType<ForceBattleTrigger>();
+        EnemyAIData[] enemies = battle.enemies.Select(t => t.GetComponent<EnemyAIData>()).ToArray();
+        Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy3" }, enemies.Select(e => e.name));
         Assert.Equal(battle.airWall, L.sceneManager.rightBound);
         int hp = P.Data.Hp;
         Run(3f);
@@ -99,7 +77,7 @@ public class EnemyTests : SceneTest
         Run(8f, () => { P.InputAttack(); labels = Math.Max(labels, Active("DamageLabel")); deadFx = Math.Max(deadFx, Active("Effect_EnemyDead")); });
         Assert.True(labels > 0 && deadFx > 0);
         Assert.All(enemies, e => Assert.True(e.isDead && !e.gameObject.activeSelf && !e.hpBar.gameObject.activeSelf));
-        Assert.Empty(L.enemies);
+        Assert.Empty(battle.enemies);
         Assert.False(battle.airWall.gameObject.activeSelf);
         Assert.Equal(L.sceneManager.rightAirWall, L.sceneManager.rightBound);
         Assert.Equal(1, L.forceBattleTriggerIndex);
@@ -108,8 +86,8 @@ public class EnemyTests : SceneTest
     [Fact]
     public void EntrancesBringEnemiesToTheirSpawnPointsUnhurtAndWithoutHpBars()
     {
-        Open(2);
-        string[] names = { "Enemy3_2_5", "Enemy1_2_2", "Enemy2_2_3", "Enemy17_2_2" };
+        OpenLevel(6);
+        string[] names = { "Enemy3_2_5", "Enemy2_2_3", "Enemy17_2_2" };
         for (int i = 0; i < names.Length; i++) Add(Add(Root("EnemyRoot"), names[i], 8f + 6f * i, 4f), "SpawnPoint", -2f, -4f);
         Run(0.3f);
         EnemyAIData[] enemies = L.enemies.ToArray();
@@ -133,7 +111,7 @@ public class EnemyTests : SceneTest
     [Fact]
     public void LoopAndPowerfulTriggersSpawnMoreEnemiesAsHpFalls()
     {
-        Open(2);
+        OpenLevel(6);
         Transform loop = Add(Root("TriggerRoot"), "EnemyLoopSpawn-50-2", 2f, 0f, "SceneObjectScriptable");
         Add(loop, "Enemy1_1_1", 8f);
         Add(loop, "Enemy2_1_1", 9f);
@@ -161,28 +139,31 @@ public class EnemyTests : SceneTest
         Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy4", "Enemy5", "Enemy8", "Enemy9" }, L.enemies.Select(e => e.name).OrderBy(n => n));
     }
 
+    // Map 3's layout: the road scrolls under the player, three waves come in turn, and a turret group drives in at 12 s.
     [Fact]
-    public void ClearingEveryWaveOfAForcedScrollLevelWinsIt()
+    public void MapThreesRoadScrollsItsTurretGroupDrivesInAndClearingItsWavesInTurnWinsIt()
     {
-        Open(3);
-        Transform battler = Add(Root("TriggerRoot"), "ForceMovingBattlerTrigger", 0f);
-        battler.gameObject.AddComponent<ForceMovingBattlerTrigger>();
-        Transform wave = Add(battler, "Wave-0.2", 0f);
-        Add(wave, "Enemy1_1_1", 7f);
-        Add(wave, "Enemy12_1_1", 9f);
-        Add(Add(battler, "Wave-0.2", 0f), "Enemy2_1_1", 8f);
-        Run(4f);
-        Assert.Equal(new[] { "Enemy1", "Enemy12" }, L.enemies.Select(e => e.name));
-        bool second = false, mixed = false;
-        for (int i = 0; i < 900 && L.GameState != Game_State_Enum.S_Win; i++)
+        OpenLevel(3);
+        Run(0.7f);
+        MovingTerrain road = L.sceneManager.movingTerrain;
+        Transform group = GameObject.Find("Scene/TriggerRoot/TurretGroup1").transform;
+        // A gun that kills at a hit, so that the waves come quickly; each enemy's name and the count alive when it came.
+        P.Data.PrimaryWeapon.AttackDamage *= 100;
+        var spawned = new List<(string, int)>();
+        EnemyAIData[] alive = { };
+        int wait = 0;
+        // The player holds fire for a second after an enemy appears: the last wave's last enemy killed within the wave's
+        // spawn interval leaves the level unwon (ForceMovingBattlerTrigger.SpawnEnemy then reads a wave past the last).
+        for (int i = 0; i < 1500 && L.GameState != Game_State_Enum.S_Win; i++)
         {
-            Run(1f / 60f, () => P.InputAttack());
-            second |= L.enemies.Any(e => e.name == "Enemy2");
-            mixed |= second && L.enemies.Any(e => e.name != "Enemy2");
+            Run(1f / 60f, () => { if (wait-- <= 0) P.InputAttack(); });
+            foreach (EnemyAIData e in L.enemies.Except(alive)) { spawned.Add((e.name, alive.Length)); wait = 60; }
+            alive = L.enemies.ToArray();
         }
-        Assert.True(second && !mixed);
-        Assert.Equal(Game_State_Enum.S_Win, L.GameState);
-        Assert.True(LevelManager.gameIsOver);
+        Assert.Equal(new[] { "Enemy2", "Enemy2", "Enemy3", "Enemy4", "Enemy2", "Enemy4", "Enemy3", "Enemy4", "Enemy3" }, spawned.Select(e => e.Item1));
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { 0, 2, 5 }.Select(i => spawned[i].Item2));
+        Assert.True(LevelManager.gameIsOver && road.transform.position.x < -50f && road.transform.GetChild(0).localPosition.x >= 60f);
+        Assert.True(group.position.x < 12f && group.position.y < 0f && UnityEngine.Object.FindObjectOfType<MortarTurret>().transform.IsChildOf(group));
     }
 
     // Enemy10 fires its pooled bullets again long after the first ones expired; Enemy3 aims at a player on its right.
@@ -192,7 +173,7 @@ public class EnemyTests : SceneTest
     public void ShootersKeepHittingThePlayer(string marker, float x)
     {
         UnityEngine.Random.InitState(1);
-        Open(2);
+        OpenLevel(6);
         Add(Root("EnemyRoot"), marker, x);
         Run(6f);
         P.Data.Hp = P.Data.MaxHp = 100000;

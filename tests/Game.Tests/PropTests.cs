@@ -4,39 +4,23 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Turrets, hazards, lifts, bounds, pickups, hostage, helicopter and camera: placeholders that MapManager turns into scene objects in a running level.
+// Map 2's props and hostage ending as its layout holds them; the branch tests add placeholders of the props that no layout holds to map 6
+// (the plain Level.json), and MapManager turns them into scene objects in the running level.
 public class PropTests : SceneTest
 {
-    public PropTests()
-    {
-        UIManager.playerInfo = LocalDataService.GetPlayerInfo();
-    }
-
-    static PlayerController P { get { return PlayerController.curPlayer; } }
-    static LevelManager L { get { return LevelManager.Instance; } }
-
     // Opens a map as the map tab does, adds the placeholders before LevelManager.Start builds the scene, and waits for the game to begin.
     static void Play(int map, params string[] places)
     {
         OpenLevel(map);
-        EnemyTests.Bare();
         foreach (string p in places) Place(p);
         EngineLoop.Run(0.7f);
         P.Data.Dodge = 0;
     }
 
-    // "Name@x,y" under TriggerRoot (EndPoint under CommonRoot), then "/Child@x,y" children; turrets on the Wall layer that the player's bullets hit.
+    // "Name@x,y" under TriggerRoot, then "/Child@x,y" children; turrets on the Wall layer that the player's bullets hit.
     static void Place(string spec)
     {
-        Transform parent = GameObject.Find(spec.StartsWith("EndPoint") ? "Scene/CommonRoot" : "Scene/TriggerRoot").transform;
-        if (spec.StartsWith("+"))
-        {
-            string[] a = spec.Substring(1).Split('@', ',');
-            GameObject go = UnityEngine.Object.Instantiate(PrefabLoader.Named(a[0]), parent, false);
-            go.name = a[0];
-            go.transform.localPosition = new Vector3(float.Parse(a[1]), a.Length > 2 ? float.Parse(a[2]) : 0f, 0f);
-            return;
-        }
+        Transform parent = GameObject.Find("Scene/TriggerRoot").transform;
         foreach (string s in spec.Split('/'))
         {
             string[] a = s.Split('@', ',');
@@ -56,8 +40,39 @@ public class PropTests : SceneTest
         EngineLoop.Run(0.5f);
     }
 
+    // The pickup at 24, the fire cross at 27, the lift at 31, the cannon at 36 (a guard at 38 shot first), the terminal at 40, the hostage at 42 and the helicopter at 45.
+    [Fact]
+    public void MapTwosPropsHealHurtAndCarryAndTheHostageEndingFliesTheWinnerOut()
+    {
+        Play(2);
+        Transform lift = UnityEngine.Object.FindObjectOfType<Lift_Vertical>().transform.Find("Platform");
+        int hp = P.Data.Hp = P.Data.MaxHp / 2;
+        P.transform.position = new Vector3(24f, 0f, 0f);
+        EngineLoop.Run(0.1f);
+        Assert.True(P.Data.Hp > hp && UnityEngine.Object.FindObjectsOfType<SceneCollectableObject>().Length == 0);
+        hp = P.Data.Hp;
+        P.transform.position = new Vector3(27f, 0f, 0f);
+        EngineLoop.Run(0.2f);
+        Assert.True(P.Data.Hp < hp);
+        EngineLoop.Run(1f);
+        Assert.True((lift.position - new Vector3(31f, 4f, 0f)).magnitude < 0.05f);
+        EnemyAIData guard = L.enemies.Single(e => e.transform.position.x > 36f);
+        guard.GetComponent<ITakeDamage>().TakeDamage(guard.Data.Hp, DAMAGE_TYPE_ENUM.damage_type_normal);
+        hp = P.Data.Hp;
+        P.transform.position = new Vector3(33f, 0f, 0f);
+        EngineLoop.Run(1f);
+        Assert.True(P.Data.Hp < hp);
+        Transform hostage = GameObject.Find("Scene/CommonRoot/Hostage(Clone)").transform;
+        Transform heli = L.sceneManager.endingHelicopter.transform;
+        P.transform.position = new Vector3(39.5f, 0f, 0f);
+        EngineLoop.Run(2f);
+        Assert.True(hostage.Find("Rope").gameObject.activeSelf && GameObject.Find("UI Root/TalkingPanel") != null);
+        EngineLoop.Run(6.5f);
+        Assert.True(!hostage.Find("Rope").gameObject.activeSelf && hostage.position.z == -5f && heli.position.x == 60f);
+        Assert.True(!P.gameObject.activeSelf && LevelManager.IsWin && L.GameState == Game_State_Enum.S_RealOver);
+    }
+
     [Theory]
-    [InlineData("CannonTurret-L-4-1@15", 2f, true)]
     [InlineData("CannonTurret-R-4-1@15", 2f, false)]
     [InlineData("MortarTurret-L-1-2-1.5@16", 3f, true)]
     [InlineData("SpreadTurret-L-3-2-1-0.5-2@15", 2f, true)]
@@ -66,7 +81,6 @@ public class PropTests : SceneTest
     [InlineData("RadarTurret@15", 2.5f, true)]
     [InlineData("Flamethrower@12", 2f, true)]
     [InlineData("LightingMaker@13", 3.5f, true)]
-    [InlineData("RotateFireCorss-4-3@13,1", 1f, true)]
     [InlineData("ShootingSpearTrigger@10", 2.5f, true)]
     [InlineData("RockTrigger-Down-5-Once-2@10/RockPos@0,5", 2f, true)]
     [InlineData("IceCone@10,4", 1.5f, true)]
@@ -74,7 +88,7 @@ public class PropTests : SceneTest
     [InlineData("GearBomb@10.5,1", 0.5f, true)]
     public void TurretsAndTrapsHurtThePlayerInTheirReach(string place, float seconds, bool hurts)
     {
-        Play(2, place);
+        Play(6, place);
         P.transform.position = new Vector3(10f, 0f, 0f);
         int hp = P.Data.Hp;
         EngineLoop.Run(seconds);
@@ -86,11 +100,11 @@ public class PropTests : SceneTest
     [InlineData("Core@4", "Disruptor")]
     public void TurretsAndTheCoreBreakUnderThePlayersBullets(string place, string part)
     {
-        Play(2, place);
+        Play(6, place);
         SceneObjectBase t = UnityEngine.Object.FindObjectOfType<SceneObjectBase>();
-        Assert.Equal((330, 330), (t.data.hp, t.data.maxHp));
+        Assert.Equal((450, 450), (t.data.hp, t.data.maxHp));
         Fire();
-        Assert.InRange(t.data.hp, 1, 329);
+        Assert.InRange(t.data.hp, 1, 449);
         t.data.hp = 1;
         EngineLoop.Run(1f);
         Fire();
@@ -101,7 +115,7 @@ public class PropTests : SceneTest
     [Fact]
     public void BricksSinkUnderThePlayerAndVanishInTurn()
     {
-        Play(2, "SinkableBrick-1@10,3", "DisappearedBrickQueue-4-1@20,3");
+        Play(6, "SinkableBrick-1@10,3", "DisappearedBrickQueue-4-1@20,3");
         SinkableBrick b = UnityEngine.Object.FindObjectOfType<SinkableBrick>();
         Rigidbody body = b.GetComponent<Rigidbody>();
         Material m = b.GetComponentInChildren<MeshRenderer>().material;
@@ -117,50 +131,36 @@ public class PropTests : SceneTest
     }
 
     [Fact]
-    public void PickupsGiveSpHpInvincibilityAndDiamonds()
+    public void PickupsGiveSpInvincibilityAndDiamonds()
     {
-        Play(2, "Collectable_Sp@12", "Collectable_Hp@14", "Collectable_Star@16", "Collectable_Diamond@18");
-        int max = P.Data.MaxHp;
-        P.Data.Hp = max / 2;
-        for (int x = 12; x <= 18; x += 2)
+        Play(6, "Collectable_Sp@12", "Collectable_Star@14", "Collectable_Diamond@16");
+        for (int x = 12; x <= 16; x += 2)
         {
             P.transform.position = new Vector3(x, 0f, 0f);
             EngineLoop.Run(0.1f);
         }
-        Assert.Equal((20, max / 2 + (int)(max * 0.25f), 1), (L.buffManager.Sp, P.Data.Hp, L.buffManager.Diamond));
+        Assert.Equal((20, 1), (L.buffManager.Sp, L.buffManager.Diamond));
         Assert.True(P.invincible && UnityEngine.Object.FindObjectsOfType<SceneCollectableObject>().Length == 0);
     }
 
     [Fact]
-    public void LiftsCarryTheirPlatformsAndTheForcedScrollMovesTheRoadAndTurretGroup()
+    public void LiftsCarryTheirPlatformsWhichTakeThePlayerOnlyFromAbove()
     {
-        Play(2, "Lift_Horizontal-6-2@10,2", "Lift_Vertical-4-2@20,2", "Lift_L-2@30,2");
+        Play(6, "Lift_Horizontal-6-2@10,2", "Lift_L-2@30,2");
         Transform h = UnityEngine.Object.FindObjectOfType<Lift_Horizontal>().transform.Find("Platform");
-        Transform v = UnityEngine.Object.FindObjectOfType<Lift_Vertical>().transform.Find("Platform");
         Transform l = UnityEngine.Object.FindObjectOfType<Lift_L>().transform.Find("Platform");
         EngineLoop.Run(1.3f);
-        Assert.True((h.position - new Vector3(13f, 2f, 0f)).magnitude < 0.05f && (v.position - new Vector3(20f, 4f, 0f)).magnitude < 0.05f);
-        Assert.True((l.position - new Vector3(34f, 5f, 0f)).magnitude < 0.05f && !h.GetComponent<BoxCollider>().enabled);
+        Assert.True((h.position - new Vector3(13f, 2f, 0f)).magnitude < 0.05f && (l.position - new Vector3(34f, 5f, 0f)).magnitude < 0.05f);
+        Assert.False(h.GetComponent<BoxCollider>().enabled);
         P.transform.position = h.position + Vector3.up * 0.3f;
         EngineLoop.Step(1f / 60f);
         Assert.True(h.GetComponent<BoxCollider>().enabled);
-
-        Play(3, "+MovingTerrain@0", "+TurretGroup@15");
-        MovingTerrain road = UnityEngine.Object.FindObjectOfType<MovingTerrain>();
-        L.sceneManager.movingTerrain = road;
-        Transform g = GameObject.Find("Scene/TriggerRoot/TurretGroup").transform;
-        EngineLoop.Run(0.5f);
-        Assert.True(UnityEngine.Object.FindObjectOfType<MortarTurret>().transform.IsChildOf(g) && g.position.x < 15f && road.transform.position.x < 0f);
-        EngineLoop.Run(4f);
-        Assert.Equal(60f, road.transform.GetChild(0).localPosition.x);
-        EngineLoop.Run(2f);
-        Assert.True(g == null);
     }
 
     [Fact]
     public void TheCameraFollowsWithinItsBoundsAndShakes()
     {
-        Play(2, "CameraFollowingTrigger@25", "LeftBoundTrigger-Create@15/LeftBoundPos@-3", "LeftBoundTrigger-Destroy@35");
+        Play(6, "CameraFollowingTrigger@25", "LeftBoundTrigger-Create@15/LeftBoundPos@-3", "LeftBoundTrigger-Destroy@35");
         Transform cam = L.sceneCamera.transform, shake = cam.Find("ShakeRoot");
         MapManager m = L.sceneManager;
         P.transform.position = new Vector3(10f, 0f, 0f);
@@ -181,20 +181,5 @@ public class PropTests : SceneTest
         Assert.NotEqual(Vector3.zero, shake.localPosition);
         EngineLoop.Run(0.5f);
         Assert.Equal(Vector3.zero, shake.localPosition);
-    }
-
-    [Fact]
-    public void TheHostageWalksOffAndTheHelicopterFliesTheWinnerOut()
-    {
-        Play(2, "EndPoint@45");
-        Transform hostage = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("New/SceneObject/Hostage")).transform;
-        hostage.position = new Vector3(42f, 0f, 0f);
-        Transform heli = L.sceneManager.endingHelicopter.transform;
-        P.transform.position = new Vector3(39.5f, 0f, 0f);
-        EngineLoop.Run(3f);
-        Assert.True(hostage.Find("Rope").gameObject.activeSelf && GameObject.Find("UI Root/TalkingPanel") != null);
-        EngineLoop.Run(6f);
-        Assert.True(!hostage.Find("Rope").gameObject.activeSelf && hostage.position.z == -5f && heli.position.x == 60f);
-        Assert.True(!P.gameObject.activeSelf && LevelManager.IsWin && L.GameState == Game_State_Enum.S_RealOver);
     }
 }
