@@ -14,6 +14,9 @@ public class ResourceTests : SceneTest
         ResourceLoadManager.Get().Clear();
     }
 
+    // A scene of bundle configs, from the tests' own data.
+    static GameObject BundleScene() { return UnityEngine.Object.Instantiate(PrefabLoader.Load(Path.Combine(AppContext.BaseDirectory, "Data", "BundleScene.json"))); }
+
     [Fact]
     public void ResourceManagerCachesByPathAndInstantiatesSyncAndAsync()
     {
@@ -56,7 +59,7 @@ public class ResourceTests : SceneTest
     [Fact]
     public void SceneBuilderRebuildsEachConfiguredRendererFromTheBundles()
     {
-        GameObject scene = UnityEngine.Object.Instantiate(PrefabLoader.Named("BundleScene"));
+        GameObject scene = BundleScene();
         scene.GetComponent<SceneBuilder>().BuildScene();
         EngineLoop.Step(0.02f);
 
@@ -77,7 +80,7 @@ public class ResourceTests : SceneTest
     [Fact]
     public void MeshAndTextureBundleConfigsSetTheirAssetsOnStart()
     {
-        GameObject scene = UnityEngine.Object.Instantiate(PrefabLoader.Named("BundleScene"));
+        GameObject scene = BundleScene();
         EngineLoop.Run(0.1f);
 
         MeshFilterBundleConfig rock = scene.GetComponentInChildren<MeshFilterBundleConfig>();
