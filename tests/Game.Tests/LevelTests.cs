@@ -165,6 +165,18 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void AnAdRevivesOnlyWhenTheActivityReportsTheReward()
+    {
+        Play();
+        Touch(-440, -160, 1.6f, -100f);
+        EngineLoop.Run(1.6f);
+        Click("RebornPopup/BtnAd", 1f);
+        Assert.True(P.isDead && L.GameState == Game_State_Enum.S_Revice);
+        AndroidInterface.OnAdRewarded();
+        Assert.Equal((100, P.Data.MaxHp, -3f, Game_State_Enum.S_Normal), (Info.diamond, P.Data.Hp, Mathf.Round(P.transform.position.x), L.GameState));
+    }
+
+    [Fact]
     public void DialoguesTypeLineByLineCanBeSkippedAndAreSavedAsShown()
     {
         Play(false);
@@ -208,7 +220,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void WinningAtTheTerminalSavesStarsDropsCoinsAndOpensTheNextMap()
+    public void WinningAtTheTerminalSavesStarsDropsAndCoinsWhichAnAdTriplesAndOpensTheNextMap()
     {
         Play();
         Win();
@@ -216,6 +228,12 @@ public class LevelTests : SceneTest
         Assert.Equal(("x2", "x200"), (Text("MainGameResultPanel/Victory/Rewards/Reward1/Num"), Text("MainGameResultPanel/Victory/Rewards/Reward4/Num")));
         Assert.Equal((3, 0, 5200), (LocalDataService.GetDyMapById(1).star, LocalDataService.GetDyMapById(2).star, LocalDataService.GetPlayerInfo().coin));
         Assert.Equal((4, 4, 6), (LocalDataService.GetDyMaterialByStId(1).num, LocalDataService.GetDyMaterialByStId(91).num, LocalDataService.GetDyExpCardByStId(1).count));
+        Click("MainGameResultPanel/Victory/BtnGain", 1f);
+        Assert.Equal(5200, Info.coin);
+        AndroidInterface.OnAdRewarded();
+        Assert.Equal((5600, 8, 6, 8), (Info.coin, LocalDataService.GetDyMaterialByStId(1).num, LocalDataService.GetDyMaterialByStId(91).num, LocalDataService.GetDyExpCardByStId(1).count));
+        Assert.Equal(("x6", "x600"), (Text("MainGameResultPanel/Victory/Rewards/Reward1/Num"), Text("MainGameResultPanel/Victory/Rewards/Reward4/Num")));
+        Assert.Null(GameObject.Find("UI Root/MainGameResultPanel/Victory/BtnGain"));
         Click("MainGameResultPanel/Victory/BtnMenu", 3f);
         Assert.Equal(2, UIManager.currentCommonPanel.curPanelIndex);
     }
