@@ -36,7 +36,8 @@ public class DataTests : IDisposable
         Assert.True(File.Exists(Path.Combine(dir, "dynamicdb.db")));
     }
 
-    // Each query below builds its own SQL: by a field, two fields, an id range, a chapter's id range, the last id, a role's st_id.
+    // Each query below builds its own SQL: by a field, two fields, an id range, a chapter's id range, the last id, a role's st_id,
+    // the weapon parts (st_id up to 90) and a part's materials.
     [Fact]
     public void RowsAreInsertedFoundByTheirQueriesAndDeleted()
     {
@@ -49,6 +50,8 @@ public class DataTests : IDisposable
         Assert.Equal(new[] { 3, 4 }, LocalDataService.GetStTalkingsByMapIds(3, 4).Select(t => t.id));
         Assert.Equal((2, 3), (LocalDataService.GetStUpgrade(2, 3).equipment, LocalDataService.GetStUpgrade(2, 3).level));
         Assert.Equal(2, LocalDataService.GetDyRoleByStId(2).st_id);
+        Assert.Equal(new[] { 1, 4, 7, 10 }, LocalDataService.GetWeaponDyMaterials().Select(m => m.st_id));
+        Assert.Equal(new[] { 1, 2, 3 }, LocalDataService.GetStMaterialByPart(1).Select(m => m.id));
 
         LocalDataService.DeleteDyMaterial(LocalDataService.GetDyMaterialByStId(91));
         Assert.Null(LocalDataService.GetDyMaterialByStId(91));
