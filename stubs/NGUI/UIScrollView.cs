@@ -1,12 +1,9 @@
-// Stand-in for NGUI's UIScrollView: follows the scroll bar that calls OnScrollBar.
+// Stand-in for NGUI's UIScrollView: the scroll bar calls OnScrollBar; nothing is drawn, so it does nothing.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    public float scrollAmount;
-
     public void OnScrollBar()
     {
-        if (UIScrollBar.current != null) scrollAmount = UIScrollBar.current.value;
     }
 }

@@ -4,12 +4,11 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Center }
 
     [Serializable]
     public class AnchorPoint
     {
-        public Transform target;
         public int absolute;
     }
 
@@ -17,7 +16,6 @@ public class UIWidget : MonoBehaviour
     public Pivot pivot = Pivot.Center;
     public int width = 100;
     public int height = 100;
-    public int depth;
     public AnchorPoint leftAnchor = new AnchorPoint();
     public AnchorPoint rightAnchor = new AnchorPoint();
     public AnchorPoint bottomAnchor = new AnchorPoint();

@@ -5,12 +5,10 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public string className { get; }
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(methodName); }
         public T GetStatic<T>(string fieldName) { return Result<T>(fieldName); }
         public void Dispose() { }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
             return new AssetBundle { folder = path, name = Path.GetFileName(path.TrimEnd('/', '\\')) };
         }
 
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name, Type type)
         {
             if (folder == null) return null;

@@ -3,34 +3,18 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float depth;
-        public int cullingMask = -1;
         public RenderTexture targetTexture;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         float m_aspect = -1f;
 
         public float aspect { get { return m_aspect > 0f ? m_aspect : (float)pixelWidth / pixelHeight; } set { m_aspect = value; } }
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-
-        public static Camera main
-        {
-            get
-            {
-                Camera best = null;
-                foreach (Camera c in FindObjectsOfType<Camera>())
-                    if (c.CompareTag("MainCamera") && (best == null || c.depth < best.depth)) best = c;
-                return best;
-            }
-        }
 
         // Half sizes of the view at distance z in front of the camera.
         Vector2 Half(float z)
@@ -51,10 +35,7 @@ namespace UnityEngine
             Vector3 l = new Vector3((position.x * 2f - 1f) * h.x, (position.y * 2f - 1f) * h.y, position.z);
             return transform.position + transform.rotation * l;
         }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));

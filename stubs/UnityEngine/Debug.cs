@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public static TextWriter logWriter = Console.Error;
         public static int errorCount;
-        public static bool isDebugBuild { get { return true; } }
 
         static void Write(string kind, object message)
         {
@@ -16,19 +15,10 @@ namespace UnityEngine
             logWriter.WriteLine(kind + message);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Error: ", exception); }
-        public static void Assert(bool condition) { if (!condition) Write("Error: ", "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write("Error: ", message); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 }

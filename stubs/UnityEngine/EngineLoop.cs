@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: messages, coroutines, Invoke, end-of-frame destroys and scene switches.
+// Stand-in for Unity's player loop: messages, coroutines, end-of-frame destroys and scene switches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,12 +9,10 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public float time, repeat; }
         enum Phase { Fixed, Update, EndOfFrame }
 
         internal static readonly List<GameObject> liveObjects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static readonly List<AsyncOperation> asyncOps = new List<AsyncOperation>();
         static readonly List<(Object obj, float time)> s_destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
@@ -25,8 +23,6 @@ namespace UnityEngine
 
         // Run after FixedUpdate on each fixed step (physics).
         public static event Action fixedStep;
-        // Run once per frame after LateUpdate, before end-of-frame coroutines.
-        public static event Action lateFrame;
 
         public static IEnumerable<GameObject> Objects { get { return liveObjects.Where(g => !g.m_destroyed); } }
 
@@ -57,10 +53,8 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             RunCoroutines(Phase.Update);
-            RunInvokes();
             foreach (AsyncOperation op in asyncOps.ToArray()) { op.Tick(); if (op.isDone) asyncOps.Remove(op); }
             Broadcast("LateUpdate");
-            Guard(lateFrame);
             s_phase = Phase.EndOfFrame;
             RunCoroutines(Phase.EndOfFrame);
             s_phase = Phase.Update;
@@ -84,9 +78,9 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in liveObjects.ToArray()) if (g.transform.parent == null) DestroyGameObject(g);
-            liveObjects.Clear(); coroutines.Clear(); invokes.Clear(); asyncOps.Clear(); s_destroys.Clear();
+            liveObjects.Clear(); coroutines.Clear(); asyncOps.Clear(); s_destroys.Clear();
             s_pendingScene = null; s_suspend = 0;
-            Time.frameCount = 0; Time.s_time = Time.s_delta = Time.s_fixedTime = Time.s_levelLoad = 0f;
+            Time.frameCount = 0; Time.s_time = Time.s_delta = Time.s_fixedTime = 0f;
             Time.unscaledTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f;
             SceneManagement.SceneManager.s_active = "";
             Input.Clear(); Random.InitState(0);
@@ -119,7 +113,6 @@ namespace UnityEngine
             foreach (GameObject g in liveObjects.ToArray())
                 if (!g.m_destroyed && g.transform.parent == null && !g.m_dontDestroy) DestroyGameObject(g);
             SceneManagement.SceneManager.s_active = name;
-            Time.s_levelLoad = Time.s_time;
             Build(SceneManagement.SceneManager.builders[name]);
             Action a = s_afterSceneSwitch;
             s_afterSceneSwitch = null;
@@ -140,11 +133,6 @@ namespace UnityEngine
             return s_methods[(type, name)] = list.ToArray();
         }
 
-        internal static MethodInfo FindMethod(Type type, string name, int args)
-        {
-            return Methods(type, name).FirstOrDefault(m => m.GetParameters().Length == args);
-        }
-
         internal static bool Call(Component c, string name, object arg = null, bool withArg = false)
         {
             MethodInfo m = null;
@@ -158,7 +146,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
             return true;
@@ -243,7 +231,7 @@ namespace UnityEngine
             Disable(c);
             if (c.m_awake) Call(c, "OnDestroy");
             c.m_destroyed = true;
-            if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); invokes.RemoveAll(i => i.owner == mb); }
+            if (c is MonoBehaviour mb) StopCoroutines(mb, x => true);
         }
 
         internal static void DestroyComponent(Component c)
@@ -265,7 +253,7 @@ namespace UnityEngine
         }
 
         // Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (owner.gameObject.live && !owner.gameObject.activeInHierarchy)
@@ -273,7 +261,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = owner, m_root = routine, m_method = method };
+            var co = new Coroutine { m_owner = owner, m_root = routine };
             co.m_stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -340,22 +328,6 @@ namespace UnityEngine
                 if (co.m_done) continue;
                 if (!co.m_owner) { co.m_done = true; coroutines.Remove(co); continue; }
                 if (Ready(co, p)) Advance(co);
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (!e.owner) { invokes.Remove(e); continue; }
-                if (Time.time < e.time - 1e-5f || !e.owner.gameObject.activeInHierarchy) continue;
-                if (e.repeat <= 0f) invokes.Remove(e); else e.time += e.repeat;
-                if (!Call(e.owner, e.method)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
             }
         }
     }

@@ -49,19 +49,7 @@ namespace UnityEngine
 
         static GameObject PlaceholderObject(string name) { return new GameObject(name, true); }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string dir = Path.Combine(Application.dataPath, "Resources", path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta"))
-                .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance))
-                .Where(o => systemTypeInstance.IsInstanceOfType(o)).ToArray();
-        }
-
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var r = new ResourceRequest { m_asset = Load(path, type) };
@@ -76,6 +64,5 @@ namespace UnityEngine
             op.Finish();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

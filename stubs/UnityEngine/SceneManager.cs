@@ -1,20 +1,15 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are built by builders the host registers by name.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal string m_name;
         public string name { get { return m_name; } }
-        public bool isLoaded { get { return m_name == SceneManager.s_active; } }
-        public int buildIndex { get { return SceneManager.builders.Keys.ToList().IndexOf(m_name); } }
-        public bool IsValid() { return !string.IsNullOrEmpty(m_name); }
-        public GameObject[] GetRootGameObjects() { return EngineLoop.Objects.Where(g => g.transform.parent == null && !g.m_dontDestroy).ToArray(); }
     }
 
     public static class SceneManager
@@ -25,7 +20,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return new Scene { m_name = s_active }; }
-        public static int sceneCount { get { return 1; } }
 
         static bool Known(string name)
         {
@@ -41,7 +35,6 @@ namespace UnityEngine.SceneManagement
             EngineLoop.s_pendingScene = sceneName;
             EngineLoop.s_afterSceneSwitch = () => sceneLoaded?.Invoke(GetActiveScene(), mode);
         }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(builders.Keys.ElementAt(sceneBuildIndex)); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

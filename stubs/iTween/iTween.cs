@@ -6,7 +6,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeInOutQuad }
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
     private Vector3[] path;
     private float time = 1f, elapsed;

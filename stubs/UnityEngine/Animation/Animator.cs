@@ -37,17 +37,9 @@ namespace UnityEngine
         public AnimationEventData[] events;
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     public struct AnimatorStateInfo
     {
         internal string m_name;
-        public int shortNameHash { get; internal set; }
-        public int fullPathHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
         public bool IsName(string name) => m_name != null && (name == m_name || name == "Base Layer." + m_name);
     }
 
@@ -55,27 +47,14 @@ namespace UnityEngine
     {
         public AnimatorStateData[] states;
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
         AnimatorStateData current;
         float time;
         int version;
         bool begun;
-
-        public static int StringToHash(string name)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return (int)~crc;
-        }
 
         // Without a state table (a placeholder), any name that is triggered or played becomes a one-second state.
         AnimatorStateData Find(string name)
@@ -110,22 +89,13 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public void Play(string stateName) { TryStart(stateName); }
-        public void CrossFade(string stateName, float transitionDuration) { TryStart(stateName); }
-        void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); ints.Clear(); }
+        void Rebind() { current = null; begun = false; triggers.Clear(); bools.Clear(); floats.Clear(); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (!begun) Begin();
             if (current == null) return new AnimatorStateInfo();
-            float len = Math.Max(current.length, 1e-4f);
-            return new AnimatorStateInfo
-            {
-                m_name = current.name, shortNameHash = StringToHash(current.name), fullPathHash = StringToHash("Base Layer." + current.name),
-                normalizedTime = time / len, length = current.length
-            };
+            return new AnimatorStateInfo { m_name = current.name };
         }
 
         void OnDisable() { if (!gameObject.activeInHierarchy) Rebind(); }
@@ -138,7 +108,7 @@ namespace UnityEngine
 
         bool Holds(AnimatorTransitionData t)
         {
-            float n = floats.TryGetValue(t.param, out float f) ? f : ints.TryGetValue(t.param, out int i) ? i : 0f;
+            float n = floats.TryGetValue(t.param, out float f) ? f : 0f;
             switch (t.mode)
             {
                 case "If": return GetBool(t.param) || triggers.Contains(t.param);

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: Play records the clip and the source plays for the clip's length; no sound is made.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -16,7 +14,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
         bool playing;
         float startTime;
 
@@ -31,8 +28,6 @@ namespace UnityEngine
         }
 
         public void Play() { playing = clip != null; startTime = Time.unscaledTime; }
-        public void PlayOneShot(AudioClip clip) { if (clip != null) oneShots.Add(clip); }
-        public void Stop() { playing = false; }
 
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
     }

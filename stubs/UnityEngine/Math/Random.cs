@@ -4,10 +4,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        static int lastSeed;
 
-        public static void InitState(int seed) { lastSeed = seed; rng = new System.Random(seed); }
-        public static int seed { get => lastSeed; set => InitState(value); }
+        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);

@@ -22,6 +22,5 @@ namespace UnityEngine
     public static class StaticBatchingUtility
     {
         public static void Combine(GameObject staticBatchRoot) { }
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
     }
 }

@@ -29,20 +29,15 @@ namespace UnityEngine
         T Get<T>(string n, T fallback) { return props.TryGetValue(n, out object v) && v is T t ? t : fallback; }
 
         public void SetFloat(string name, float value) { props[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { props[name] = (float)value; }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
         public void SetColor(string name, Color value) { props[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetVector(string name, Vector4 value) { props[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
         public void SetTexture(string name, Texture value) { props[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
     }
 
     public class MaterialPropertyBlock : PropertyHolder
     {
-        public void Clear() { props.Clear(); }
     }
 
     public class Material : Object
@@ -64,23 +59,17 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         public void SetFloat(string name, float value) { holder.SetFloat(name, value); }
-        public float GetFloat(string name) { return holder.GetFloat(name); }
-        public void SetInt(string name, int value) { holder.SetInt(name, value); }
-        public int GetInt(string name) { return holder.GetInt(name); }
         public void SetColor(string name, Color value) { holder.SetColor(name, value); }
         public Color GetColor(string name) { return holder.GetColor(name); }
         public void SetVector(string name, Vector4 value) { holder.SetVector(name, value); }
-        public Vector4 GetVector(string name) { return holder.GetVector(name); }
         public void SetTexture(string name, Texture value) { holder.SetTexture(name, value); }
         public void SetTexture(int nameID, Texture value) { holder.SetTexture(Shader.NameOf(nameID), value); }
         public Texture GetTexture(string name) { return holder.GetTexture(name); }
         public void SetTextureScale(string name, Vector2 value) { holder.props[name + "_ST.scale"] = value; }
         public Vector2 GetTextureScale(string name) { return holder.props.TryGetValue(name + "_ST.scale", out object v) ? (Vector2)v : Vector2.one; }
         public void SetTextureOffset(string name, Vector2 value) { holder.props[name + "_ST.offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return holder.props.TryGetValue(name + "_ST.offset", out object v) ? (Vector2)v : Vector2.zero; }
 
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }

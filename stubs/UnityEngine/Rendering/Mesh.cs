@@ -6,8 +6,6 @@ namespace UnityEngine
     [Serializable]
     public struct BoneWeight
     {
-        public int boneIndex0;
-        public float weight0;
     }
 
     public class Mesh : Object

@@ -17,7 +17,6 @@ namespace UnityEngine
         public class Settings
         {
             public bool loop = true, playOnAwake = true, emissionEnabled = true;
-            public float duration = 5f;
             public MinMaxCurve startLifetime = 5f, startSize = 1f, rateOverTime = 10f;
             public Mesh shapeMesh;
         }
@@ -29,8 +28,6 @@ namespace UnityEngine
         {
             internal Settings s;
             public bool loop { get { return s.loop; } set { s.loop = value; } }
-            public bool playOnAwake { get { return s.playOnAwake; } set { s.playOnAwake = value; } }
-            public float duration { get { return s.duration; } set { s.duration = value; } }
             public float startLifetimeMultiplier { get { return s.startLifetime.constantMax; } set { s.startLifetime.constantMax = value; } }
             public MinMaxCurve startSize { get { return s.startSize; } set { s.startSize = value; } }
             public float startSizeMultiplier { get { return s.startSize.constantMax; } set { s.startSize.constantMax = value; } }
@@ -53,22 +50,8 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule { s = settings }; } }
         public ShapeModule shape { get { return new ShapeModule { s = settings }; } }
 
-        // A system that does not loop stops by itself after its duration and the particles' lifetime.
-        public bool isPlaying
-        {
-            get
-            {
-                if (playing && !settings.loop && Time.time - startTime >= settings.duration + settings.startLifetime.constantMax) playing = false;
-                return playing;
-            }
-        }
-
         ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
-        public void Play() { Play(true); }
         public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p.startTime = Time.time; p.playing = true; } }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.playing = false; }
-        public void Clear(bool withChildren = true) { }
 
         void OnEnable() { if (settings.playOnAwake) Play(false); }
     }

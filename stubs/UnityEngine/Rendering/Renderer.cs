@@ -4,13 +4,13 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
+    public enum MotionVectorGenerationMode { Object, ForceNoMotion }
 
     namespace Rendering
     {
-        public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-        public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume = 4, CustomProvided }
-        public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+        public enum ShadowCastingMode { Off, On }
+        public enum LightProbeUsage { Off, BlendProbes }
+        public enum ReflectionProbeUsage { Off, BlendProbes }
     }
 
     public class Renderer : Component
@@ -57,7 +57,6 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; instanced = true; }
         }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
             block = new MaterialPropertyBlock();
@@ -72,17 +71,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public override Bounds bounds
-        {
-            get
-            {
-                MeshFilter f = GetComponent<MeshFilter>();
-                Mesh m = f != null ? f.sharedMesh : null;
-                if (m == null) return base.bounds;
-                Bounds b = m.bounds;
-                return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, Collider.Abs(transform.lossyScale)));
-            }
-        }
     }
 
     public class SkinnedMeshRenderer : Renderer

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Shadowmap, RGB565, ARGB4444, ARGB1555, Default, ARGB2101010, DefaultHDR, R8 = 16 }
+    public enum RenderTextureFormat { ARGB32, Default, R8 }
 
     public class Texture : Object
     {
@@ -15,8 +15,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public void Apply() { }
     }
 
     public class RenderTexture : Texture
@@ -35,13 +33,10 @@ namespace UnityEngine
             return t;
         }
         public static void ReleaseTemporary(RenderTexture temp) { if (temp != null && !pool.Contains(temp)) pool.Add(temp); }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
     }
 }
