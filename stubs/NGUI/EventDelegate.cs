@@ -12,14 +12,14 @@ public class EventDelegate
     public Component target;
     public string methodName;
     public string parameter;
-    Callback mCallback;
+    Callback callback;
 
     public EventDelegate() { }
-    public EventDelegate(Callback call) { mCallback = call; }
+    public EventDelegate(Callback call) { callback = call; }
 
     public void Execute()
     {
-        if (mCallback != null) { mCallback(); return; }
+        if (callback != null) { callback(); return; }
         if (target == null || string.IsNullOrEmpty(methodName)) return;
         var targets = new List<Component> { target };
         targets.AddRange(target.GetComponents<Component>());
@@ -42,7 +42,7 @@ public class EventDelegate
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        foreach (EventDelegate d in list) if (d.mCallback == callback) return d;
+        foreach (EventDelegate d in list) if (d.callback == callback) return d;
         var ed = new EventDelegate(callback);
         list.Add(ed);
         return ed;

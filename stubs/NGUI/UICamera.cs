@@ -3,16 +3,16 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    static Vector2 mLast;
+    static Vector2 last;
 
     public static Vector2 lastEventPosition
     {
         get
         {
-            if (Input.touchCount > 0) mLast = Input.GetTouch(0).position;
-            else if (Input.GetMouseButton(0)) mLast = Input.mousePosition;
-            return mLast;
+            if (Input.touchCount > 0) last = Input.GetTouch(0).position;
+            else if (Input.GetMouseButton(0)) last = Input.mousePosition;
+            return last;
         }
-        set { mLast = value; }
+        set { last = value; }
     }
 }

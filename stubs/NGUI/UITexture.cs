@@ -4,12 +4,12 @@ using UnityEngine;
 public class UITexture : UIWidget
 {
     public Material material;
-    [SerializeField] Texture mTexture;
+    [SerializeField] Texture texture;
 
     public Texture mainTexture
     {
-        get { return mTexture != null ? mTexture : material != null ? material.mainTexture : null; }
-        set { mTexture = value; }
+        get { return texture != null ? texture : material != null ? material.mainTexture : null; }
+        set { texture = value; }
     }
 
     public override void MakePixelPerfect()

@@ -7,44 +7,44 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
 
     public Style style = Style.Once;
-    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+    // None (the default): linear.
+    public AnimationCurve animationCurve;
     public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    float mFactor;
-    float mStep = 1f;
-    bool mStarted;
-    float mStartTime;
-
-    float Step { get { return (duration > 0f ? 1f / duration : 1000f) * (mStep < 0f ? -1f : 1f); } }
+    float progress;
+    float direction = 1f;
+    bool begun;
+    float beginAt;
 
     protected virtual void Update()
     {
         float now = ignoreTimeScale ? RealTime.time : Time.time;
-        if (!mStarted)
+        if (!begun)
         {
-            mStarted = true;
-            mStartTime = now + delay;
+            begun = true;
+            beginAt = now + delay;
         }
-        if (now < mStartTime) return;
-        mFactor += Step * (ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime);
-        if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+        if (now < beginAt) return;
+        float dt = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
+        progress += direction * (duration > 0f ? dt / duration : 1f);
+        if (style == Style.Loop && progress > 1f) progress -= Mathf.Floor(progress);
+        else if (style == Style.PingPong && (progress > 1f || progress < 0f))
         {
-            mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-            mStep = -mStep;
+            progress = progress > 1f ? 2f - progress : -progress;
+            direction = -direction;
         }
-        if (style == Style.Once && (mStep > 0f ? mFactor >= 1f : mFactor <= 0f))
+        if (style == Style.Once && (direction > 0f ? progress >= 1f : progress <= 0f))
         {
-            mFactor = Mathf.Clamp01(mFactor);
-            Sample(mFactor);
+            progress = Mathf.Clamp01(progress);
+            Sample(progress);
             enabled = false;
             EventDelegate.Execute(onFinished);
         }
-        else Sample(mFactor);
+        else Sample(progress);
     }
 
     void Sample(float factor)
@@ -56,7 +56,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void Play(bool forward)
     {
-        mStep = forward ? 1f : -1f;
+        direction = forward ? 1f : -1f;
         enabled = true;
     }
 
@@ -65,9 +65,9 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        mStarted = false;
-        mFactor = mStep < 0f ? 1f : 0f;
-        Sample(mFactor);
+        begun = false;
+        progress = direction < 0f ? 1f : 0f;
+        Sample(progress);
     }
 
     public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
@@ -83,9 +83,9 @@ public abstract class UITweener : MonoBehaviour
     {
         T tween = go.GetComponent<T>();
         if (tween == null) tween = go.AddComponent<T>();
-        tween.mStarted = false;
-        tween.mFactor = 0f;
-        tween.mStep = 1f;
+        tween.begun = false;
+        tween.progress = 0f;
+        tween.direction = 1f;
         tween.duration = duration;
         tween.delay = delay;
         tween.style = Style.Once;

@@ -23,8 +23,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public readonly Type component;
+        public RequireComponent(Type component) { this.component = component; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

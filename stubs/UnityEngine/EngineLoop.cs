@@ -295,7 +295,7 @@ namespace UnityEngine
                 co.m_frame = s_phase == Phase.Fixed ? Time.frameCount - 1 : Time.frameCount;
                 co.m_eof = s_phase == Phase.EndOfFrame;
                 co.m_fixed = s_fixedCount;
-                if (cur is WaitForSeconds w) co.m_until = Time.time + w.m_Seconds;
+                if (cur is WaitForSeconds w) co.m_until = Time.time + w.m_seconds;
                 return;
             }
         }

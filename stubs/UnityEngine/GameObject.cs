@@ -58,8 +58,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.component) == null) AddComponent(r.component);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (live && activeInHierarchy) EngineLoop.Awaken(c);

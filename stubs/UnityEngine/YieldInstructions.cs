@@ -8,8 +8,8 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction
     {
-        internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+        internal float m_seconds;
+        public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -7,11 +7,8 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
+        // Prefab JSON gives a key as [time, value].
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
     }
 
     [Serializable]
@@ -19,10 +16,8 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve() { keys = new Keyframe[0]; }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
         public int length => keys.Length;
-        public Keyframe this[int i] => keys[i];
 
         public float Evaluate(float t)
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
@@ -28,23 +27,15 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
+        public static float Repeat(float t, float length) { float r = t % length; return r < 0f ? r + length : r; }
+        public static float PingPong(float t, float length) { float r = Repeat(t, 2f * length); return r > length ? 2f * length - r : r; }
 
-        public static float SmoothDamp(float cur, float target, ref float vel, float smoothTime) => SmoothDamp(cur, target, ref vel, smoothTime, Infinity, Time.deltaTime);
-        public static float SmoothDamp(float cur, float target, ref float vel, float smoothTime, float maxSpeed, float deltaTime)
+        // Plain smoothing: each frame closes the share 1 - e^(-dt / smoothTime) of the gap to the target; vel is that step's speed.
+        public static float SmoothDamp(float cur, float target, ref float vel, float smoothTime)
         {
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime, x = omega * deltaTime;
-            float e = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float maxChange = maxSpeed * smoothTime;
-            float change = Clamp(cur - target, -maxChange, maxChange);
-            float goal = cur - change;
-            float temp = (vel + omega * change) * deltaTime;
-            vel = (vel - omega * temp) * e;
-            float res = goal + (change + temp) * e;
-            if (target - cur > 0f == res > target) { res = target; vel = 0f; }
-            return res;
+            float step = (target - cur) * (1f - (float)Math.Exp(-Time.deltaTime / smoothTime));
+            vel = Time.deltaTime > 0f ? step / Time.deltaTime : 0f;
+            return cur + step;
         }
     }
 }
