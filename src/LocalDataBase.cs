@@ -22,16 +22,7 @@ public class LocalDataBase
         dataBase.path = GetDatabaseName(dataBaseName);
         if (!File.Exists(dataBase.path))
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            try
-            {
-                dataBase.BatchExecuteScript(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, dataBaseName + ".sql")));
-            }
-            catch
-            {
-                File.Delete(dataBase.path);
-                throw;
-            }
+            dataBase.BatchExecuteScript(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, dataBaseName + ".sql")));
         }
         return dataBase;
     }

@@ -35,10 +35,10 @@ public static class ValueTool
             {
                 continue;
             }
-            // Bools are stored as the 'True'/'False' text that the DAO writes; 0/1 also read.
+            // Bools are stored as the 'True'/'False' text that the DAO writes.
             if (prop.PropertyType == typeof(bool))
             {
-                value = value is string ? bool.Parse((string)value) : Convert.ToDouble(value) != 0;
+                value = bool.Parse((string)value);
             }
             prop.SetValue(obj, Convert.ChangeType(value, prop.PropertyType));
         }

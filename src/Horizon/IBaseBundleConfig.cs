@@ -5,13 +5,10 @@ using UnityEngine;
 namespace Horizon
 {
     /// <summary>
-    /// Base of the components that load their object's assets by name; counts the loads still
-    /// pending.
+    /// Base of the components that load their object's assets by name.
     /// </summary>
     public abstract class IBaseBundleConfig : MonoBehaviour
     {
-        private int _pendingLoads;
-
         protected ResMgr _resMgr
         {
             get { return Singleton<ResMgr>.Get(); }
@@ -25,12 +22,10 @@ namespace Horizon
 
         protected void OnLoadResourceStart(int count)
         {
-            _pendingLoads += count;
         }
 
         protected void OnLoadResourceFinish()
         {
-            _pendingLoads--;
         }
 
         protected int GetShaderId(string propertyName)
