@@ -21,7 +21,7 @@ public static class Program
         EngineLoop.OpenScene("Logo");
         TextReader input = file != null ? new StreamReader(file) : Console.In;
         string line;
-        while (!Application.quitRequested && (line = input.ReadLine()) != null)
+        while ((line = input.ReadLine()) != null)
         {
             string[] w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0 || w[0].StartsWith("#")) continue;

@@ -33,7 +33,6 @@ namespace UnityEngine
         }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
-        public static bool quitRequested { get; set; }
     }
 
     public static class SystemInfo
