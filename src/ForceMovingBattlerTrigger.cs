@@ -128,7 +128,7 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
             enemyList.Add(enemy);
             count--;
             tempCount++;
-            yield return new WaitForSeconds(cdTime);
+            if (count > 0) yield return new WaitForSeconds(cdTime);
         }
 
         index++;

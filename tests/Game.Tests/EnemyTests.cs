@@ -151,13 +151,10 @@ public class EnemyTests : SceneTest
         P.Data.PrimaryWeapon.AttackDamage *= 100;
         var spawned = new List<(string, int)>();
         EnemyAIData[] alive = { };
-        int wait = 0;
-        // The player holds fire for a second after an enemy appears: the last wave's last enemy killed within the wave's
-        // spawn interval leaves the level unwon (ForceMovingBattlerTrigger.SpawnEnemy then reads a wave past the last).
         for (int i = 0; i < 1500 && L.GameState != Game_State_Enum.S_Win; i++)
         {
-            Run(1f / 60f, () => { if (wait-- <= 0) P.InputAttack(); });
-            foreach (EnemyAIData e in L.enemies.Except(alive)) { spawned.Add((e.name, alive.Length)); wait = 60; }
+            Run(1f / 60f, () => P.InputAttack());
+            foreach (EnemyAIData e in L.enemies.Except(alive)) spawned.Add((e.name, alive.Length));
             alive = L.enemies.ToArray();
         }
         Assert.Equal(new[] { "Enemy2", "Enemy2", "Enemy3", "Enemy4", "Enemy2", "Enemy4", "Enemy3", "Enemy4", "Enemy3" }, spawned.Select(e => e.Item1));
