@@ -65,11 +65,11 @@ public class BundleConfig : MonoBehaviour
                 }
 
                 mr.sharedMaterial = mData.Key;
-                // A stored lightmapIndex is not reused; lightmapped renderers always read lightmap
-                // slot 0 with the saved scale and offset.
+                // Lightmapped renderers read their stored lightmap slot with the saved scale and
+                // offset.
                 if (sceneResource.lightmapIndex != -1 && sceneResource.lightmapScaleOffset != Vector4.zero)
                 {
-                    mr.lightmapIndex = 0;
+                    mr.lightmapIndex = sceneResource.lightmapIndex;
                     mr.lightmapScaleOffset = sceneResource.lightmapScaleOffset;
                 }
                 break;

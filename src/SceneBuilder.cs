@@ -12,7 +12,7 @@ public class SceneBuilder : MonoBehaviour
         if (((mSceneBuilder.m_BundleConfigs != null) && (mSceneBuilder.m_BundleConfigs.Count > 0)))
         {
             // Lightmaps must be set before the configs run, because they point renderers at
-            // lightmap slot 0.
+            // these lightmap slots.
             LightmapData[] lightmaps = new LightmapData[mSceneBuilder.m_LightmapsColor.Count];
             for (int i = 0; i < mSceneBuilder.m_LightmapsColor.Count; i++)
             {

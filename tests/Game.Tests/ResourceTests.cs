@@ -71,7 +71,7 @@ public class ResourceTests : SceneTest
         Assert.Equal(new Color(1, 0.5f, 0.5f, 1), mat.GetColor("_Color"));
         Assert.Equal("tex_ground", mat.GetTexture("_MainTex").name);
         Assert.Equal(new Vector2(2, 2), mat.GetTextureScale("_MainTex"));
-        Assert.Equal((0, new Vector4(0.5f, 0.5f, 0, 0)), (mr.lightmapIndex, mr.lightmapScaleOffset));
+        Assert.Equal((1, new Vector4(0.5f, 0.5f, 0, 0)), (mr.lightmapIndex, mr.lightmapScaleOffset));
         Assert.Equal("Lightmap-0", LightmapSettings.lightmaps[0].lightmapColor.name);
         Assert.True(ground.GetComponent<BundleConfig>() == null && scene.GetComponent<BundleBuilder>() == null);
         Assert.True(ResourceLoadManager.Get().GetMaterial("mat_ground").Value);
