@@ -114,6 +114,7 @@ namespace CommonUtilities
                 {
                     Debug.Log("Exception: " + ex.ToString()); 
                     Debug.Log(ex.StackTrace.ToString());
+                    throw;
                 }
                 if (rdLength > 0)
                 {
