@@ -41,7 +41,7 @@ namespace Horizon
                 return;
             }
             // Exactly one load is counted, and it is matched by the single OnLoadResourceFinish in
-            // OnAssetLoaded.
+            // OnAssetLoaded, or in ChangeHolderAsset when the name is empty.
             OnLoadResourceStart(1);
             _meshFilter = GetComponent<MeshFilter>();
             StartCoroutine(ChangeHolderAsset());
@@ -55,6 +55,10 @@ namespace Horizon
                 {
                     yield return null;
                 }
+                else
+                {
+                    break;
+                }
             }
             if (!string.IsNullOrEmpty(meshFilterName))
             {
@@ -62,9 +66,10 @@ namespace Horizon
             }
             else
             {
-                // With an empty name nothing is requested, so the load counted in Start is never
-                // marked finished.
+                // With an empty name nothing is requested, so the load counted in Start is
+                // marked finished here.
                 Debug.LogWarning("WAINNING : >>> mesh name is null of name = " + gameObject.name);
+                OnLoadResourceFinish();
             }
         }
 

@@ -47,7 +47,7 @@ namespace Horizon
         public void Awake()
         {
             // One pending load is counted per pair, and each is matched by OnLoadResourceFinish in
-            // OnAssetLoaded.
+            // OnAssetLoaded, or in ChangeHolderAsset when its texture name is empty.
             OnLoadResourceStart(_texPairList.Count);
             _meshRender = GetComponent<MeshRenderer>();
             mAssetRefs.Capacity = _texPairList.Count;
@@ -56,12 +56,16 @@ namespace Horizon
 
         public override IEnumerator ChangeHolderAsset()
         {
-            // Waits a frame at a time until _resMgr is set, then loads.
+            // With textures to load, waits a frame at a time until _resMgr is set, then loads.
             while (_resMgr == null)
             {
                 if (_texPairList.Count > 0)
                 {
                     yield return null;
+                }
+                else
+                {
+                    break;
                 }
             }
             for (int index = 0; index < _texPairList.Count; index++)
@@ -76,6 +80,7 @@ namespace Horizon
                 else
                 {
                     Debug.LogError("texture name is null of name = " + gameObject.name);
+                    OnLoadResourceFinish();
                 }
             }
 

@@ -63,12 +63,16 @@ namespace Horizon
 
         public override IEnumerator ChangeHolderAsset()
         {
-            // Waits a frame at a time until _resMgr is set, then loads.
+            // With textures to load, waits a frame at a time until _resMgr is set, then loads.
             while (_resMgr == null)
             {
                 if (_texPairList.Count > 0)
                 {
                     yield return null;
+                }
+                else
+                {
+                    break;
                 }
             }
             for (int index = 0; index < _texPairList.Count; index++)
@@ -84,6 +88,7 @@ namespace Horizon
                 else
                 {
                     Debug.LogError("texture name is null of name = " + gameObject.name);
+                    OnLoadResourceFinish();
                 }
             }
 
