@@ -114,7 +114,7 @@ namespace Horizon.Resource {
 			AddSceneLoadCallback(name, listener);
 			// find bundle
 			AssetBundle bundle = null;
-			if (this.loadedSceneName == name) {
+			if (this.loadedSceneBundle != null && this.IdxMap.GetBundle(this.loadedSceneName) == bundleName) {
 				// is loaded bundle
 				bundle = this.loadedSceneBundle;
 			}
