@@ -547,10 +547,9 @@ public static class LocalDataDAO
             return string.Empty;
         }
         TableName tableName = (typeof(T).GetCustomAttribute(typeof(TableAttribute)) as TableAttribute).tableName;
-        // Remove(1, 3) drops three characters after the opening parenthesis, e.g. "(id,a,b)"
-        // becomes "(a,b)". That lines up with GetColumnValueForSQL skipping the column named "id"
-        // only if that column is the first annotated property and is named exactly "id".
-        string columns = GetColumnListForSQL<T>().Remove(1, 3);
+        // The column list leaves out the column named "id", as GetColumnValueForSQL does, e.g.
+        // "(a,b)" for columns id, a and b.
+        string columns = GetColumnListForSQL<T>();
         // All rows go into one multi-row insert: "insert into t(a,b) values('1','2'),('3','4');".
         StringBuilder builder = new StringBuilder(string.Format("insert into {0}{1} values", tableName, columns));
         foreach (T obj in objs)
@@ -717,9 +716,9 @@ public static class LocalDataDAO
     /// <returns></returns>
     private static string GetColumnListForSQL<T>()
     {
-        // Column order follows GetProperties, the same order GetColumnValueForSQL uses, which
-        // keeps names and values aligned.
-        string[] attrs = typeof(T).GetProperties().Select(prop => (ColumnAttribute)prop.GetCustomAttribute(typeof(ColumnAttribute), false)).Where(attr => attr != null).
+        // Column order follows GetProperties, the same order GetColumnValueForSQL uses, and "id"
+        // is skipped as there, which keeps names and values aligned.
+        string[] attrs = typeof(T).GetProperties().Select(prop => (ColumnAttribute)prop.GetCustomAttribute(typeof(ColumnAttribute), false)).Where(attr => attr != null && !attr.columnName.Equals("id")).
             Select(attr => attr.columnName).ToArray();
         return string.Format("({0})", ArrayToString(attrs, false));
     }
