@@ -37,6 +37,7 @@ public class HorizonTests
     {
         var v = new ResVersion();
         Assert.False(v.Parse("1.2"));
+        Assert.False(v.Equals("1.2"));
         Assert.True(v.Parse("1.4.9"));
         Assert.True(v.LessThan("1.5.0"));
         Assert.False(v.LessThan("1.4.9"));
@@ -132,6 +133,7 @@ public class HorizonTests
         int length = (int)zipped.Length;
         zipped.Write(new byte[] { 1, 2, 3 });
         Assert.Equal("城市已经沦陷 ok", Utils.DecompressToStr(zipped.ToArray(), length));
+        Assert.ThrowsAny<Exception>(() => Utils.DecompressToStr(zipped.ToArray(), 3));
     }
 
     [Fact]

@@ -68,20 +68,22 @@ namespace Horizon.Resource {
                 return false;
             }
             int val = 0;
+            int subVal = 0;
+            int subResVal = 0;
             if (!int.TryParse(subs[0], out val)) {
                 return false;
             }
+
+            if (!int.TryParse(subs[1], out subVal)) {
+                return false;
+            }
+
+            if (!int.TryParse(subs[2], out subResVal)) {
+                return false;
+            }
             MajorVerNo = val;
-
-            if (!int.TryParse(subs[1], out val)) {
-                return false;
-            }
-            SubVerNo = val;
-
-            if (!int.TryParse(subs[2], out val)) {
-                return false;
-            }
-            SubResVerNo = val;
+            SubVerNo = subVal;
+            SubResVerNo = subResVal;
 
             // Ver keeps the trimmed text as given, so "01.2.3" stays "01.2.3" while ToString gives
             // "1.2.3".
@@ -98,7 +100,7 @@ namespace Horizon.Resource {
         /// Compares the raw Ver text, not the numbers, so "1.02.3" does not equal "1.2.3".
         /// </summary>
         public bool Equals(string ver) {
-            return Ver.Equals(ver);
+            return string.Equals(Ver, ver);
         }
 
         /// <summary>
