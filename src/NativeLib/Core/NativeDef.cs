@@ -46,7 +46,7 @@ namespace NativeLib.Core
                     }
                     else
                     {
-                        return "11111111111111";
+                        return SystemInfo.deviceUniqueIdentifier;
                     }
                 }
                 return SystemInfo.deviceUniqueIdentifier;
