@@ -80,6 +80,7 @@ namespace Horizon.Net {
             Debug.Log("DEBUG:HttpDownloadTask.OnProgress, progress = " + e.ProgressPercentage);
             // Maps a percentage to 0..1, so 45 becomes 0.45.
             this.progress = e.ProgressPercentage / 100.0f;
+            FireProgressEvent(this.progress);
         }
     }
 }
