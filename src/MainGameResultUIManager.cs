@@ -114,14 +114,14 @@ public class MainGameResultUIManager : GameCtrlBase
                 // Only ten reward slots exist in the panel. Entries past the tenth are neither
                 // shown nor stored.
                 if (i >= 10) break;
-                // Empty drop columns and the literal "null" hide their slot and do not count
-                // toward count.
+                // Empty drop columns and the literal "null" hide their slot. count is the slot of
+                // the last filled entry, so a later filled entry keeps its own slot.
                 if (string.IsNullOrEmpty(mapReward[i])||mapReward[i].Equals("null"))
                 {
                     this["reward" + (i + 1)].target.gameObject.SetActive(false);
                     continue;
                 }
-                count++;
+                count = i + 1;
                 this["reward" + (i + 1)].target.gameObject.SetActive(true);
                 // Each entry has the form "id,amount". Ids up to 100 are materials. Higher ids are
                 // exp cards offset by 100, so 103 means exp card 3.
@@ -168,14 +168,17 @@ public class MainGameResultUIManager : GameCtrlBase
                 }
                 
             }
-            // The coin always takes the slot right after the count of filled entries. With four
-            // filled entries it goes into reward5.
-            this["reward" + (count + 1)].target.gameObject.SetActive(true);
-            this["rewardicon" + (count + 1)].Set("Coinicon");
+            // The coin takes the slot right after the last filled entry; with the tenth slot
+            // filled there is none left, and the coin is only banked.
+            if (count < 10)
+            {
+                this["reward" + (count + 1)].target.gameObject.SetActive(true);
+                this["rewardicon" + (count + 1)].Set("Coinicon");
 
-            this["rewardicon" + (count + 1)].target.GetComponent<UISprite>().MakePixelPerfect();
-            this["rewardnum" + (count + 1)].Set("x" + stMap.coin);
-            this["rewardquality" + (count + 1)].Set(UIManager.QualityColorList[2]);
+                this["rewardicon" + (count + 1)].target.GetComponent<UISprite>().MakePixelPerfect();
+                this["rewardnum" + (count + 1)].Set("x" + stMap.coin);
+                this["rewardquality" + (count + 1)].Set(UIManager.QualityColorList[2]);
+            }
             SaveProgress();
         }
         else
@@ -341,6 +344,8 @@ public class MainGameResultUIManager : GameCtrlBase
                 LocalDataService.UpdatePlayerInfo(UIManager.playerInfo);
                 for (int i = 0; i < mapReward.Count; i++)
                 {
+                    // Entries past the tenth were never granted at settlement.
+                    if (i >= 10) break;
                     if (string.IsNullOrEmpty(mapReward[i]) || mapReward[i].Equals("null"))
                         continue;
                     string[] rewards = mapReward[i].Split(new char[] {','});
@@ -385,9 +390,10 @@ public class MainGameResultUIManager : GameCtrlBase
                         }
                     }
                 }
-                // The coin entry sits in the slot after the count of filled rewards, the same slot
+                // The coin entry sits in the slot after the last filled reward, the same slot
                 // chosen in LevelSettelment.
-                this["rewardnum" + (count + 1)].Set("x" + stMap.coin * 3);
+                if (count < 10)
+                    this["rewardnum" + (count + 1)].Set("x" + stMap.coin * 3);
                 // The button is hidden once the ad pays out, so the triple can only be claimed
                 // from this button once.
                 this["btn_gaintp"].target.gameObject.SetActive(false);

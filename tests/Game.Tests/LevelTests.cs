@@ -239,6 +239,20 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void ADropAfterAnEmptyDropColumnKeepsItsSlotAndTipAndTheCoinComesAfterIt()
+    {
+        LocalDataBase.GetDatabase(DataBaseName.staticdb).BatchExecuteScript("update st_map set drop2 = NULL, drop4 = '101,1' where id = 1;");
+        Play();
+        Win();
+        Assert.Equal(("x1", "x200"), (Text("MainGameResultPanel/Victory/Rewards/Reward4/Num"), Text("MainGameResultPanel/Victory/Rewards/Reward5/Num")));
+        Click("MainGameResultPanel/Victory/Rewards/Reward4");
+        Assert.Equal("EXP Cards", Text("MainGameResultPanel/Victory/Tip/Type"));
+        Click("MainGameResultPanel/Victory/BtnGain", 1f);
+        AndroidInterface.OnAdRewarded();
+        Assert.Equal(("x3", "x600"), (Text("MainGameResultPanel/Victory/Rewards/Reward4/Num"), Text("MainGameResultPanel/Victory/Rewards/Reward5/Num")));
+    }
+
+    [Fact]
     public void TheTimeAndHpStarsNeedTheirGoalsAndAReplayKeepsTheBest()
     {
         Play();
