@@ -96,9 +96,8 @@ public class EquipmentUIManager : GameCtrlBase
             this["equip" + (i + 1) + "stars"].Set(true);
 
             bool isComposable = false;
-            // The reminder is only checked below level 10, while the detail view allows upgrades
-            // up to 15.
-            if (equipInfos[i] < 10)
+            // The reminder is checked below the level cap of 15, as in the detail view.
+            if (equipInfos[i] < 15)
             {
                 // Upgrade rows are looked up by slot and target level, here the next level.
                 StUpgrade stUpgrade = LocalDataService.GetStUpgrade(i + 1, equipInfos[i] + 1);

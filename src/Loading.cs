@@ -33,12 +33,12 @@ public class Loading : GameCtrlBase
 					this.async.allowSceneActivation = true;
 				}
 			}
-			else
+			else if (this.progress < 1000)
 			{
 				this.progress += 20;
 			}
 		}
-		// The bar is set before the clamp, so it can receive up to 1320 for one frame.
+		// The bar is set before the clamp, so it can receive up to 1305 for one frame.
 		this["loading"].Set(this.progress);
 		if (this.progress > 1300)
 		{

@@ -476,10 +476,9 @@ public class MainGameUIManager : GameCtrlBase
         if (isPause)
         {
             time += Time.fixedDeltaTime * 2f;
-            // PingPong keeps the shader value within 0 to 100, so it never grows without limit.
-            time = Mathf.PingPong(time, 100);
             pauseMr.GetPropertyBlock(materialProperty);
-            materialProperty.SetFloat("_TimeFloat", time);
+            // PingPong keeps the shader value within 0 to 100, going up and down again.
+            materialProperty.SetFloat("_TimeFloat", Mathf.PingPong(time, 100));
             pauseMr.SetPropertyBlock(materialProperty);
         }
     }

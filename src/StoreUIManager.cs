@@ -91,7 +91,10 @@ public class StoreUIManager : GameCtrlBase
         // Only on the first visit to the material tab, a frame later, its scroll panel is reset to
         // the origin.
         if (firstOpen && curStoreListType == 2)
+        {
+            firstOpen = false;
             StartCoroutine(Fix());
+        }
         // Refills the detail view from the new tab's remembered selection, or blanks it.
         UpdateSelectedDetail();
 
@@ -186,7 +189,7 @@ public class StoreUIManager : GameCtrlBase
         {
             // The detail view is cleared only when the removed tile is shown; the slot is cleared
             // either way.
-            if (selectedStoreItemList[1] == storeItem && curStoreListType == 1)
+            if (selectedStoreItemList[1] == storeItem && curStoreListType == 2)
             {
                 this["name"].Set("");
                 this["quality"].Set("");

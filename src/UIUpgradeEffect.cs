@@ -5,7 +5,7 @@ public class UIUpgradeEffect : GameCtrlBase
 {
 	public static GameObject ShowUIUpgradeEffect(GameObject parent, string _effectName)
 	{
-		GameObject gameObject = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
+		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
 		gameObject.name = "UIUpgradeEffect";
 		gameObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
 		UIUpgradeEffect component = gameObject.GetComponent<UIUpgradeEffect>();
@@ -30,7 +30,7 @@ public class UIUpgradeEffect : GameCtrlBase
 		UnityEngine.Object.Destroy(base.gameObject, 1.25f);
 	}
 
-	private void OnDisabel()
+	private void OnDisable()
 	{
 		UnityEngine.Object.Destroy(base.gameObject);
 	}

@@ -68,6 +68,10 @@ public class UI_Container : MonoBehaviour
                 // all fingers lift.
                 foreach (var item in items)
                 {
+                    if (item == null)
+                    {
+                        continue;
+                    }
                     item.unselect(Vector2.zero);
                 }
             }

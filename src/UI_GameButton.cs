@@ -9,6 +9,7 @@ public class UI_GameButton : UI_GameBase {
     protected UI_Button_State state;
 
     bool isDoubleClick;
+    Coroutine doubleRoutine;
     int type = 0;
     void Awake() {
         init();
@@ -17,8 +18,8 @@ public class UI_GameButton : UI_GameBase {
     }
 
     /// <summary>
-    /// Reports the release code matching how the touch last moved: 3 after a slide, 1 after a
-    /// hover; a touch that never moved sends nothing.
+    /// Reports the release code matching how the touch last moved: 3 after a tap or a slide, 1
+    /// after a hover; an item that was never touched sends nothing.
     /// </summary>
     public override void unselect(Vector2 localPosition) {
         if (type == 1) {
@@ -67,9 +68,11 @@ public class UI_GameButton : UI_GameBase {
                     m_click(localPosition);
             }
             state = UI_Button_State.btn_state_on;
-            // Opens the double-click window; each tap starts a new coroutine, and an earlier one
-            // still running can clear the flag early.
-            StartCoroutine(overDouble(0.4f));
+            // Opens the double-click window; a new tap stops the earlier window, so it cannot
+            // clear the flag early.
+            if (doubleRoutine != null)
+                StopCoroutine(doubleRoutine);
+            doubleRoutine = StartCoroutine(overDouble(0.4f));
         }
     }
 

@@ -24,6 +24,7 @@ public class UI_WindowEffects : GameCtrlBase
     {
         GameObject go = this["white"].target.gameObject;
         go.SetActive(true);
+        go.GetComponent<TweenAlpha>().ResetToBeginning();
         go.GetComponent<TweenAlpha>().PlayForward();
     }
 
@@ -32,6 +33,7 @@ public class UI_WindowEffects : GameCtrlBase
     {
         GameObject go = this["red"].target.gameObject;
         go.SetActive(true);
+        go.GetComponent<TweenAlpha>().ResetToBeginning();
         go.GetComponent<TweenAlpha>().PlayForward();
     }
 
@@ -51,6 +53,7 @@ public class UI_WindowEffects : GameCtrlBase
         tween.to = 1;
         // Fade-in takes 6 seconds from transparent to opaque.
         tween.duration = 6f;
+        tween.ResetToBeginning();
         tween.PlayForward();
     }
     public void HideVectory()
@@ -70,6 +73,7 @@ public class UI_WindowEffects : GameCtrlBase
         tween.from = 0;
         tween.to = 1;
         tween.duration = 6f;
+        tween.ResetToBeginning();
         tween.PlayForward();
     }
     public void HideDefeated()
