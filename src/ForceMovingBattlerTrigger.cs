@@ -132,6 +132,11 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
         }
 
         index++;
+        // All the wave's required enemies may have died before its last spare one came.
+        if (needKilledEnemyList.Count == 0)
+        {
+            StartCoroutine(SpawnEnemy());
+        }
     }
 
     #region Public

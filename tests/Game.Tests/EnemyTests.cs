@@ -163,6 +163,18 @@ public class EnemyTests : SceneTest
         Assert.True(group.position.x < 12f && group.position.y < 0f && UnityEngine.Object.FindObjectOfType<MortarTurret>().transform.IsChildOf(group));
     }
 
+    // A wave's last enemy need not be killed: killing the others before it comes still brings the next wave.
+    [Fact]
+    public void MapThreesNextWaveComesWhenTheWaveIsClearedBeforeItsSpareEnemyComes()
+    {
+        OpenLevel(3);
+        Add(GameObject.Find("Scene/TriggerRoot/ForceMovingBattlerTrigger/Wave-0.5").transform, "Enemy2_5_1", 9.5f);
+        for (int i = 0; i < 600 && L.enemies.Count < 2; i++) Run(1f / 60f);
+        foreach (EnemyAIData e in L.enemies.ToArray()) HitTo(e, 0f);
+        Run(3f);
+        Assert.Contains(L.enemies, e => e.name == "Enemy3");
+    }
+
     // Enemy10 fires its pooled bullets again long after the first ones expired; Enemy3 aims at a player on its right.
     [Theory]
     [InlineData("Enemy10_1_1", 6f)]
