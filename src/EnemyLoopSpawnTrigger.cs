@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
 {
@@ -23,7 +24,7 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
     {
         // When built from data, the trigger has no force-battle index (-1). properties is [hp rate
         // threshold, total spawns].
-        Build(-1, float.Parse(properties[0]), int.Parse(properties[1]));
+        Build(-1, float.Parse(properties[0], CultureInfo.InvariantCulture), int.Parse(properties[1]));
     }
 
     public void Build(int _index, float hprate, int enemycount)
@@ -64,15 +65,14 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
             // The name is "PowerfulEnemy" + pool + "_ai_type_delay". Substring(8) drops the first
             // 8 characters before the pool lookup.
             string[] temp = powerfulEnemy.name.Split('_');
-            yield return new WaitForSeconds(float.Parse(temp[3]));
+            yield return new WaitForSeconds(float.Parse(temp[3], CultureInfo.InvariantCulture));
             Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0].Substring(8));
             ee.position = powerfulEnemy.position;
             EnemyControll ec = ee.GetComponent<EnemyControll>();
 
             if (int.Parse(temp[1]) == 2)
             {
-                // This uses the sibling at enemyIndex, not the powerful-enemy marker's own child.
-                ec.SetSpawnPoint(transform.parent.GetChild(enemyIndex).GetChild(0));
+                ec.SetSpawnPoint(powerfulEnemy.GetChild(0));
             }
             ec.Init((Enemy_Speical_AI)int.Parse(temp[1]), (Enemy_Speical_AI_Type)int.Parse(temp[2]));
 

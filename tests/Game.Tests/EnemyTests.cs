@@ -139,6 +139,22 @@ public class EnemyTests : SceneTest
         Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy4", "Enemy5", "Enemy8", "Enemy9" }, L.enemies.Select(e => e.name).OrderBy(n => n));
     }
 
+    // A loop trigger's powerful enemy that glides in lands at its own marker's spawn point.
+    [Fact]
+    public void ALoopTriggersGlidingPowerfulEnemyLandsAtItsOwnSpawnPoint()
+    {
+        OpenLevel(6);
+        Transform loop = Add(Root("TriggerRoot"), "EnemyLoopSpawn-50-2", 2f, 0f, "SceneObjectScriptable");
+        Add(loop, "Enemy1_1_1", 8f);
+        Add(loop, "Enemy2_1_1", 9f);
+        Add(Add(loop, "PowerfulEnemy3_2_5_0.5", 14f, 4f), "SpawnPoint", -2f, -4f);
+        Run(1f);
+        WalkIn();
+        Run(4f);
+        Assert.InRange(Enemy("Enemy3").transform.position.x, 10f, 14f);
+        Assert.InRange(Enemy("Enemy3").transform.position.y, -0.1f, 0.1f);
+    }
+
     // Map 3's layout: the road scrolls under the player, three waves come in turn, and a turret group drives in at 12 s.
     [Fact]
     public void MapThreesRoadScrollsItsTurretGroupDrivesInAndClearingItsWavesInTurnWinsIt()
