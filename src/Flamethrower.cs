@@ -136,9 +136,9 @@ public class Flamethrower : SceneObjectBase
             // 解除锁定玩家
             else
             {
-                // Leaving range stops the particles but does not disable the fire collider, so a
-                // trap left mid-fire keeps its hitbox enabled.
+                // Leaving range stops the particles and disables the fire collider.
                 currentActionState = ActionState.Idle;
+                flamethrowerFireTrigger.enabled = false;
                 foreach (var ps in flamethrowerReadys)
                 {
                     var emission = ps.emission;

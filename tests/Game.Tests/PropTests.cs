@@ -95,6 +95,21 @@ public class PropTests : SceneTest
         Assert.Equal(hurts, P.Data.Hp < hp);
     }
 
+    // Left while it fires and come back to, a flamethrower shows no flame and hurts no more until its next volley.
+    [Fact]
+    public void AFlamethrowerLeftWhileFiringHurtsNoMoreUntilItFiresAgain()
+    {
+        Play(6, "Flamethrower@12");
+        P.transform.position = new Vector3(10f, 0f, 0f);
+        EngineLoop.Run(1.5f);
+        P.transform.position = new Vector3(0f, 0f, 0f);
+        EngineLoop.Run(0.1f);
+        P.transform.position = new Vector3(10f, 0f, 0f);
+        int hp = P.Data.Hp;
+        EngineLoop.Run(1f);
+        Assert.Equal(hp, P.Data.Hp);
+    }
+
     [Theory]
     [InlineData("CannonTurret-R-4-1@4", "Turret")]
     [InlineData("Core@4", "Disruptor")]
