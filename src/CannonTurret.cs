@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class CannonTurret : SceneObjectBase, ITakeDamage
 {
@@ -42,8 +43,8 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
     {
         // properties is [direction "L" or other, bullet speed, seconds between shots].
         curDirection = properties[0].Equals("L") ? SceneObject_Direction.Left : SceneObject_Direction.Right;
-        bulletSpeed = float.Parse(properties[1]);
-        fireTime = float.Parse(properties[2]);
+        bulletSpeed = float.Parse(properties[1], CultureInfo.InvariantCulture);
+        fireTime = float.Parse(properties[2], CultureInfo.InvariantCulture);
 
         currentActionState = ActionState.Fire;
         currentBulletDirection = BulletDirection.Normal;

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class DisappearedBrickQueue : SceneObjectScriptableBase
 {
@@ -20,7 +21,7 @@ public class DisappearedBrickQueue : SceneObjectScriptableBase
     public override void Build(params string[] properties)
     {
         count = int.Parse(properties[0]);
-        time = float.Parse(properties[1]);
+        time = float.Parse(properties[1], CultureInfo.InvariantCulture);
         index = count;
         for (int i = 0; i < bricks.Count; i++)
         {

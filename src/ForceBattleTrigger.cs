@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Seals the path at airWall until every listed enemy is killed, then opens the right bound again.
@@ -57,7 +58,7 @@ public class ForceBattleTrigger : MonoBehaviour
                 var arg1 = transform.parent.GetChild(i).name.Split('-');
                 var temp = NGUITools.AddChild(transform.parent.GetChild(i).gameObject,
                     Resources.Load<GameObject>("New/SceneObject/EnemyLoopSpawn"));
-                temp.GetComponent<EnemyLoopSpawnTrigger>().Build(LevelManager.Instance.forceBattleTriggers.Length - 1, float.Parse(arg1[1]), int.Parse(arg1[2]));
+                temp.GetComponent<EnemyLoopSpawnTrigger>().Build(LevelManager.Instance.forceBattleTriggers.Length - 1, float.Parse(arg1[1], CultureInfo.InvariantCulture), int.Parse(arg1[2]));
                 temp.name = "EnemyLoopSpawn(Clone)";
             }
         }

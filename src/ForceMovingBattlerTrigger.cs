@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Runs numbered enemy waves on forced-scroll levels; clearing the last wave wins the level.
@@ -91,7 +92,7 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
 
         // The wave name carries the spawn interval after a dash, so "Wave-0.5" spawns one enemy
         // every 0.5s.
-        var cdTime = float.Parse(waves[index].name.Split('-')[1]);
+        var cdTime = float.Parse(waves[index].name.Split('-')[1], CultureInfo.InvariantCulture);
         count = waves[index].childCount;
         int tempCount = 0;
         enemyList = new List<Transform>();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class FuguBombQueue : SceneObjectScriptableBase
 {
@@ -15,7 +16,7 @@ public class FuguBombQueue : SceneObjectScriptableBase
             GameObject fuguBomb = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("New/SceneObject/FuguBomb"));
             // Every bomb begins at the same point and angle, so only the stagger spreads them
             // around the circle.
-            StartCoroutine(fuguBomb.GetComponent<FuguBomb>().Build(float.Parse(properties[1]), float.Parse(properties[2]), i * float.Parse(properties[3])));
+            StartCoroutine(fuguBomb.GetComponent<FuguBomb>().Build(float.Parse(properties[1], CultureInfo.InvariantCulture), float.Parse(properties[2], CultureInfo.InvariantCulture), i * float.Parse(properties[3], CultureInfo.InvariantCulture)));
         }
     }
     #endregion

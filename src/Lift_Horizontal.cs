@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Platform moving back and forth horizontally along a line whose length comes from the first
@@ -24,14 +25,14 @@ public class Lift_Horizontal : SceneObjectScriptableBase
         // a duplicate key.
         tweenPath.pathName = "LiftPath" + LevelManager.Instance.sceneManager.LiftCount;
         iTweenPath.paths.Add(tweenPath.pathName.ToLower(),tweenPath);
-        Line.localScale = new Vector3(0.2f, 0.1f, float.Parse(properties[0]));
+        Line.localScale = new Vector3(0.2f, 0.1f, float.Parse(properties[0], CultureInfo.InvariantCulture));
         // World length of the line, e.g. a mesh depth of 1 scaled to 6 gives 6, so the platform
         // travels from x-3 to x+3 around the parent.
         float length = Line.GetComponent<MeshFilter>().mesh.bounds.size.z * Line.transform.lossyScale.z;
         platform.transform.position = new Vector3(-length/2 + transform.parent.position.x, transform.parent.position.y, 0);
         Hashtable tweenArgs = new Hashtable();
         tweenArgs.Add("easeType", iTween.EaseType.easeInOutQuad);
-        tweenArgs.Add("time", float.Parse(properties[1]));
+        tweenArgs.Add("time", float.Parse(properties[1], CultureInfo.InvariantCulture));
         tweenArgs.Add("loopType", "pingPong");
         // Path nodes are overwritten in world space; the path needs at least two nodes.
         tweenPath.nodes[0] = new Vector3(-length / 2 + transform.parent.position.x, transform.parent.position.y, 0);

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using System.Globalization;
 /// <summary>
 /// Lift following an authored path of any length; the only property is travel time.
 /// </summary>
@@ -19,7 +20,7 @@ public class Lift_L : SceneObjectScriptableBase
         iTweenPath.paths.Add(tweenPath.pathName.ToLower(),tweenPath);
         Hashtable tweenArgs = new Hashtable();
         tweenArgs.Add("easeType", iTween.EaseType.easeInOutQuad);
-        tweenArgs.Add("time", float.Parse(properties[0]));
+        tweenArgs.Add("time", float.Parse(properties[0], CultureInfo.InvariantCulture));
         tweenArgs.Add("loopType", "pingPong");
         // Authored nodes are offsets from the parent and become world positions here, so Build
         // must run only once per instance.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Turret that lobs a volley of mortar bullets when the player comes within trigger range, then
@@ -70,8 +71,8 @@ public class MortarTurret : SceneObjectBase, ITakeDamage
             };
         }
 
-        CDTime = float.Parse(properties[2]);
-        explosionRadius = float.Parse(properties[3]);
+        CDTime = float.Parse(properties[2], CultureInfo.InvariantCulture);
+        explosionRadius = float.Parse(properties[3], CultureInfo.InvariantCulture);
         currentActionState = ActionState.Idle;
         transform.localEulerAngles =
             curDirection == SceneObject_Direction.Left ? Vector3.zero : Vector3.up * 180;

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using System.Globalization;
 
 public class RockTrigger : SceneObjectScriptableBase
 {
@@ -26,8 +27,8 @@ public class RockTrigger : SceneObjectScriptableBase
     private void Awake()
     {
         string[] arr = transform.parent.name.Split('-');
-        force = float.Parse(arr[2]);
-        cdTime = float.Parse(arr[4]);
+        force = float.Parse(arr[2], CultureInfo.InvariantCulture);
+        cdTime = float.Parse(arr[4], CultureInfo.InvariantCulture);
         rockPos = transform.parent.Find("RockPos");
     }
 
@@ -56,10 +57,10 @@ public class RockTrigger : SceneObjectScriptableBase
                 break;
         }
 
-        force = float.Parse(properties[1]);
+        force = float.Parse(properties[1], CultureInfo.InvariantCulture);
         // Any value other than "Once" counts as Loop.
         style = properties[2].Equals("Once") ? Rock_Style.Once : Rock_Style.Loop;
-        cdTime = float.Parse(properties[3]);
+        cdTime = float.Parse(properties[3], CultureInfo.InvariantCulture);
         rockPos = transform.parent.Find("RockPos");
     }
 

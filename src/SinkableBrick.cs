@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 //可下沉砖块逻辑
 public class SinkableBrick : SceneObjectScriptableBase
@@ -36,7 +37,7 @@ public class SinkableBrick : SceneObjectScriptableBase
     public override void Build(params string[] properties)
     {
         curBrickState = BrickState.Normal;
-        touchToSinkTime = float.Parse(properties[0]);
+        touchToSinkTime = float.Parse(properties[0], CultureInfo.InvariantCulture);
         touchToChangeColorTime = touchToSinkTime / 2;
         originalPos = transform.position;
         originalColor = bricks[0].material.color;

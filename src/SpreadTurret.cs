@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class SpreadTurret : SceneObjectBase,ITakeDamage
 {
@@ -42,9 +43,9 @@ public class SpreadTurret : SceneObjectBase,ITakeDamage
         curDirection=properties[0].Equals("L")? SceneObject_Direction.Left : SceneObject_Direction.Right;
         perWaveBulletCount = int.Parse(properties[1]);
         maxBulletCount = int.Parse(properties[2]);
-        bulletSpeed = float.Parse(properties[3]);
-        perBulletCDTime = float.Parse(properties[4]);
-        CDTime = float.Parse(properties[5]);
+        bulletSpeed = float.Parse(properties[3], CultureInfo.InvariantCulture);
+        perBulletCDTime = float.Parse(properties[4], CultureInfo.InvariantCulture);
+        CDTime = float.Parse(properties[5], CultureInfo.InvariantCulture);
         currentActionState = ActionState.Idle;
         transform.localEulerAngles = curDirection == SceneObject_Direction.Left ? Vector3.zero : Vector3.up * 180;
         hpPos.transform.localEulerAngles = curDirection == SceneObject_Direction.Left ? Vector3.up * 180 : Vector3.zero;

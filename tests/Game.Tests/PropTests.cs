@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -108,6 +109,30 @@ public class PropTests : SceneTest
         int hp = P.Data.Hp;
         EngineLoop.Run(1f);
         Assert.Equal(hp, P.Data.Hp);
+    }
+
+    // On a device whose locale writes decimals with a comma, a cannon still reads its level data's dotted speed and interval.
+    [Fact]
+    public void ACannonKeepsItsSpeedAndIntervalUnderACommaLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Play(6, "CannonTurret-L-4.5-1.5@15");
+            P.transform.position = new Vector3(10f, 0f, 0f);
+            int hits = 0, hp = P.Data.Hp;
+            for (int i = 0; i < 200; i++)
+            {
+                EngineLoop.Step(1f / 60f);
+                if (P.Data.Hp < hp) { hits++; hp = P.Data.Hp; }
+            }
+            Assert.Equal(2, hits);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Theory]
