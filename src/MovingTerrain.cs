@@ -56,7 +56,7 @@ public class MovingTerrain : MonoBehaviour
         }
         else
         {
-            if (transform.position.x <= movingWidth * movingIndex)
+            if (transform.position.x >= movingWidth * movingIndex)
             {
                 movingIndex++;
                 movingObjectIndex++;
