@@ -181,7 +181,11 @@ public class SceneObjectBase : MonoBehaviour
         if (isIngoreTarget)
         {
             ingoreTargetTime -= Time.deltaTime;
-            if (ingoreTargetTime <= 0) isIngoreTarget = false;
+            if (ingoreTargetTime <= 0)
+            {
+                isIngoreTarget = false;
+                ingoreTargetTime = 0.5f;
+            }
         }
     }
 }
