@@ -75,7 +75,6 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
                 {
                     switch (currentActionState)
                     {
-                        case ActionState.Idle:
                         case ActionState.Fire:
                             {
                                 fireStartTime = Time.time;
@@ -83,10 +82,11 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
                                 currentActionState = ActionState.Wait;
                             }
                             break;
+                        case ActionState.Idle:
                         case ActionState.Wait:
                             {
-                                // Wait holds until fireTime seconds have passed since the last
-                                // Fire, then the next Update fires again.
+                                // Idle and Wait hold until fireTime seconds have passed since the
+                                // last Fire, then the next Update fires again.
                                 if (Time.time - fireStartTime >= fireTime)
                                 {
                                     currentActionState = ActionState.Fire;

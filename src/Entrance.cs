@@ -31,9 +31,8 @@ public class Entrance : MonoBehaviour
         }
         if (LevelManager.gameIsBegin)
         {
-            // An exact comparison with 0. Shrinking usually steps past 0 into negative values, so
-            // this check may never match.
-            if (ps1.main.startSizeMultiplier == 0)
+            // Shrinking usually steps past 0 into negative values.
+            if (ps1.main.startSizeMultiplier <= 0)
             {
                 Destroy(gameObject);
             }
