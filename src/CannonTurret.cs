@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class CannonTurret : SceneObjectBase, ITakeDamage
 {
@@ -42,8 +43,8 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
     {
         // properties is [direction "L" or other, bullet speed, seconds between shots].
         curDirection = properties[0].Equals("L") ? SceneObject_Direction.Left : SceneObject_Direction.Right;
-        bulletSpeed = float.Parse(properties[1]);
-        fireTime = float.Parse(properties[2]);
+        bulletSpeed = float.Parse(properties[1], CultureInfo.InvariantCulture);
+        fireTime = float.Parse(properties[2], CultureInfo.InvariantCulture);
 
         currentActionState = ActionState.Fire;
         currentBulletDirection = BulletDirection.Normal;
@@ -74,7 +75,6 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
                 {
                     switch (currentActionState)
                     {
-                        case ActionState.Idle:
                         case ActionState.Fire:
                             {
                                 fireStartTime = Time.time;
@@ -82,10 +82,11 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
                                 currentActionState = ActionState.Wait;
                             }
                             break;
+                        case ActionState.Idle:
                         case ActionState.Wait:
                             {
-                                // Wait holds until fireTime seconds have passed since the last
-                                // Fire, then the next Update fires again.
+                                // Idle and Wait hold until fireTime seconds have passed since the
+                                // last Fire, then the next Update fires again.
                                 if (Time.time - fireStartTime >= fireTime)
                                 {
                                     currentActionState = ActionState.Fire;

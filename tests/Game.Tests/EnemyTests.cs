@@ -139,6 +139,22 @@ public class EnemyTests : SceneTest
         Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy4", "Enemy5", "Enemy8", "Enemy9" }, L.enemies.Select(e => e.name).OrderBy(n => n));
     }
 
+    // A loop trigger's powerful enemy that glides in lands at its own marker's spawn point.
+    [Fact]
+    public void ALoopTriggersGlidingPowerfulEnemyLandsAtItsOwnSpawnPoint()
+    {
+        OpenLevel(6);
+        Transform loop = Add(Root("TriggerRoot"), "EnemyLoopSpawn-50-2", 2f, 0f, "SceneObjectScriptable");
+        Add(loop, "Enemy1_1_1", 8f);
+        Add(loop, "Enemy2_1_1", 9f);
+        Add(Add(loop, "PowerfulEnemy3_2_5_0.5", 14f, 4f), "SpawnPoint", -2f, -4f);
+        Run(1f);
+        WalkIn();
+        Run(4f);
+        Assert.InRange(Enemy("Enemy3").transform.position.x, 10f, 14f);
+        Assert.InRange(Enemy("Enemy3").transform.position.y, -0.1f, 0.1f);
+    }
+
     // Map 3's layout: the road scrolls under the player, three waves come in turn, and a turret group drives in at 12 s.
     [Fact]
     public void MapThreesRoadScrollsItsTurretGroupDrivesInAndClearingItsWavesInTurnWinsIt()
@@ -161,6 +177,18 @@ public class EnemyTests : SceneTest
         Assert.Equal(new[] { 0, 0, 0 }, new[] { 0, 2, 5 }.Select(i => spawned[i].Item2));
         Assert.True(LevelManager.gameIsOver && road.transform.position.x < -50f && road.transform.GetChild(0).localPosition.x >= 60f);
         Assert.True(group.position.x < 12f && group.position.y < 0f && UnityEngine.Object.FindObjectOfType<MortarTurret>().transform.IsChildOf(group));
+    }
+
+    // A wave's last enemy need not be killed: killing the others before it comes still brings the next wave.
+    [Fact]
+    public void MapThreesNextWaveComesWhenTheWaveIsClearedBeforeItsSpareEnemyComes()
+    {
+        OpenLevel(3);
+        Add(GameObject.Find("Scene/TriggerRoot/ForceMovingBattlerTrigger/Wave-0.5").transform, "Enemy2_5_1", 9.5f);
+        for (int i = 0; i < 600 && L.enemies.Count < 2; i++) Run(1f / 60f);
+        foreach (EnemyAIData e in L.enemies.ToArray()) HitTo(e, 0f);
+        Run(3f);
+        Assert.Contains(L.enemies, e => e.name == "Enemy3");
     }
 
     // Enemy10 fires its pooled bullets again long after the first ones expired; Enemy3 aims at a player on its right.
