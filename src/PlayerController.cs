@@ -10,6 +10,7 @@ using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using DigitalOpus.MB.Core;
 using System;
+using System.Globalization;
 using Random = UnityEngine.Random;
 
 public class PlayerController : PlayerControllerBase, ITakeDamage
@@ -341,7 +342,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
                     }
                     else if (tempRoad.Contains("_"))
                     {
-                        CameraFollow.Instance.curCameraHeight = float.Parse(tempRoad.Split('_')[1]);
+                        CameraFollow.Instance.curCameraHeight = float.Parse(tempRoad.Split('_')[1], CultureInfo.InvariantCulture);
                     }
                 }
                 tempPosY = transform.position.y;
@@ -697,7 +698,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         }
         // Gun 3 keeps only one live bullet, held in bullet4. A new one spawns only after bullet4
         // is cleared by Idle or InputAttackCancel, at least 0.5 s after its start time, or by an
-        // empty weapon.
+        // empty weapon, or once it has faded and gone back to the pool.
         if (stGun_primary.gun != 3)
         {
             var bullet = playerSpawnPool.Spawn("Bullet" + bulletId);
@@ -709,11 +710,12 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         }
         else
         {
-            if (!bullet4)
+            if (!bullet4 || !bullet4.gameObject.activeSelf)
             {
                 var bullet = playerSpawnPool.Spawn("Bullet" + bulletId);
                 bullet.AddChild_ClearPos(normalShootPos, true);
                 bullet4 = bullet;
+                bullet4StartTime = Time.time;
                 bullet.GetComponent<BulletCtrl>().Build(attackAngle, "BulletExplosion" + bulletId);
                 recoil.Fire(1);
                 isAttacking = true;

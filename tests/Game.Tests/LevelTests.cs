@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using PathologicalGames;
@@ -92,6 +93,36 @@ public class LevelTests : SceneTest
         Assert.True(!P.inputBlock && P.roleState == RoleState.idle && Spawned("prefab_fx_skill_01") == 0);
         Touch(360, -260, 0.2f);
         Assert.True(P.transform.position.y > 1f);
+    }
+
+    [Fact]
+    public void ThePulseBeamHoldsHalfASecondSoAQuickSecondTapAddsNoBeamAndALaterTapFires()
+    {
+        LocalDataService.InsertDyGun(new DyGun { stgun_id = 3, level = 1 });
+        DyRole role = LocalDataService.GetDyRoleByStId(1);
+        role.primarygun_id = LocalDataService.GetLastDyGun().id;
+        LocalDataService.UpdateDyRole(role);
+        Play();
+        Touch(510, -210);
+        EngineLoop.Run(0.3f);
+        Touch(510, -210);
+        Assert.Equal(1, Spawned("Bullet3"));
+        EngineLoop.Run(1f);
+        Touch(510, -210);
+        Assert.Equal(1, Spawned("Bullet3"));
+    }
+
+    [Fact]
+    public void ARoadsDecimalCameraHeightReadsTheSameOnADeviceThatWritesDecimalCommas()
+    {
+        Play();
+        // The road named by the grandparent of the collider that the player stands on.
+        GameObject.Find("Scene/RoadRoot/road_0").transform.SetParent(new GameObject("road_1.5").transform);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { EngineLoop.Run(0.1f); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(1.5f, CameraFollow.Instance.curCameraHeight);
     }
 
     [Fact]
