@@ -67,7 +67,9 @@ public class HpBar : MonoBehaviour
             transform.localEulerAngles = Vector3.up * 90;
         }
 
-        hpBarMat.SetFloat("_HP", 1);
+        targetRate = 1f;
+        rate = 1f;
+        hpBarMat.SetFloat("_HP", rate);
     }
 
     /// <summary>

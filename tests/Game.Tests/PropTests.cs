@@ -113,6 +113,17 @@ public class PropTests : SceneTest
     }
 
     [Fact]
+    public void ATurretsHpBarDrainsFromItsFirstHit()
+    {
+        Play(6, "CannonTurret-R-4-1@4");
+        SceneObjectBase t = UnityEngine.Object.FindObjectOfType<SceneObjectBase>();
+        Fire();
+        EngineLoop.Run(1f);
+        float rate = (float)t.data.hp / t.data.maxHp;
+        Assert.InRange(t.GetComponentInChildren<HpBar>().transform.Find("hpbar").GetComponent<MeshRenderer>().material.GetFloat("_HP"), rate - 0.02f, rate);
+    }
+
+    [Fact]
     public void BricksSinkUnderThePlayerAndVanishInTurn()
     {
         Play(6, "SinkableBrick-1@10,3", "DisappearedBrickQueue-4-1@20,3");

@@ -29,6 +29,7 @@ namespace UnityEngine
         T Get<T>(string n, T fallback) { return props.TryGetValue(n, out object v) && v is T t ? t : fallback; }
 
         public void SetFloat(string name, float value) { props[name] = value; }
+        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetColor(string name, Color value) { props[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetVector(string name, Vector4 value) { props[name] = value; }
@@ -61,6 +62,7 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void SetFloat(string name, float value) { holder.SetFloat(name, value); }
+        public float GetFloat(string name) { return holder.GetFloat(name); }
         public void SetColor(string name, Color value) { holder.SetColor(name, value); }
         public Color GetColor(string name) { return holder.GetColor(name); }
         public void SetVector(string name, Vector4 value) { holder.SetVector(name, value); }
