@@ -3,6 +3,7 @@ using System.Text;
 using System.IO;
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 
 public static class MyTools
@@ -231,7 +232,7 @@ public static class MyTools
         // equipment1
         {
             // Level 0 gives a flat base value. Levels 1 to 21 double every 5 levels with linear
-            // steps in between. Levels above 21 grow linearly from 1600.
+            // steps in between. Levels above 21 grow linearly from the 16320 of level 21.
             if (playerRole.equipment1 == 0)
             {
                 role.hp += 800;
@@ -253,9 +254,8 @@ public static class MyTools
             }
             else
             {
-                // e.g. level 26 gives 1600 * 2 = 3200, which is below the 16320 reached at level
-                // 21.
-                role.hp += (int)(1600 * ((playerRole.equipment1 - 21f) / 5f + 1));
+                // e.g. level 26 gives 16320 * 2 = 32640.
+                role.hp += (int)(16320 * ((playerRole.equipment1 - 21f) / 5f + 1));
             }
         }
         // equipment2
@@ -303,7 +303,7 @@ public static class MyTools
             }
             else
             {
-                role.hp += (int)(1600 * ((playerRole.equipment3 - 21f) / 5f + 1) * 0.2f);
+                role.hp += (int)(16320 * ((playerRole.equipment3 - 21f) / 5f + 1) * 0.2f);
             }
         }
         // equipment4
@@ -362,7 +362,7 @@ public static class MyTools
                     }
                     else
                     {
-                        property[0] = (int)(1600 * ((level - 21f) / 5f + 1));
+                        property[0] = (int)(16320 * ((level - 21f) / 5f + 1));
                     }
 
                     property[1] = 0;
@@ -414,7 +414,7 @@ public static class MyTools
                     }
                     else
                     {
-                        property[1] = (int)(1600 * ((level - 21f) / 5f + 1) * 0.2f);
+                        property[1] = (int)(16320 * ((level - 21f) / 5f + 1) * 0.2f);
                     }
                 }
                 break;
@@ -490,15 +490,14 @@ public static class MyTools
     public static Color ParseStringToColor(string s)
     {
         string[] ss = s.Split(',');
-        // Expects "r,g,b" on a 0 to 255 scale, and float.Parse uses the current culture. Fewer
-        // than three parts throws.
-        return new Color(float.Parse(ss[0]) / 255, float.Parse(ss[1]) / 255, float.Parse(ss[2]) / 255);
+        // Expects "r,g,b" on a 0 to 255 scale. Fewer than three parts throws.
+        return new Color(float.Parse(ss[0], CultureInfo.InvariantCulture) / 255, float.Parse(ss[1], CultureInfo.InvariantCulture) / 255, float.Parse(ss[2], CultureInfo.InvariantCulture) / 255);
     }
 
     public static Vector3 ParseStringToVector3(string s)
     {
         string[] ss = s.Split(',');
-        return new Vector3(float.Parse(ss[0]), float.Parse(ss[1]), float.Parse(ss[2]));
+        return new Vector3(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture));
     }
 
     public static string FormatMaterialName(int id)
