@@ -5,15 +5,16 @@ public class AutoDeactive_enabled : MonoBehaviour
 {
     public float delay = 1f;
     public GameObject show;
+    private Coroutine showCoroutine;
 
     private void OnEnable()
     {
-        StartCoroutine(Show());
+        showCoroutine = StartCoroutine(Show());
     }
 
     private void OnDisable()
     {
-        StopCoroutine(Show());
+        StopCoroutine(showCoroutine);
     }
 
     /// <summary>
