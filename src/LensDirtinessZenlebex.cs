@@ -89,9 +89,10 @@ public class LensDirtinessZenlebex : MonoBehaviour
             if (shader == null)
             {
                 Debug.Log("#ERROR# LensDirtinessZenlebex Shader not found");
+                // Without the shader the effect turns itself off and the camera renders plainly.
+                enabled = false;
+                return;
             }
-            // This still runs when the shader lookup fails, so a missing shader shows up as a log
-            // line and then a failing material.
             material = new Material(shader);
             //# Any cleaning should be done before disabling this flag or nuking the stuff.
             material.hideFlags = HideFlags.DontSave;
@@ -159,6 +160,11 @@ public class LensDirtinessZenlebex : MonoBehaviour
     protected void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         Configure();
+        if (material == null)
+        {
+            Graphics.Blit(source, destination);
+            return;
+        }
         //# Gain
         material.SetFloat("_Gain", gain);
       
