@@ -39,7 +39,7 @@ public class autoshake : MonoBehaviour
             RangeX = Random.Range(PowerX * -1 / 2, PowerX / 2) * (DurTime - (Time.time - atime));
             RangeY = Random.Range(PowerY * -1 / 2, PowerY / 2) * (DurTime - (Time.time - atime));
             transform.localPosition = new Vector3(RangeX, RangeY, 0);
-            yield return new WaitForSeconds(DurTime / 100);
+            yield return new WaitForSeconds(0.1f);
         }
 
         // Returns to the local origin, not to the position held before shaking.
