@@ -62,9 +62,8 @@ public class Bullet6 : BulletBase
         }
         else
         {
-            // A chaining shot outlives its timer while it still has a target, so a hop in progress
-            // is never cut short.
-            if (m_LiveTime <= 0&&!target) { ShowExplosionAndDestory(null); return; }
+            // Each hop resets the timer, so a chaining shot that misses its target still expires.
+            if (m_LiveTime <= 0) { ShowExplosionAndDestory(null); return; }
            transform.position += dir * at * speed;
         }
     }
@@ -202,9 +201,8 @@ public class Bullet6 : BulletBase
                         }
                         else
                         {
-                            // This covers the left half plane. It gives -(180 - a) even when dir.y
-                            // is positive, so upward-left hops are rotated as if aimed down-left.
-                            transform.localEulerAngles = new Vector3(0, 0,-(180- bulletAngle));
+                            // This covers the left half plane: 180 - a upward, -(180 - a) downward.
+                            transform.localEulerAngles = new Vector3(0, 0,(180- bulletAngle) * (dir.y >= 0 ? 1 : -1));
                         }
                     }
                 }
