@@ -77,6 +77,7 @@ public class BulletExplosion : MonoBehaviour
 
     void OnDisable()
     {
+        enemyList.Clear();
         damage = 0;
         // Resets to the pool default, since Build sets the radius on every reuse.
         curCollider.radius = 0.5f;

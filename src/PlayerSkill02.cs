@@ -41,6 +41,7 @@ public class PlayerSkill02 : FxBase
         // Pooled objects keep their old transforms, so the local offsets are reset on every spawn.
         bulletPos.localPosition = Vector3.zero;
         bulletRoot.localEulerAngles = Vector3.zero;
+        SciFiRotation.enabled = true;
         bulletMesh.localEulerAngles = new Vector3(-90f, direction * 90f);
         bulletMesh.gameObject.SetActive(true);
         firePs.SetActive(true);
