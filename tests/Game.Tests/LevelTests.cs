@@ -116,7 +116,7 @@ public class LevelTests : SceneTest
     public void ARoadsDecimalCameraHeightReadsTheSameOnADeviceThatWritesDecimalCommas()
     {
         Play();
-        // The road named by the grandparent of the collider that the player stands on.
+        // A road named "road_1.5" two levels above the collider that the player stands on, where the player reads the name.
         GameObject.Find("Scene/RoadRoot/road_0").transform.SetParent(new GameObject("road_1.5").transform);
         CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
