@@ -133,10 +133,10 @@ public class Enemy18 : EnemyGroundAI
   {
     attackStartTime = Time.time;
     isAttacking = false;
-    StartCoroutine(AttackChargeAndMove());
-    // Set after starting the coroutine; the coroutine runs first up to its first yield, and it
-    // alone switches back to target.
+    // Set before starting the coroutine, which runs up to its first yield at once and alone
+    // switches back to target.
     enemyAI = Enemy_GROUND_AI.enemy_ground_hitandrun;
+    StartCoroutine(AttackChargeAndMove());
   }
 
   private IEnumerator AttackChargeAndMove()

@@ -12,6 +12,7 @@ public class Enemy7Bullet : EnemyBullet
 		m_Damage = damage;
 		explosion = _explosion;
 		damageIsDone = false;
+		m_LiveTime = 0.5f;
 	}
 
 	void Update()

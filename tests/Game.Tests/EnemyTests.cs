@@ -179,4 +179,37 @@ public class EnemyTests : SceneTest
         Run(6f, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
         Assert.True(n >= 2, n + " hits");
     }
+
+    // Enemy18 strikes with a wall at its back, so its step forward after the strike ends at once.
+    [Fact]
+    public void HitAndRunEnemyStrikesAgainWhenItCannotStepForward()
+    {
+        OpenLevel(6);
+        Add(Root("EnemyRoot"), "Enemy18_1_1", 1.5f);
+        GameObject wall = new GameObject("Wall") { layer = LayerMask.NameToLayer("Wall") };
+        wall.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+        wall.transform.position = new Vector3(2.4f, 1f, 0f);
+        Run(0.1f);
+        P.Data.Dodge = 0;
+        int n = 0, hp = P.Data.Hp;
+        Run(4f, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
+        Assert.True(n >= 2, n + " hits");
+    }
+
+    // Enemy7's claw grab comes from the pool again after the first one ran out; each lasts its half second.
+    [Fact]
+    public void ClawGrabsLastTheirTimeOnEveryStrike()
+    {
+        OpenLevel(6);
+        Add(Root("EnemyRoot"), "Enemy7_1_1", 3f, 2f);
+        Enemy7Bullet grab = null;
+        var frames = new List<int> { 0 };
+        Run(9.5f, () =>
+        {
+            grab = grab ?? UnityEngine.Object.FindObjectOfType<Enemy7Bullet>();
+            if (grab != null && grab.gameObject.activeInHierarchy) frames[frames.Count - 1]++;
+            else if (frames[frames.Count - 1] > 0) frames.Add(0);
+        });
+        Assert.True(frames.Count >= 3 && frames.Take(2).All(f => f >= 25), string.Join(",", frames));
+    }
 }
