@@ -198,8 +198,8 @@ public class BossAIData : MonoBehaviour
             //若加血的数量+当前血量 大于等于 最大血量  则只补至最大血量
             if (Data.Hp - damage >= Data.MaxHp)
             {
+                damage = Data.Hp - Data.MaxHp;
                 Data.Hp = Data.MaxHp;
-                // The return value here is the requested heal, not the amount actually restored.
                 return damage;
             }
             Data.Hp -= damage;

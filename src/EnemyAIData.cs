@@ -140,6 +140,7 @@ public class EnemyAIData:MonoBehaviour
             airAI.Build();
 
         isIngoreTarget = false;
+        ingoreTargetTime = 0.5f;
     }
 
     public void BuildHpBar()
@@ -241,6 +242,7 @@ public class EnemyAIData:MonoBehaviour
             if (ingoreTargetTime <= 0f)
             {
                 isIngoreTarget = false;
+                ingoreTargetTime = 0.5f;
             }
         }
     }
@@ -266,10 +268,10 @@ public class EnemyAIData:MonoBehaviour
         }
         else
         {
-            // Negative damage heals, capped at MaxHp. The requested amount is returned, not what
-            // was actually healed.
+            // Negative damage heals, capped at MaxHp; what was actually healed is returned.
             if ((Data.Hp - damage) >= Data.MaxHp)
             {
+                damage = Data.Hp - Data.MaxHp;
                 Data.Hp = Data.MaxHp;
                 hpBar.UpdateHp(1);
                 return damage;

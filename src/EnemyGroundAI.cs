@@ -64,8 +64,8 @@ public class EnemyGroundAI : EnemyControll, ITakeDamage
 	// Use this for initialization
 	public virtual void Build () {
 		// Build runs again when a pooled enemy is reused, so it must undo everything that DieYield
-		// and OnWrap switched off: the dead flag, the layer, the animator, the collider and
-		// gravity.
+		// and OnWrap switched off: the dead flag, the layer, the animator, the collider, gravity
+		// and the kinematic flag.
 		m_EnemyAIData.isDead = false;
 
 		gameObject.layer = LayerMask.NameToLayer("Enemy");
@@ -73,6 +73,7 @@ public class EnemyGroundAI : EnemyControll, ITakeDamage
 		MAnimator.enabled = true;
 		m_Collider.enabled = true;
 		MRigidbody.useGravity = true;
+		MRigidbody.isKinematic = false;
 		// This large placeholder keeps the enemy out of attack range until the first Update
 		// measures the real distance.
 		m_EnemyAIData.distance = 99999f;

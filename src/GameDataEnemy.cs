@@ -31,8 +31,7 @@ public class GameDataEnemy {
 	
 	public void SetEnemyData(StEnemy stEnemy, float bossRate = 1)
 	{
-		// A nonzero AttackDamage marks data that is already set, so later calls only rescale HP
-		// and skip bossRate.
+		// A nonzero AttackDamage marks data that is already set, so later calls only rescale HP.
 		if (AttackDamage == 0)
 		{
 			AttackDamage = stEnemy.attackdamage * LevelManager.Instance.stMap.enemyAttackRatio;
@@ -51,7 +50,7 @@ public class GameDataEnemy {
 		}
 		else
 		{
-			Hp = (int)(stEnemy.hp * LevelManager.Instance.stMap.enemyHpRatio);
+			Hp = (int)(stEnemy.hp * LevelManager.Instance.stMap.enemyHpRatio * bossRate);
 			MaxHp = Hp;
 		}
 	}
