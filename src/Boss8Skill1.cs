@@ -33,6 +33,7 @@ public class Boss8Skill1 : MonoBehaviour
         speed = new Vector3((pointB.position.x - pointA.position.x) / time, (pointB.position.y - pointA.position.y) / time - 0.5f * g * time, (pointB.position.z - pointA.position.z) / time);
         Gravity = Vector3.zero;
         tempTime = 0f;
+        lastPos = Vector3.zero;
     }
 
     private void Update()

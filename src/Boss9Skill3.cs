@@ -53,7 +53,7 @@ public class Boss9Skill3 : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter(Collider collider)
     {
-        if (gameObject.tag.Equals("Wall") || gameObject.tag.Equals("Terrain"))
+        if (collider.tag.Equals("Wall") || collider.tag.Equals("Terrain"))
         {
             ChangeDirection();
         }

@@ -137,9 +137,7 @@ public class Enemy15 : EnemyGroundAI
 
         m_Target = null;
 
-        // WarningDistanceX is compared with the saved attack distance, not the saved warning
-        // distance, so the restore runs whenever those two differ.
-        if(m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        if(m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;
@@ -162,7 +160,7 @@ public class Enemy15 : EnemyGroundAI
     {
         base.SetTargetState();
 
-        if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;

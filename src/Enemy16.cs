@@ -132,9 +132,8 @@ public class Enemy16 : EnemyGroundAI
 
         m_Target = null;
 
-        // The condition compares with the saved attack distance; when it holds, both ranges go
-        // back to their saved values.
-        if(m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        // Once the warning range has changed, both ranges go back to their saved values.
+        if(m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;
@@ -156,7 +155,7 @@ public class Enemy16 : EnemyGroundAI
     {
         base.SetTargetState();
 
-        if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;

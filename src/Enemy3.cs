@@ -210,9 +210,7 @@ public class Enemy3 : EnemyGroundAI
     protected override void SetNormalState()
     {
         m_Target = null;
-        // The guard compares against the attack distance, not the warning distance, so the restore
-        // runs whenever those two differ.
-        if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;
@@ -234,7 +232,7 @@ public class Enemy3 : EnemyGroundAI
     protected override void SetTargetState()
     {
         base.SetTargetState();
-        if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+        if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
         {
             m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
             m_EnemyAIData.Data.AttackDistance = originalAttackDistance;

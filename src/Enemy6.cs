@@ -209,7 +209,7 @@ public class Enemy6 : EnemyGroundAI
 		m_Target = null;
 
 		// Only then are both ranges restored from the cached originals.
-		if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+		if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
 		{
 			m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
 			m_EnemyAIData.Data.AttackDistance = originalAttackDistance;
@@ -231,7 +231,7 @@ public class Enemy6 : EnemyGroundAI
 	{
 		base.SetTargetState();
 
-		if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+		if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
 		{
 			m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
 			m_EnemyAIData.Data.AttackDistance = originalAttackDistance;

@@ -173,7 +173,7 @@ public class Enemy8 : EnemyGroundAI
 	{
 		m_Target = null;
 		
-		if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+		if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
 		{
 			m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
 			m_EnemyAIData.Data.AttackDistance = originalAttackDistance;
@@ -194,7 +194,7 @@ public class Enemy8 : EnemyGroundAI
 	{
 		base.SetTargetState();
 		
-		if (m_EnemyAIData.Data.WarningDistanceX != originalAttackDistance)
+		if (m_EnemyAIData.Data.WarningDistanceX != originalWarningDistanceX)
 		{
 			m_EnemyAIData.Data.WarningDistanceX = originalWarningDistanceX;
 			m_EnemyAIData.Data.AttackDistance = originalAttackDistance;

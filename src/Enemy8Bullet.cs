@@ -85,9 +85,7 @@ public class Enemy8Bullet : EnemyBullet
 		Transform t = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
 		t.GetComponent<ExplosionEffect>().Build(m_Damage, 1f, false, 0.4f);
 		t.transform.position = transform.position + Vector3.up * 0.25f;
-		// This overwrites the upward offset set just above, so the explosion ends up at the bullet
-		// with up to 0.1 of jitter.
-		t.position = transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
+		t.position += new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
 		LevelManager.Instance.sceneCamera.StartShake(0.25f, 0.1f);
 	}
 }
