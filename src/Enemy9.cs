@@ -237,7 +237,7 @@ public class Enemy9 : EnemyGroundAI
 
         // A platform above is jumped onto 40% of the time. On a miss it is remembered, so that
         // platform is not rolled again until the next jump clears lastTopTransform.
-        if (m_ColliderAbove && tempTop.Contains("budingtou") && (!lastTopTransform || lastTopTransform != tempTopTransform))
+        if (m_ColliderAbove && tempTop.Contains("budingtou") && lastTopTransform != tempTopTransform)
         {
             if (Random.Range(1, 11) <= 4)//40%
             {
