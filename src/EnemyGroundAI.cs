@@ -316,9 +316,9 @@ public class EnemyGroundAI : EnemyControll, ITakeDamage
 
 	protected virtual IEnumerator HitAndRun()
 	{
-		// Both ranges grow by 1.2x only while WarningDistanceX equals originalAttackDistance, for
+		// Both ranges grow by 1.2x only while WarningDistanceX is still its saved original, for
 		// example 5 becomes 6.
-		if (m_EnemyAIData.Data.WarningDistanceX == originalAttackDistance)
+		if (m_EnemyAIData.Data.WarningDistanceX == originalWarningDistanceX)
 		{
 			m_EnemyAIData.Data.WarningDistanceX *= 1.2f;
 			m_EnemyAIData.Data.AttackDistance *= 1.2f;

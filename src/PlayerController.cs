@@ -733,18 +733,19 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         }
         // The nearest target is found from the muzzle, not from the body.
         target = LevelManager.Instance.GetNearestTarget(normalShootPos.position);
-        if (target != null)
+        if (target != null || lastTarget)
         {
-            // The new target is told before the old one is released, and only on a change. The
-            // handlers sit on the target's parent: an enemy first, otherwise a scene object.
+            // The new target is told before the old one is released, and only on a change; when
+            // no target is found the old one is only released. The handlers sit on the target's
+            // parent: an enemy first, otherwise a scene object.
             if (target != lastTarget)
             {
-                var enemyAIData = target.parent.GetComponent<EnemyAIData>();
+                var enemyAIData = target ? target.parent.GetComponent<EnemyAIData>() : null;
                 if (enemyAIData)
                 {
                     enemyAIData.OnTarget();
                 }
-                else
+                else if (target)
                 {
                     var sceneObject = target.parent.GetComponent<SceneObjectBase>();
                     if (sceneObject)
