@@ -42,6 +42,14 @@ public class EnemyTests : SceneTest
         }
     }
 
+    // How many times the player's hp drops over the given seconds.
+    static int HitsIn(float seconds)
+    {
+        int n = 0, hp = P.Data.Hp;
+        Run(seconds, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
+        return n;
+    }
+
     // Walks right until the enemies' count changes, as the player entering a spawn trigger.
     static void WalkIn()
     {
@@ -203,8 +211,7 @@ public class EnemyTests : SceneTest
         Run(6f);
         P.Data.Hp = P.Data.MaxHp = 100000;
         P.Data.Dodge = 0;
-        int n = 0, hp = P.Data.Hp;
-        Run(6f, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
+        int n = HitsIn(6f);
         Assert.True(n >= 2, n + " hits");
     }
 
@@ -219,8 +226,7 @@ public class EnemyTests : SceneTest
         wall.transform.position = new Vector3(2.4f, 1f, 0f);
         Run(0.1f);
         P.Data.Dodge = 0;
-        int n = 0, hp = P.Data.Hp;
-        Run(4f, () => { if (P.Data.Hp < hp) { n++; hp = P.Data.Hp; } });
+        int n = HitsIn(4f);
         Assert.True(n >= 2, n + " hits");
     }
 
