@@ -475,10 +475,8 @@ public static class LocalDataDAO
 
         // The cast to E is an unboxing cast, so E must match the exact runtime type SQLite returns
         // for the key column.
-        E[] idValues = GetDBOneColumnValues<T, E>(
+        return GetDBOneColumnValues<T, E>(
             string.Format("select {0} from {1}", primaryKey[0], tableInfo.tableName), tableInfo.database);
-
-        return idValues;
     }
 
     // 获得所有Id的信息
@@ -638,8 +636,7 @@ public static class LocalDataDAO
         Console.WriteLine(sql);
         // Only the first column of each row is kept; if a row is empty, FirstOrDefault yields a
         // default pair and the cast of its null Value fails for value types.
-        E[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
-        return result;
+        return LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
     }
 
     /// <summary>
@@ -653,8 +650,7 @@ public static class LocalDataDAO
     /// <returns></returns>
     public static E[] GetDBOneColumnValues<T, E>(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
     {
-        E[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
-        return result;
+        return LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName).Rows.Select(row => (E)row.FirstOrDefault().Value).ToArray();
     }
 
     /// <summary>
@@ -666,14 +662,12 @@ public static class LocalDataDAO
     {
         // Rows are copied into an array; an empty result gives an empty array, not null, so the
         // callers' null checks pass through to mapping.
-        Dictionary<string, object>[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql).Rows.Select(row => row).ToArray();
-        return result;
+        return LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql).Rows.Select(row => row).ToArray();
     }
 
     public static Dictionary<string, object>[] GetDBData(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
     {
-        Dictionary<string, object>[] result = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName).Rows.Select(row => row).ToArray();
-        return result;
+        return LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName).Rows.Select(row => row).ToArray();
     }
 
     /// <summary>
