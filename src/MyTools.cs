@@ -227,7 +227,7 @@ public static class MyTools
     {
         // Bonuses are added to the role of the current character, but equipment levels are always
         // read from the role with static id 1.
-        DyRole role = LocalDataService.GetDyRoleByStId((int)UIManager.playerInfo.character);
+        DyRole role = LocalDataService.GetDyRoleByStId(UIManager.playerInfo.character);
         DyRole playerRole = LocalDataService.GetDyRoleByStId(1);
         // equipment1
         {
@@ -474,15 +474,11 @@ public static class MyTools
 
     public static string ParseSecondsToHHMMSS(int seconds)
     {
-        string HH = "";
-        string MM = "";
-        string SS = "";
-
-        HH = (seconds / 3600) >= 10 ? (seconds / 3600).ToString() : "0" + (seconds / 3600).ToString();
+        string HH = (seconds / 3600) >= 10 ? (seconds / 3600).ToString() : "0" + (seconds / 3600).ToString();
         // Minutes are derived by parsing HH back to an int, so hours over 99 still round-trip,
         // e.g. 3725 gives 01:02:05.
-        MM = ((seconds - 3600 * int.Parse(HH)) / 60) >= 10 ? ((seconds - 3600 * int.Parse(HH)) / 60).ToString() : "0" + ((seconds - 3600 * int.Parse(HH)) / 60).ToString();
-        SS = (seconds % 60) >= 10 ? (seconds % 60).ToString() : "0" + (seconds % 60).ToString();
+        string MM = ((seconds - 3600 * int.Parse(HH)) / 60) >= 10 ? ((seconds - 3600 * int.Parse(HH)) / 60).ToString() : "0" + ((seconds - 3600 * int.Parse(HH)) / 60).ToString();
+        string SS = (seconds % 60) >= 10 ? (seconds % 60).ToString() : "0" + (seconds % 60).ToString();
 
         return HH + ":" + MM + ":" + SS;
     }
@@ -550,7 +546,7 @@ public static class MyTools
 
         double vx = Math.Floor((value * vt) + 0.5);
 
-        return (double)(vx / vt);
+        return vx / vt;
     }
     
 }
