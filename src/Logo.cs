@@ -11,12 +11,12 @@ public class Logo : MonoBehaviour
 		Logo.currentResolutionHeight = Screen.currentResolution.height;
 		// Medium is 70% of the size plus 1, and low is 60% plus 1. 1920×1080 gives 1345×757 and
 		// 1153×649.
-		this.mideumResolutionWidth = (int)((float)Screen.currentResolution.width * 0.7f) + 1;
-		this.mideumResolutionHeight = (int)((float)Screen.currentResolution.height * 0.7f) + 1;
-		this.lowResolutionWidth = (int)((float)Screen.currentResolution.width * 0.6f) + 1;
-		this.lowResolutionHeight = (int)((float)Screen.currentResolution.height * 0.6f) + 1;
+		this.mideumResolutionWidth = (int)(Screen.currentResolution.width * 0.7f) + 1;
+		this.mideumResolutionHeight = (int)(Screen.currentResolution.height * 0.7f) + 1;
+		this.lowResolutionWidth = (int)(Screen.currentResolution.width * 0.6f) + 1;
+		this.lowResolutionHeight = (int)(Screen.currentResolution.height * 0.6f) + 1;
 		// -1 is SleepTimeout.NeverSleep, which keeps the screen on.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		string resolution = LocalDataService.GetPlayerInfo().resolution;
 		// Only "midium" and "low" change the resolution. Null or any other value keeps it as is.
 		if (resolution != null)
