@@ -58,9 +58,9 @@ public class GameAudioManager : MonoBehaviour
     /// Despite the name this only sets SoundLock; true blocks PlayAudio and PlayBGM, and
     /// PlayLoopBGM ignores it.
     /// </summary>
-    public void StartBGM(bool flag)
+    public void StartBGM(bool locked)
     {
-        SoundLock = flag;
+        SoundLock = locked;
 
     }
 
