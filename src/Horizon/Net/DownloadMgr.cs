@@ -167,14 +167,14 @@ namespace Horizon.Net {
             // Tasks are collected first because removing entries while iterating the dictionary
             // would throw.
             List<DownloadTask> removes = new List<DownloadTask>();
-            List<DownloadTask> uprecs = new List<DownloadTask>();
+            List<DownloadTask> updates = new List<DownloadTask>();
 
             foreach (var p in downloadMap) {
                 if (p.Value.IsDone) {
                     removes.Add(p.Value);
                 }
                 else {
-                    uprecs.Add(p.Value);
+                    updates.Add(p.Value);
                 }
             }
 
@@ -183,7 +183,7 @@ namespace Horizon.Net {
                 downloadMap.Remove(task.ResName);
             }
 
-            foreach (var task in uprecs) {
+            foreach (var task in updates) {
                 task.Update();
             }
         }
