@@ -73,33 +73,33 @@ namespace Horizon
             }
         }
 
-        private void OnAssetLoaded(string name, Horizon.Resource.AssetRef spriteAsset, int error)
+        private void OnAssetLoaded(string name, Horizon.Resource.AssetRef meshAsset, int error)
         {
             // Marked finished first, whatever the asset turns out to be.
             OnLoadResourceFinish();
-            if (spriteAsset.Asset != null)
+            if (meshAsset.Asset != null)
             {
-                if (spriteAsset.Asset is Mesh)
+                if (meshAsset.Asset is Mesh)
                 {
-                    _meshFilter.sharedMesh = spriteAsset.Asset as Mesh;
+                    _meshFilter.sharedMesh = meshAsset.Asset as Mesh;
                 }
-                else if (spriteAsset.Asset is GameObject)
+                else if (meshAsset.Asset is GameObject)
                 {
                     // The root's own MeshFilter is used first; children are searched only when the
                     // root has none.
-                    MeshFilter meshFilter = (spriteAsset.Asset as GameObject).GetComponent<MeshFilter>();
+                    MeshFilter meshFilter = (meshAsset.Asset as GameObject).GetComponent<MeshFilter>();
                     if (meshFilter != null)
                     {
                         _meshFilter.sharedMesh = meshFilter.sharedMesh;
                     }
                     else
                     {
-                        GetMeshGameObjectChildMesh(name, spriteAsset.Asset as GameObject);
+                        GetMeshGameObjectChildMesh(name, meshAsset.Asset as GameObject);
                     }
                 }
                 else
                 {
-                    Debug.LogError("spriteAsset.Asset : " + spriteAsset.Asset);
+                    Debug.LogError("meshAsset.Asset : " + meshAsset.Asset);
                 }
             }
             else
