@@ -256,8 +256,7 @@ namespace CommonUtilities
 
         public static string[] intArrayToStrArr(int[] int_array)
         {
-            string[] str_array = System.Array.ConvertAll<int, string>(int_array, new System.Converter<int, string>(IntToString));
-            return str_array;
+            return System.Array.ConvertAll<int, string>(int_array, new System.Converter<int, string>(IntToString));
         }
 
         public static long getUnixTime_UTC_NOW()
