@@ -63,7 +63,6 @@ public static class LocalSaveService
         OnMusicLockChange = null;
         try
         {
-            IDictionary iDictionary;
             // The bundled default is copied only on first run, so an existing file keeps its
             // values.
             if (!File.Exists(saveFileAddress))
@@ -71,7 +70,7 @@ public static class LocalSaveService
                 string text = Resources.Load<TextAsset>("GameSettings/LocalSave").text;
                 MyTools.WriteStringToFile(saveFileAddress, text);
             }
-            iDictionary = (IDictionary)MiniJSON.Deserialize(MyTools.ReadStringFromFile(saveFileAddress));
+            IDictionary iDictionary = (IDictionary)MiniJSON.Deserialize(MyTools.ReadStringFromFile(saveFileAddress));
             localSave = (LocalSave)ValueParse.ParseJsonToClass(typeof(LocalSave), iDictionary);
         }
         catch (IOException e)
