@@ -84,7 +84,7 @@ public class BossSpawnTrigger : SceneObjectScriptableBase
                 ee.position = enemyRoot.GetChild(i).position;
 
                 // Special AI 2 needs a spawn point, taken from the marker's first child.
-                if (int.Parse((enemyRoot.GetChild(i).name.Split('_')[1])) == 2)
+                if (int.Parse((enemyRoot.GetChild(i).name.Split('_')[1])) == (int)Enemy_Speical_AI.SkyJump)
                 {
                     ee.GetComponent<EnemyControll>().SetSpawnPoint(enemyRoot.GetChild(i).GetChild(0));
                 }

@@ -70,7 +70,7 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
             ee.position = powerfulEnemy.position;
             EnemyControll ec = ee.GetComponent<EnemyControll>();
 
-            if (int.Parse(temp[1]) == 2)
+            if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
                 ec.SetSpawnPoint(powerfulEnemy.GetChild(0));
             }
@@ -93,7 +93,7 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
         Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0]);
         ee.position = enemyList[enemyIndex].position;
         EnemyControll ec = ee.GetComponent<EnemyControll>();
-        if (int.Parse(temp[1]) == 2)
+        if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
             ec.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
         }
@@ -138,7 +138,7 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
         ee.position = enemyList[enemyIndex].position;
         EnemyControll ec = ee.GetComponent<EnemyControll>();
 
-        if (int.Parse(temp[1]) == 2)
+        if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
             ec.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
         }

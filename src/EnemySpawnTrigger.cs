@@ -53,7 +53,7 @@ public class EnemySpawnTrigger : SceneObjectScriptableBase
 
             EnemyControll ec = ee.GetComponent<EnemyControll>();
 
-            if (int.Parse(temp[1]) == 2)
+            if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
                 ec.SetSpawnPoint(transform.parent.GetChild(i).GetChild(0));
             }

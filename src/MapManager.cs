@@ -94,7 +94,7 @@ public class MapManager : MonoBehaviour
                 obj.transform.position = childTransform.position;
                 // Both underscore parts are required; AI value 2 also needs a first child to use
                 // as its spawn point.
-                if (int.Parse(childTransform.name.Split('_')[1]) == 2)
+                if (int.Parse(childTransform.name.Split('_')[1]) == (int)Enemy_Speical_AI.SkyJump)
                 {
                     obj.GetComponent<EnemyControll>().SetSpawnPoint(childTransform.GetChild(0));
                 }

@@ -35,7 +35,7 @@ public class PowerfulEnemySpawnTrigger : SceneObjectScriptableBase
         Transform powerfulEnemy = LevelManager.Instance.enemySpawnPool.Spawn(arr[0]);
         powerfulEnemy.position = transform.parent.GetChild(0).position;
         EnemyControll powerfulEnemyControll = powerfulEnemy.GetComponent<EnemyControll>();
-        if (int.Parse(arr[1]) == 2)
+        if (int.Parse(arr[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
             powerfulEnemyControll.SetSpawnPoint(transform.parent.GetChild(0).GetChild(0));
         }
@@ -88,7 +88,7 @@ public class PowerfulEnemySpawnTrigger : SceneObjectScriptableBase
             Transform powerfulEnemyChild = LevelManager.Instance.enemySpawnPool.Spawn(eArr[0]);
             powerfulEnemyChild.position = enemies[i].position;
             EnemyControll powerfulEnemyChildControll = powerfulEnemyChild.GetComponent<EnemyControll>();
-            if (int.Parse(eArr[1]) == 2)
+            if (int.Parse(eArr[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
                 powerfulEnemyChildControll.SetSpawnPoint(enemies[i].GetChild(0));
             }
