@@ -291,7 +291,7 @@ public class LevelManager : MonoBehaviour
     public void InitPlayer()
     {
         // Character number is padded to two digits, e.g. 3 loads ".../prefab_character_game_03".
-        GameObject go = (GameObject)Instantiate((GameObject)Resources.Load("New/Player/prefab_character_game_" + UIManager.playerInfo.character.ToString("00")), Vector3.zero, Quaternion.Euler(0f, 90f, 0));
+        GameObject go = Instantiate((GameObject)Resources.Load("New/Player/prefab_character_game_" + UIManager.playerInfo.character.ToString("00")), Vector3.zero, Quaternion.Euler(0f, 90f, 0));
         PlayerController player = go.GetComponentInChildren<PlayerController>();
         player.transform.position = sceneManager.startPoint.position;
         PlayerController.curPlayer = player;
@@ -352,27 +352,26 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public int GetBossAttack()
     {
-        float num = 0;
-        num = stMap.bossAttack;
+        float bossAttack = stMap.bossAttack;
         // Multipliers are 1, 5 and 20, e.g. bossAttack 30 on Hell gives 600; the result is
         // truncated to int.
         if (MDiff == Difficulty_Type_Enum.E_Normal)
         {
-            num *= 1;
+            bossAttack *= 1;
             //额外的敌人强度
             //无
         }
         else if (MDiff == Difficulty_Type_Enum.E_Hard)
         {
-            num *= 5;
+            bossAttack *= 5;
             //额外的敌人强度
         }
         else if (MDiff == Difficulty_Type_Enum.E_Hell)
         {
-            num *= 20;
+            bossAttack *= 20;
             //额外的敌人强度
         }
-        return (int)num;
+        return (int)bossAttack;
     }
 
     public int GetEnemyHp(Enemy_Type_Enum enemyType)
@@ -385,26 +384,25 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public int GetBossHp()
     {
-        float num = 0;
-         num = stMap.bossHp;
+        float bossHp = stMap.bossHp;
         // Multipliers are 1, 10 and 50, e.g. bossHp 1000 on Hard gives 10000.
         if (MDiff == Difficulty_Type_Enum.E_Normal)
         {
-            num *= 1;
+            bossHp *= 1;
             //额外的敌人强度
             //无
         }
         else if (MDiff == Difficulty_Type_Enum.E_Hard)
         {
-            num *= 10;
+            bossHp *= 10;
             //额外的敌人强度
         }
         else if (MDiff == Difficulty_Type_Enum.E_Hell)
         {
-            num *= 50;
+            bossHp *= 50;
                //额外的敌人强度
         }
-        return (int)num;
+        return (int)bossHp;
     }
 
     /// <summary>
@@ -418,16 +416,16 @@ public class LevelManager : MonoBehaviour
         Transform forwardTarget = null;
         Transform behindTarget = null;
         Transform target = null;
-        BossAIBase boss_temp = null;
+        BossAIBase bossAI = null;
         //首先查询场景中是否存在 boss
         if (boss != null)
         {
             //检测boss 是否处在中心
-            boss_temp = boss.GetComponent<BossAIBase>();
+            bossAI = boss.GetComponent<BossAIBase>();
             // Keeps only the last entry of canBeAttackedPositions.
-            for (int b = 0; b < boss_temp.canBeAttackedPositions.Count; b++)
+            for (int b = 0; b < bossAI.canBeAttackedPositions.Count; b++)
             {
-                target = boss_temp.canBeAttackedPositions[b];
+                target = bossAI.canBeAttackedPositions[b];
             }
         }
         if (target != null)
@@ -436,7 +434,7 @@ public class LevelManager : MonoBehaviour
             // than falling back to enemies.
             if ((PlayerController.curPlayer.curDirection == PlayerDirection.left && target.transform.position.x > PlayerController.curPlayer.transform.position.x) ||
                 (PlayerController.curPlayer.curDirection == PlayerDirection.right && target.transform.position.x < PlayerController.curPlayer.transform.position.x) ||
-                (boss_temp && (boss_temp.bossAIData.isDead || boss_temp.isShowUp)))
+                (bossAI && (bossAI.bossAIData.isDead || bossAI.isShowUp)))
             {
                 return null;
             }
@@ -483,25 +481,25 @@ public class LevelManager : MonoBehaviour
         // wins.
         for (int i = 0; i < turrets.Count; i++)
         {
-            SceneObjectBase enemy = turrets[i];
-            if (enemy.isDestroyed) continue;
-            if (enemy.distanceX > 8f) continue;
-            if (enemy.distanceY > 4f) continue;
-            if (enemy == null) continue;
-            if (heroPoint.x <= enemy.transform.position.x)
+            SceneObjectBase turret = turrets[i];
+            if (turret.isDestroyed) continue;
+            if (turret.distanceX > 8f) continue;
+            if (turret.distanceY > 4f) continue;
+            if (turret == null) continue;
+            if (heroPoint.x <= turret.transform.position.x)
             {
-                if (forward == 0 || forward >= enemy.distance)
+                if (forward == 0 || forward >= turret.distance)
                 {
-                    forward = enemy.distance;
-                    forwardTarget = enemy.center;
+                    forward = turret.distance;
+                    forwardTarget = turret.center;
                 }
             }
             else
             {
-                if (behind == 0 || behind >= enemy.distance)
+                if (behind == 0 || behind >= turret.distance)
                 {
-                    behind = enemy.distance;
-                    behindTarget = enemy.center;
+                    behind = turret.distance;
+                    behindTarget = turret.center;
                 }
             }
         }
@@ -575,7 +573,7 @@ public class LevelManager : MonoBehaviour
         // Play time counts from StartTime, set when the level starts.
         FResult.PlayTime = Time.time - StartTime;
         // Remaining health as a fraction, e.g. 30 of 120 gives 0.25.
-        FResult.Hp = (float)PlayerController.curPlayer.Data.Hp / (float)PlayerController.curPlayer.Data.MaxHp;
+        FResult.Hp = (float)PlayerController.curPlayer.Data.Hp / PlayerController.curPlayer.Data.MaxHp;
         return FResult;
     }
 
