@@ -56,19 +56,19 @@ public class GeneralFunction
     {
         // def is a percentage: attack 50 with def 20 gives 40. The result is never below 1, even
         // at def 100 or more.
-        var num = (int) (attack * (1 - def/100));
-        if (num <= 0) num = 1;
-        return num;
+        var realAttack = (int) (attack * (1 - def/100));
+        if (realAttack <= 0) realAttack = 1;
+        return realAttack;
     }
     
     //获取真实命中率
     public static int GetRealAccuracy(int accuracy, int dodge)
     {
         // Clamped to 0–100: accuracy 90 with dodge 30 gives 160, which becomes 100.
-        var num = accuracy + 100 - dodge;
-        if (num > 100) num = 100;
-        if (num < 0) num = 0;
-        return num;
+        var realAccuracy = accuracy + 100 - dodge;
+        if (realAccuracy > 100) realAccuracy = 100;
+        if (realAccuracy < 0) realAccuracy = 0;
+        return realAccuracy;
     }
 
     //通过传入的dodge闪避值判断是否命中
