@@ -121,12 +121,12 @@ public class CannonTurret : SceneObjectBase, ITakeDamage
         // degrees or less gives a horizontal shot, and above that the shot goes up or down
         // depending on the player's side. For example, dx 10 and dy 3 give about 17 degrees, a
         // normal shot.
-        float cal = Mathf.Atan2(Mathf.Abs(PlayerController.curPlayer.transform.position.y - transform.position.y), Mathf.Abs(PlayerController.curPlayer.transform.position.x - transform.position.x)) * Mathf.Rad2Deg;
-        if (cal >= 0 && cal <= 30f)
+        float angle = Mathf.Atan2(Mathf.Abs(PlayerController.curPlayer.transform.position.y - transform.position.y), Mathf.Abs(PlayerController.curPlayer.transform.position.x - transform.position.x)) * Mathf.Rad2Deg;
+        if (angle >= 0 && angle <= 30f)
         {
             currentBulletDirection = BulletDirection.Normal;
         }
-        else if (cal > 30f && cal <= 90f)
+        else if (angle > 30f && angle <= 90f)
         {
             currentBulletDirection = PlayerController.curPlayer.transform.position.y > transform.position.y ? BulletDirection.Up : BulletDirection.Down;
         }
