@@ -139,7 +139,7 @@ public class SpreadTurret : SceneObjectBase,ITakeDamage
         {
             data.hp -= tempDamage;
         }
-        hpBar.UpdateHp((float)data.hp / (float)data.maxHp);
+        hpBar.UpdateHp((float)data.hp / data.maxHp);
         if (data.hp <= 0)
         {
             data.hp = 0;
@@ -151,8 +151,8 @@ public class SpreadTurret : SceneObjectBase,ITakeDamage
             {
                 temp.enabled = false;
             }
-            GameObject temporary = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("New/Effect/InGame/Effect_TurretExplosion"));
-            temporary.transform.localPosition = Vector3.up * 0.82f;
+            GameObject explosionEffect = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("New/Effect/InGame/Effect_TurretExplosion"));
+            explosionEffect.transform.localPosition = Vector3.up * 0.82f;
             isDestroyed = true;
         }
     }
