@@ -63,7 +63,7 @@ public class GuideTrigger : SceneObjectScriptableBase
 
             if (guideSign)
             {
-                var guideArrow = NGUITools.AddChild(guideSign.gameObject,
+                NGUITools.AddChild(guideSign.gameObject,
                     Resources.Load<GameObject>("New/SceneObject/GuideSign"));
             }
 
