@@ -32,9 +32,9 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
     }
     private void Init()
     {
-        Transform[] trans = transform.parent.GetComponentsInChildren<Transform>();
+        Transform[] transforms = transform.parent.GetComponentsInChildren<Transform>();
         waves = new List<Transform>();
-        foreach(Transform t in trans)
+        foreach(Transform t in transforms)
         {
             // Any transform under the parent whose name contains "Wave" counts, in hierarchy
             // order.
@@ -47,7 +47,7 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
         for (int i=0;i< waves.Count;i++)
         {
             enemies.Add(new List<Transform>());
-            var temp = 0;
+            var needKilledCount = 0;
             for (int j=0;j< waves[i].childCount;j++)
             {
                 enemies[i].Add(waves[i].GetChild(j));
@@ -55,10 +55,10 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
                 // that must be killed.
                 if(!waves[i].GetChild(j).name.Split('_')[1].Equals("5"))
                 {
-                    temp++;
+                    needKilledCount++;
                 }
             }
-            enemyCounts.Add(temp);
+            enemyCounts.Add(needKilledCount);
         }
         
         isForceBattle = false;
@@ -109,17 +109,17 @@ public class ForceMovingBattlerTrigger : MonoBehaviour
             enemy.GetComponent<EnemyControll>().Init(
                 (Enemy_Speical_AI)int.Parse(enemies[index][tempCount].name.Split('_')[1]),
                 (Enemy_Speical_AI_Type)int.Parse(enemies[index][tempCount].name.Split('_')[2]));
-            EnemyGroundAI temp = enemy.GetComponent<EnemyGroundAI>();
-            if (temp)
+            EnemyGroundAI enemyGroundAI = enemy.GetComponent<EnemyGroundAI>();
+            if (enemyGroundAI)
             {
                 // The warning range is multiplied each time an enemy is spawned; a pooled instance
                 // that is used again keeps the larger value and grows further.
-                temp.m_EnemyAIData.Data.WarningDistanceX *= 10;
+                enemyGroundAI.m_EnemyAIData.Data.WarningDistanceX *= 10;
             }
-            EnemyAirAI temp1 = enemy.GetComponent<EnemyAirAI>();
-            if (temp1)
+            EnemyAirAI enemyAirAI = enemy.GetComponent<EnemyAirAI>();
+            if (enemyAirAI)
             {
-                temp1.m_EnemyAIData.Data.WarningDistanceX *= 10;
+                enemyAirAI.m_EnemyAIData.Data.WarningDistanceX *= 10;
             }
             // 判断boss
             if (!enemies[index][tempCount].name.Split('_')[1].Equals("5"))
