@@ -10,8 +10,8 @@ public class FuguBombQueue : SceneObjectScriptableBase
     /// </summary>
     public override void Build(params string[] properties)
     {
-        int tempCount = int.Parse(properties[0]);
-        for(int i=0;i<tempCount;i++)
+        int bombCount = int.Parse(properties[0]);
+        for(int i=0;i<bombCount;i++)
         {
             GameObject fuguBomb = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("New/SceneObject/FuguBomb"));
             // Every bomb begins at the same point and angle, so only the stagger spreads them
