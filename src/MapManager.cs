@@ -106,21 +106,21 @@ public class MapManager : MonoBehaviour
                 // Scriptable names look like "Prefab-arg1-arg2"; the arguments are everything
                 // after the prefab name.
                 var properties = childTransform.name.Split('-');
-                List<string> properties2 = new List<string>(properties);
+                List<string> args = new List<string>(properties);
                 // Remove drops only the first match, which is element 0 itself.
-                properties2.Remove(properties[0]);
+                args.Remove(properties[0]);
                 obj = NGUITools.AddChild(childTransform.gameObject,
                     Resources.Load<GameObject>("New/SceneObject/" + properties[0]));
                 SceneObjectBase curBase = obj.GetComponent<SceneObjectBase>();
-                SceneObjectScriptableBase curBase2 = obj.GetComponent<SceneObjectScriptableBase>();
+                SceneObjectScriptableBase scriptableBase = obj.GetComponent<SceneObjectScriptableBase>();
                 // Prefers SceneObjectBase; the prefab must have one of the two components.
                 if (curBase)
                 {
-                    curBase.Build(properties2.ToArray());
+                    curBase.Build(args.ToArray());
                 }
                 else
                 {
-                    curBase2.Build(properties2.ToArray());
+                    scriptableBase.Build(args.ToArray());
                 }
             }
             else if (childTransform.name.Contains("road") && childTransform.name.Contains("_"))
