@@ -55,10 +55,10 @@ public class ForceBattleTrigger : MonoBehaviour
             {
                 // A name such as "EnemyLoopSpawn-2.5-3" gives a float and an int; a name with
                 // fewer than three parts throws here.
-                var arg1 = transform.parent.GetChild(i).name.Split('-');
+                var args = transform.parent.GetChild(i).name.Split('-');
                 var temp = NGUITools.AddChild(transform.parent.GetChild(i).gameObject,
                     Resources.Load<GameObject>("New/SceneObject/EnemyLoopSpawn"));
-                temp.GetComponent<EnemyLoopSpawnTrigger>().Build(LevelManager.Instance.forceBattleTriggers.Length - 1, float.Parse(arg1[1], CultureInfo.InvariantCulture), int.Parse(arg1[2]));
+                temp.GetComponent<EnemyLoopSpawnTrigger>().Build(LevelManager.Instance.forceBattleTriggers.Length - 1, float.Parse(args[1], CultureInfo.InvariantCulture), int.Parse(args[2]));
                 temp.name = "EnemyLoopSpawn(Clone)";
             }
         }
