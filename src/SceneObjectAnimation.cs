@@ -13,10 +13,9 @@ public class SceneObjectAnimation : MonoBehaviour
 
     public void PlayAnimation()
     {
-        int childNO = 0;
         foreach (MeshRenderer child in GetComponentsInChildren<MeshRenderer>())
         {
-            childNO = int.Parse(child.name.Substring(8, 3));
+            int childNO = int.Parse(child.name.Substring(8, 3));
 
             TweenPosition tp = UITweener.Begin<TweenPosition>(child.gameObject, 0.8f, 0f);
             tp.from = child.transform.localPosition;
