@@ -80,30 +80,30 @@ public class BossSpawnTrigger : SceneObjectScriptableBase
             {
                 // Child names are parsed as "poolName_specialAI_aiType", for example "Robot_2_0"
                 // means pool "Robot", AI 2, type 0.
-                Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(enemyRoot.GetChild(i).name.Split('_')[0]);
-                ee.position = enemyRoot.GetChild(i).position;
+                Transform enemy = LevelManager.Instance.enemySpawnPool.Spawn(enemyRoot.GetChild(i).name.Split('_')[0]);
+                enemy.position = enemyRoot.GetChild(i).position;
 
                 // Special AI 2 needs a spawn point, taken from the marker's first child.
                 if (int.Parse((enemyRoot.GetChild(i).name.Split('_')[1])) == (int)Enemy_Speical_AI.SkyJump)
                 {
-                    ee.GetComponent<EnemyControll>().SetSpawnPoint(enemyRoot.GetChild(i).GetChild(0));
+                    enemy.GetComponent<EnemyControll>().SetSpawnPoint(enemyRoot.GetChild(i).GetChild(0));
                 }
-                ee.GetComponent<EnemyControll>().Init((Enemy_Speical_AI)int.Parse(enemyRoot.GetChild(i).name.Split('_')[1]), (Enemy_Speical_AI_Type)int.Parse(enemyRoot.GetChild(i).name.Split('_')[2]));
+                enemy.GetComponent<EnemyControll>().Init((Enemy_Speical_AI)int.Parse(enemyRoot.GetChild(i).name.Split('_')[1]), (Enemy_Speical_AI_Type)int.Parse(enemyRoot.GetChild(i).name.Split('_')[2]));
 
-                EnemyGroundAI enemyGroundAI = ee.GetComponent<EnemyGroundAI>();
+                EnemyGroundAI enemyGroundAI = enemy.GetComponent<EnemyGroundAI>();
                 if (enemyGroundAI)
                 {
                     // Multiplies the warning range by 10 so boss-fight minions engage at once. The
                     // multiplication applies to the enemy's data object each time one is spawned.
                     enemyGroundAI.m_EnemyAIData.Data.WarningDistanceX *= 10;
                 }
-                EnemyAirAI enemyAirAI = ee.GetComponent<EnemyAirAI>();
+                EnemyAirAI enemyAirAI = enemy.GetComponent<EnemyAirAI>();
                 if (enemyAirAI)
                 {
                     enemyAirAI.m_EnemyAIData.Data.WarningDistanceX *= 10;
                 }
 
-                enemyList.Add(ee);
+                enemyList.Add(enemy);
                 yield return new WaitForSeconds(1);
             }
         }
