@@ -64,21 +64,21 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
         {
             // The name is "PowerfulEnemy" + pool + "_ai_type_delay". Substring(8) drops the first
             // 8 characters before the pool lookup.
-            string[] temp = powerfulEnemy.name.Split('_');
-            yield return new WaitForSeconds(float.Parse(temp[3], CultureInfo.InvariantCulture));
-            Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0].Substring(8));
-            ee.position = powerfulEnemy.position;
-            EnemyControll ec = ee.GetComponent<EnemyControll>();
+            string[] nameParts = powerfulEnemy.name.Split('_');
+            yield return new WaitForSeconds(float.Parse(nameParts[3], CultureInfo.InvariantCulture));
+            Transform enemy = LevelManager.Instance.enemySpawnPool.Spawn(nameParts[0].Substring(8));
+            enemy.position = powerfulEnemy.position;
+            EnemyControll enemyControll = enemy.GetComponent<EnemyControll>();
 
-            if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
+            if (int.Parse(nameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
-                ec.SetSpawnPoint(powerfulEnemy.GetChild(0));
+                enemyControll.SetSpawnPoint(powerfulEnemy.GetChild(0));
             }
-            ec.Init((Enemy_Speical_AI)int.Parse(temp[1]), (Enemy_Speical_AI_Type)int.Parse(temp[2]));
+            enemyControll.Init((Enemy_Speical_AI)int.Parse(nameParts[1]), (Enemy_Speical_AI_Type)int.Parse(nameParts[2]));
 
             if (index != -1)
             {
-                LevelManager.Instance.forceBattleTriggers[index].enemies.Add(ee);
+                LevelManager.Instance.forceBattleTriggers[index].enemies.Add(enemy);
             }
         }
     }
@@ -89,21 +89,21 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
     /// </summary>
     private void SpawnEnemy()
     {
-        string[] temp = enemyList[enemyIndex].name.Split('_');
-        Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0]);
-        ee.position = enemyList[enemyIndex].position;
-        EnemyControll ec = ee.GetComponent<EnemyControll>();
-        if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
+        string[] nameParts = enemyList[enemyIndex].name.Split('_');
+        Transform enemy = LevelManager.Instance.enemySpawnPool.Spawn(nameParts[0]);
+        enemy.position = enemyList[enemyIndex].position;
+        EnemyControll enemyControll = enemy.GetComponent<EnemyControll>();
+        if (int.Parse(nameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
-            ec.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
+            enemyControll.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
         }
-        ec.Init((Enemy_Speical_AI)int.Parse(temp[1]), (Enemy_Speical_AI_Type)int.Parse(temp[2]));
-        ec.isLoopEnemy = true;
-        ec.enemyLoopSpawnTrigger = this;
+        enemyControll.Init((Enemy_Speical_AI)int.Parse(nameParts[1]), (Enemy_Speical_AI_Type)int.Parse(nameParts[2]));
+        enemyControll.isLoopEnemy = true;
+        enemyControll.enemyLoopSpawnTrigger = this;
 
         if (index != -1)
         {
-            LevelManager.Instance.forceBattleTriggers[index].enemies.Add(ee);
+            LevelManager.Instance.forceBattleTriggers[index].enemies.Add(enemy);
         }
 
         enemyIndex++;
@@ -133,23 +133,23 @@ public class EnemyLoopSpawnTrigger : SceneObjectScriptableBase
         lastEc.isLoopEnemy = false;
         lastEc.enemyLoopSpawnTrigger = null;
 
-        string[] temp = enemyList[enemyIndex].name.Split('_');
-        Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0]);
-        ee.position = enemyList[enemyIndex].position;
-        EnemyControll ec = ee.GetComponent<EnemyControll>();
+        string[] nameParts = enemyList[enemyIndex].name.Split('_');
+        Transform enemy = LevelManager.Instance.enemySpawnPool.Spawn(nameParts[0]);
+        enemy.position = enemyList[enemyIndex].position;
+        EnemyControll enemyControll = enemy.GetComponent<EnemyControll>();
 
-        if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
+        if (int.Parse(nameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
-            ec.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
+            enemyControll.SetSpawnPoint(enemyList[enemyIndex].GetChild(0));
         }
-        ec.Init((Enemy_Speical_AI)int.Parse(temp[1]), (Enemy_Speical_AI_Type)int.Parse(temp[2]));
-        ec.isLoopEnemy = true;
-        ec.enemyLoopSpawnTrigger = this;
+        enemyControll.Init((Enemy_Speical_AI)int.Parse(nameParts[1]), (Enemy_Speical_AI_Type)int.Parse(nameParts[2]));
+        enemyControll.isLoopEnemy = true;
+        enemyControll.enemyLoopSpawnTrigger = this;
 
 
         if (index != -1)
         {
-            LevelManager.Instance.forceBattleTriggers[index].enemies.Add(ee);
+            LevelManager.Instance.forceBattleTriggers[index].enemies.Add(enemy);
         }
 
         enemyIndex++;

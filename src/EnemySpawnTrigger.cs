@@ -47,21 +47,21 @@ public class EnemySpawnTrigger : SceneObjectScriptableBase
                 yield return new WaitForEndOfFrame();
                 continue;
             }
-            string[] temp = transform.parent.GetChild(i).name.Split('_');
-            Transform ee = LevelManager.Instance.enemySpawnPool.Spawn(temp[0]);
-            ee.position = transform.parent.GetChild(i).position;
+            string[] nameParts = transform.parent.GetChild(i).name.Split('_');
+            Transform enemy = LevelManager.Instance.enemySpawnPool.Spawn(nameParts[0]);
+            enemy.position = transform.parent.GetChild(i).position;
 
-            EnemyControll ec = ee.GetComponent<EnemyControll>();
+            EnemyControll enemyControll = enemy.GetComponent<EnemyControll>();
 
-            if (int.Parse(temp[1]) == (int)Enemy_Speical_AI.SkyJump)
+            if (int.Parse(nameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
-                ec.SetSpawnPoint(transform.parent.GetChild(i).GetChild(0));
+                enemyControll.SetSpawnPoint(transform.parent.GetChild(i).GetChild(0));
             }
-            ec.Init((Enemy_Speical_AI)int.Parse(temp[1]), (Enemy_Speical_AI_Type)int.Parse(temp[2]));
+            enemyControll.Init((Enemy_Speical_AI)int.Parse(nameParts[1]), (Enemy_Speical_AI_Type)int.Parse(nameParts[2]));
 
             if (index != -1)
             {
-                LevelManager.Instance.forceBattleTriggers[index].enemies.Add(ee);
+                LevelManager.Instance.forceBattleTriggers[index].enemies.Add(enemy);
             }
             yield return new WaitForSeconds(spawnCDTime);
             i++;
