@@ -31,16 +31,16 @@ public class PowerfulEnemySpawnTrigger : SceneObjectScriptableBase
     {
         // The parent's first child is named "prefab_ai_aitype"; a.i. type 2 also needs that
         // child's own first child as a spawn point.
-        string[] arr = transform.parent.GetChild(0).name.Split('_'); 
-        Transform powerfulEnemy = LevelManager.Instance.enemySpawnPool.Spawn(arr[0]);
+        string[] nameParts = transform.parent.GetChild(0).name.Split('_'); 
+        Transform powerfulEnemy = LevelManager.Instance.enemySpawnPool.Spawn(nameParts[0]);
         powerfulEnemy.position = transform.parent.GetChild(0).position;
         EnemyControll powerfulEnemyControll = powerfulEnemy.GetComponent<EnemyControll>();
-        if (int.Parse(arr[1]) == (int)Enemy_Speical_AI.SkyJump)
+        if (int.Parse(nameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
         {
             powerfulEnemyControll.SetSpawnPoint(transform.parent.GetChild(0).GetChild(0));
         }
 
-        powerfulEnemyControll.Init((Enemy_Speical_AI)int.Parse(arr[1]), (Enemy_Speical_AI_Type)int.Parse(arr[2]));
+        powerfulEnemyControll.Init((Enemy_Speical_AI)int.Parse(nameParts[1]), (Enemy_Speical_AI_Type)int.Parse(nameParts[2]));
         powerfulEnemyControll.isPowerfulEnemy = true;
         powerfulEnemyControll.powerfulEnemySpawnTrigger = this;
         if (index != -1)
@@ -84,16 +84,16 @@ public class PowerfulEnemySpawnTrigger : SceneObjectScriptableBase
 
         for (int i = 0; i < enemies.Count; i++)
         {
-            string[] eArr = enemies[i].name.Split('_');
-            Transform powerfulEnemyChild = LevelManager.Instance.enemySpawnPool.Spawn(eArr[0]);
+            string[] childNameParts = enemies[i].name.Split('_');
+            Transform powerfulEnemyChild = LevelManager.Instance.enemySpawnPool.Spawn(childNameParts[0]);
             powerfulEnemyChild.position = enemies[i].position;
             EnemyControll powerfulEnemyChildControll = powerfulEnemyChild.GetComponent<EnemyControll>();
-            if (int.Parse(eArr[1]) == (int)Enemy_Speical_AI.SkyJump)
+            if (int.Parse(childNameParts[1]) == (int)Enemy_Speical_AI.SkyJump)
             {
                 powerfulEnemyChildControll.SetSpawnPoint(enemies[i].GetChild(0));
             }
 
-            powerfulEnemyChildControll.Init((Enemy_Speical_AI)int.Parse(eArr[1]), (Enemy_Speical_AI_Type)int.Parse(eArr[2]));
+            powerfulEnemyChildControll.Init((Enemy_Speical_AI)int.Parse(childNameParts[1]), (Enemy_Speical_AI_Type)int.Parse(childNameParts[2]));
             if (index != -1)
             {
                 LevelManager.Instance.forceBattleTriggers[index].enemies.Add(powerfulEnemyChild);
