@@ -29,32 +29,32 @@ public class Rock : SceneHarmfulObject
 
     public void Fire()
     {
-        Vector3 v3 = Vector3.zero;
+        Vector3 impulse = Vector3.zero;
         switch (direction)
         {
             case Direction.Up:
-                v3 = Vector3.up * force;
+                impulse = Vector3.up * force;
                 break;
             case Direction.Down:
-                v3 = Vector3.down * force;
+                impulse = Vector3.down * force;
                 break;
             case Direction.Left:
-                v3 = Vector3.left * force;
+                impulse = Vector3.left * force;
                 break;
             case Direction.Right:
-                v3 = Vector3.right * force;
+                impulse = Vector3.right * force;
                 break;
             case Direction.Forward:
-                v3 = Vector3.forward * force;
+                impulse = Vector3.forward * force;
                 break;
             case Direction.Back:
-                v3 = Vector3.back * force;
+                impulse = Vector3.back * force;
                 break;
         }
 
         // The rock waits as kinematic without gravity until Fire, so it hangs still.
         curRigidbody.useGravity = true;
         curRigidbody.isKinematic = false;
-        curRigidbody.AddForce(v3, ForceMode.Impulse);
+        curRigidbody.AddForce(impulse, ForceMode.Impulse);
     }
 }
