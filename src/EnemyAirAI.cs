@@ -358,7 +358,7 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
         MAnimator.SetTrigger(ani_Die);
         gameObject.layer = LayerMask.NameToLayer("Skip");//设置层级为skip无碰撞层
         GameAudioManager.PlayBGM(m_EnemyAIData.m_DeadAudio);
-        LevelManager.Instance.enemies.Remove(m_EnemyAIData as EnemyAIData);
+        LevelManager.Instance.enemies.Remove(m_EnemyAIData);
         // The index is bounds-checked because it can point past the last forced-battle trigger.
         if (LevelManager.Instance.forceBattleTriggerIndex < LevelManager.Instance.forceBattleTriggers.Length && LevelManager.Instance.forceBattleTriggers[LevelManager.Instance.forceBattleTriggerIndex])
         {

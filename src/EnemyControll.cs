@@ -192,7 +192,7 @@ public class EnemyControll : EnemyComponent
     {
         enemySpeicalAI = _enemySpeicalAI;
         m_EnemyAIData.Build(LevelManager.enemyData[m_EnemyAIData.enemyIndex]);
-		LevelManager.Instance.enemies.Add(m_EnemyAIData as EnemyAIData);
+		LevelManager.Instance.enemies.Add(m_EnemyAIData);
     }
 	public void SetSpawnPoint(Transform _spawnPoint)
     {
@@ -202,7 +202,7 @@ public class EnemyControll : EnemyComponent
     {
         enemySpeicalAI = _enemySpeicalAI;
         m_EnemyAIData.Build(LevelManager.enemyData[m_EnemyAIData.enemyIndex]);
-        LevelManager.Instance.enemies.Add(m_EnemyAIData as EnemyAIData);
+        LevelManager.Instance.enemies.Add(m_EnemyAIData);
     }
     public void CameraShake(float shakeTime)
     {
