@@ -111,7 +111,7 @@ public class Boss5 : BossAIBase
         {
             // 1 and 3 are the left and right laser positions; the matching trigger suffix is "_1"
             // or "_3".
-            laserPosition = (Laser_Position_Enum)(PlayerController.curPlayer.transform.position.x < transform.position.x ? 1 : 3);
+            laserPosition = PlayerController.curPlayer.transform.position.x < transform.position.x ? Laser_Position_Enum.Laser_Position_Left : Laser_Position_Enum.Laser_Position_Right;
             bossControll.MAnimator.SetTrigger(bossControll.ani_Attack1 + (PlayerController.curPlayer.transform.position.x < transform.position.x ? "_1" : "_3"));
             // skillWarning1pos needs at least three entries: 0 left, 1 middle, 2 right.
             warning.position = skillWarning1pos[laserPosition == Laser_Position_Enum.Laser_Position_Left ? 0 : 2].position;
@@ -278,7 +278,7 @@ public class Boss5 : BossAIBase
     void MirrorBoss()
     {
         // The player's exact x counts as the right side.
-        currentSide = (Boss_Side_Enum)(PlayerController.curPlayer.transform.position.x >= transform.position.x ? Boss_Side_Enum.Boss_Side_Right : Boss_Side_Enum.Boss_Side_Left);
+        currentSide = PlayerController.curPlayer.transform.position.x >= transform.position.x ? Boss_Side_Enum.Boss_Side_Right : Boss_Side_Enum.Boss_Side_Left;
     }
 
     protected override void OnDie()
