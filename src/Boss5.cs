@@ -137,26 +137,26 @@ public class Boss5 : BossAIBase
     /// </summary>
     public void Attack1CallBack()
     {
-        Transform skill1 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
-        skill1.GetComponent<Boss5Skill1>().Build(this, 0);
+        Transform beam1 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
+        beam1.GetComponent<Boss5Skill1>().Build(this, 0);
 
-        Transform skill2 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
-        skill2.GetComponent<Boss5Skill1>().Build(this, 1);
+        Transform beam2 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
+        beam2.GetComponent<Boss5Skill1>().Build(this, 1);
 
         switch (laserPosition)
         {
             case Laser_Position_Enum.Laser_Position_Left:
-                skill1.transform.localEulerAngles = Vector3.forward * 75;
-                skill2.transform.localEulerAngles = Vector3.forward * 57;
+                beam1.transform.localEulerAngles = Vector3.forward * 75;
+                beam2.transform.localEulerAngles = Vector3.forward * 57;
                 break;
             case Laser_Position_Enum.Laser_Position_Middle:
-                skill1.transform.localEulerAngles = Vector3.forward * 100;
-                skill2.transform.localEulerAngles = Vector3.forward * 78;
+                beam1.transform.localEulerAngles = Vector3.forward * 100;
+                beam2.transform.localEulerAngles = Vector3.forward * 78;
                 break;
             case Laser_Position_Enum.Laser_Position_Right:
                 // The right-side beams also get a y rotation, unlike the left and middle ones.
-                skill1.transform.localEulerAngles = new Vector3(0, 11, 120);
-                skill2.transform.localEulerAngles = new Vector3(0, 52, 105);
+                beam1.transform.localEulerAngles = new Vector3(0, 11, 120);
+                beam2.transform.localEulerAngles = new Vector3(0, 52, 105);
                 break;
         }
         bossControll.MAnimator.SetBool(bossControll.ani_Attack1, false);
