@@ -54,7 +54,7 @@ public class BossAIBase : MonoBehaviour, ITakeDamage
         currentState = Boss_State_Enum.Stage_Normal;
         currentPhase = phase;
         // A direction value of 0 is replaced by Left, so the boss always faces a side.
-        currentDirection = (int)direction == 0 ? Boss_Direction_Enum.Boss_Direction_Left : direction;
+        currentDirection = direction == Boss_Direction_Enum.none ? Boss_Direction_Enum.Boss_Direction_Left : direction;
         currentAction = Boss_Action_Enum.Idle;
         idleStartTime = Time.time;
         RotateBoss();
