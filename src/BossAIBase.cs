@@ -253,21 +253,21 @@ public class BossAIBase : MonoBehaviour, ITakeDamage
     /// </summary>
     protected virtual bool TurnAroundForwardPlayer()
     {
-        bool flag = false;
+        bool turned = false;
         // When the player shares the same x, the boss faces right.
         if (transform.position.x <= PlayerController.curPlayer.transform.position.x)
         {
-            flag = currentDirection == Boss_Direction_Enum.Boss_Direction_Left;
+            turned = currentDirection == Boss_Direction_Enum.Boss_Direction_Left;
             currentDirection = Boss_Direction_Enum.Boss_Direction_Right;
             transform.localEulerAngles = Vector3.up * 90;
         }
         else
         {
-            flag = currentDirection == Boss_Direction_Enum.Boss_Direction_Right;
+            turned = currentDirection == Boss_Direction_Enum.Boss_Direction_Right;
             currentDirection = Boss_Direction_Enum.Boss_Direction_Left;
             transform.localEulerAngles = Vector3.up * -90;
         }
-        return flag;
+        return turned;
     }
 
     #endregion
