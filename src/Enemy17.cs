@@ -145,17 +145,17 @@ public class Enemy17 : EnemyGroundAI
     }
     else
     {
-      Transform transform1 = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet + "1");
-      transform1.position = transform.position;
-      transform1.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
+      Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet + "1");
+      bullet.position = transform.position;
+      bullet.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
       // The melee effect spawns on every swing, but damage and the hit explosion only apply when
       // the player is still in range and not invincible.
       if (!(m_Target != null) || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
         return;
       PlayerController.curPlayer.TakeDamage(m_EnemyAIData.Data.AttackDamage, DAMAGE_TYPE_ENUM.damage_type_normal);
-      Transform transform2 = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Explosion + "1");
-      transform2.position = PlayerController.curPlayer.center.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0.0f);
-      transform2.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
+      Transform effect = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Explosion + "1");
+      effect.position = PlayerController.curPlayer.center.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0.0f);
+      effect.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
     }
   }
 

@@ -42,8 +42,8 @@ public class Enemy1Bullet : EnemyBullet
 
   protected override void Explosion()
   {
-    Transform transform1 = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
-    transform1.position = transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0.0f);
+    Transform effect = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
+    effect.position = transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0.0f);
     LevelManager.Instance.sceneCamera.StartShake(0.25f, 0.1f);
   }
 }

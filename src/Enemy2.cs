@@ -242,9 +242,9 @@ public class Enemy2 : EnemyGroundAI
     if (isSpawn)
       return;
     GameAudioManager.PlayBGM("attack_enemy2");
-    Transform transform1 = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet);
-    transform1.position = mousePos.position;
-    transform1.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
+    Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet);
+    bullet.position = mousePos.position;
+    bullet.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
     if (!(m_Target != null) || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
       return;
     PlayerController.curPlayer.TakeDamage(m_EnemyAIData.Data.AttackDamage, DAMAGE_TYPE_ENUM.damage_type_normal);

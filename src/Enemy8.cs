@@ -149,9 +149,9 @@ public class Enemy8 : EnemyGroundAI
 		{
 			// Pool prefab names are built by appending a number to the base name: 2 for melee, 3
 			// for the special attack, and the variant's int value for the ranged shot.
-			Transform f = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet + 2);
-			f.transform.position = transform.position;
-			f.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
+			Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet + 2);
+			bullet.transform.position = transform.position;
+			bullet.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
 
 			if (m_Target != null && m_EnemyAIData.distance <= m_EnemyAIData.Data.AttackDistance && !PlayerController.curPlayer.invincible)
 			{

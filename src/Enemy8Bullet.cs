@@ -82,10 +82,10 @@ public class Enemy8Bullet : EnemyBullet
 
 	protected override void Explosion()
 	{
-		Transform t = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
-		t.GetComponent<ExplosionEffect>().Build(m_Damage, 1f, false, 0.4f);
-		t.transform.position = transform.position + Vector3.up * 0.25f;
-		t.position += new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
+		Transform effect = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
+		effect.GetComponent<ExplosionEffect>().Build(m_Damage, 1f, false, 0.4f);
+		effect.transform.position = transform.position + Vector3.up * 0.25f;
+		effect.position += new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
 		LevelManager.Instance.sceneCamera.StartShake(0.25f, 0.1f);
 	}
 }
