@@ -50,7 +50,7 @@ public class Enemy6 : EnemyGroundAI
 
 				// One pooled rope is spawned for every rope variant; each case below only
 				// positions it and picks its descent type.
-				Transform t = LevelManager.Instance.enemySpawnPool.Spawn("Rope");
+				Transform rope = LevelManager.Instance.enemySpawnPool.Spawn("Rope");
 
 				switch (enemySpeicalAIType)
 				{
@@ -58,8 +58,8 @@ public class Enemy6 : EnemyGroundAI
 						// ropePos must hold at least three entries: variant 4 uses index 0,
 						// variants 5 and 6 use index 1, variant 7 uses index 2.
 						transform.eulerAngles = Vector3.up * -90f;
-						t.transform.position = transform.position + ropePos[0].localPosition;
-						t.GetComponent<Rope>().Build(Rope.RopeDownType.RopeDownType1, this);
+						rope.transform.position = transform.position + ropePos[0].localPosition;
+						rope.GetComponent<Rope>().Build(Rope.RopeDownType.RopeDownType1, this);
 						break;
 
 					case Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType5:
@@ -67,20 +67,20 @@ public class Enemy6 : EnemyGroundAI
 						// lies, and the rope type is chosen from the same comparison so facing and
 						// descent agree.
 						transform.eulerAngles = spawnPoint.position.x > transform.position.x ? Vector3.up * 90f : Vector3.up * -90f;
-						t.transform.position = transform.position + ropePos[1].localPosition;
-						t.GetComponent<Rope>().Build(spawnPoint.position.x > transform.position.x ? Rope.RopeDownType.RopeDownType2 : Rope.RopeDownType.RopeDownType3, this);
+						rope.transform.position = transform.position + ropePos[1].localPosition;
+						rope.GetComponent<Rope>().Build(spawnPoint.position.x > transform.position.x ? Rope.RopeDownType.RopeDownType2 : Rope.RopeDownType.RopeDownType3, this);
 						break;
 
 					case Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType6:
 						transform.eulerAngles = spawnPoint.position.x > transform.position.x ? Vector3.up * 90f : Vector3.up * -90f;
-						t.transform.position = transform.position + ropePos[1].localPosition;
-						t.GetComponent<Rope>().Build(spawnPoint.position.x > transform.position.x ? Rope.RopeDownType.RopeDownType4 : Rope.RopeDownType.RopeDownType5, this);
+						rope.transform.position = transform.position + ropePos[1].localPosition;
+						rope.GetComponent<Rope>().Build(spawnPoint.position.x > transform.position.x ? Rope.RopeDownType.RopeDownType4 : Rope.RopeDownType.RopeDownType5, this);
 						break;
 
 					case Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType7:
 						transform.eulerAngles = Vector3.up * 180f;
-						t.transform.position = transform.position + ropePos[2].localPosition;
-						t.GetComponent<Rope>().Build(Rope.RopeDownType.RopeDownType6, this);
+						rope.transform.position = transform.position + ropePos[2].localPosition;
+						rope.GetComponent<Rope>().Build(Rope.RopeDownType.RopeDownType6, this);
 						break;
 				}
 				break;
