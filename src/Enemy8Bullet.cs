@@ -39,11 +39,10 @@ public class Enemy8Bullet : EnemyBullet
 		m_Damage = damage;
 		explosion = _explosion;
 
-		float f =0;
-		f = (int)m_Direction == 0 ? -xOffest : (m_Direction == Enemy_Direction.enemy_dir_left ? -xOffest : xOffest);
+		float offset = (int)m_Direction == 0 ? -xOffest : (m_Direction == Enemy_Direction.enemy_dir_left ? -xOffest : xOffest);
 		pointA.position = transform.position;
 		// A direction value of 0 throws along world Z instead of X.
-		pointB.position = (int)m_Direction == 0 ? transform.position + Vector3.forward * f : transform.position + Vector3.right * f;
+		pointB.position = (int)m_Direction == 0 ? transform.position + Vector3.forward * offset : transform.position + Vector3.right * offset;
 		
 		// Vertical speed is dy/time minus half of g times time, which cancels the added g times t
 		// so the arc returns to the start height. Example: time 1 and g 10 gives an initial
