@@ -86,7 +86,7 @@ public class Enemy17 : EnemyGroundAI
       else if (enemyAI == Enemy_GROUND_AI.enemy_ground_idle)
       {
         FindTarget();
-        if (!(m_Target != null) || PlayerController.curPlayer.isDead)
+        if (m_Target == null || PlayerController.curPlayer.isDead)
           return;
         enemyAI = Enemy_GROUND_AI.enemy_ground_normal;
       }
@@ -150,7 +150,7 @@ public class Enemy17 : EnemyGroundAI
       bullet.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
       // The melee effect spawns on every swing, but damage and the hit explosion only apply when
       // the player is still in range and not invincible.
-      if (!(m_Target != null) || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
+      if (m_Target == null || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
         return;
       PlayerController.curPlayer.TakeDamage(m_EnemyAIData.Data.AttackDamage, DAMAGE_TYPE_ENUM.damage_type_normal);
       Transform effect = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Explosion + "1");

@@ -70,7 +70,7 @@ public class Enemy18 : EnemyGroundAI
       else if (enemyAI == Enemy_GROUND_AI.enemy_ground_idle)
       {
         FindTarget();
-        if (!(m_Target != null) || PlayerController.curPlayer.isDead)
+        if (m_Target == null || PlayerController.curPlayer.isDead)
           return;
         enemyAI = Enemy_GROUND_AI.enemy_ground_normal;
       }

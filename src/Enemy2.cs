@@ -82,7 +82,7 @@ public class Enemy2 : EnemyGroundAI
       else if (enemyAI == Enemy_GROUND_AI.enemy_ground_idle)
       {
         FindTarget();
-        if (!(m_Target != null) || PlayerController.curPlayer.isDead)
+        if (m_Target == null || PlayerController.curPlayer.isDead)
           return;
         enemyAI = Enemy_GROUND_AI.enemy_ground_normal;
       }
@@ -245,7 +245,7 @@ public class Enemy2 : EnemyGroundAI
     Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Bullet);
     bullet.position = mousePos.position;
     bullet.eulerAngles = m_Direction == Enemy_Direction.enemy_dir_right ? Vector3.zero : Vector3.up * 180f;
-    if (!(m_Target != null) || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
+    if (m_Target == null || m_EnemyAIData.distance > m_EnemyAIData.Data.AttackDistance || PlayerController.curPlayer.invincible)
       return;
     PlayerController.curPlayer.TakeDamage(m_EnemyAIData.Data.AttackDamage, DAMAGE_TYPE_ENUM.damage_type_normal);
     LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_Explosion).position = PlayerController.curPlayer.center.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0.0f);
