@@ -95,15 +95,15 @@ public class Enemy18 : EnemyGroundAI
     }
     else
     {
-      bool flag = false;
+      bool find = false;
       if (m_EnemyAIData.distanceX <= m_EnemyAIData.Data.WarningDistanceX && m_EnemyAIData.distanceY <= m_EnemyAIData.Data.WarningDistanceY)
       {
-        flag = true;
+        find = true;
         m_Target = PlayerController.curPlayer.gameObject;
         SetTargetState();
         skipTargetState = false;
       }
-      if (flag)
+      if (find)
         return;
       m_Target = null;
       skipTargetState = false;
