@@ -138,7 +138,7 @@ public class Boss8 : BossAIBase
 
     public void Attack2CallBack()
     {
-        Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill2", transform.position, Quaternion.identity);
+        LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill2", transform.position, Quaternion.identity);
     }
 
     protected override IEnumerator Attack3Yield()
@@ -224,7 +224,7 @@ public class Boss8 : BossAIBase
         {
             LevelManager.Instance.enemySpawnPool.Despawn(warning);
         }
-        Transform bullet = LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill4", transform.position, Quaternion.identity);
+        LevelManager.Instance.enemySpawnPool.Spawn("Boss8Skill4", transform.position, Quaternion.identity);
     }
 
     /// <summary>
