@@ -111,7 +111,7 @@ public class Boss5 : BossAIBase
         {
             // 1 and 3 are the left and right laser positions; the matching trigger suffix is "_1"
             // or "_3".
-            laserPosition = (Laser_Position_Enum)(PlayerController.curPlayer.transform.position.x < transform.position.x ? 1 : 3);
+            laserPosition = PlayerController.curPlayer.transform.position.x < transform.position.x ? Laser_Position_Enum.Laser_Position_Left : Laser_Position_Enum.Laser_Position_Right;
             bossControll.MAnimator.SetTrigger(bossControll.ani_Attack1 + (PlayerController.curPlayer.transform.position.x < transform.position.x ? "_1" : "_3"));
             // skillWarning1pos needs at least three entries: 0 left, 1 middle, 2 right.
             warning.position = skillWarning1pos[laserPosition == Laser_Position_Enum.Laser_Position_Left ? 0 : 2].position;
@@ -137,26 +137,26 @@ public class Boss5 : BossAIBase
     /// </summary>
     public void Attack1CallBack()
     {
-        Transform skill1 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
-        skill1.GetComponent<Boss5Skill1>().Build(this, 0);
+        Transform beam1 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
+        beam1.GetComponent<Boss5Skill1>().Build(this, 0);
 
-        Transform skill2 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
-        skill2.GetComponent<Boss5Skill1>().Build(this, 1);
+        Transform beam2 = LevelManager.Instance.enemySpawnPool.Spawn("Boss5Skill1");
+        beam2.GetComponent<Boss5Skill1>().Build(this, 1);
 
         switch (laserPosition)
         {
             case Laser_Position_Enum.Laser_Position_Left:
-                skill1.transform.localEulerAngles = Vector3.forward * 75;
-                skill2.transform.localEulerAngles = Vector3.forward * 57;
+                beam1.transform.localEulerAngles = Vector3.forward * 75;
+                beam2.transform.localEulerAngles = Vector3.forward * 57;
                 break;
             case Laser_Position_Enum.Laser_Position_Middle:
-                skill1.transform.localEulerAngles = Vector3.forward * 100;
-                skill2.transform.localEulerAngles = Vector3.forward * 78;
+                beam1.transform.localEulerAngles = Vector3.forward * 100;
+                beam2.transform.localEulerAngles = Vector3.forward * 78;
                 break;
             case Laser_Position_Enum.Laser_Position_Right:
                 // The right-side beams also get a y rotation, unlike the left and middle ones.
-                skill1.transform.localEulerAngles = new Vector3(0, 11, 120);
-                skill2.transform.localEulerAngles = new Vector3(0, 52, 105);
+                beam1.transform.localEulerAngles = new Vector3(0, 11, 120);
+                beam2.transform.localEulerAngles = new Vector3(0, 52, 105);
                 break;
         }
         bossControll.MAnimator.SetBool(bossControll.ani_Attack1, false);
@@ -278,7 +278,7 @@ public class Boss5 : BossAIBase
     void MirrorBoss()
     {
         // The player's exact x counts as the right side.
-        currentSide = (Boss_Side_Enum)(PlayerController.curPlayer.transform.position.x >= transform.position.x ? Boss_Side_Enum.Boss_Side_Right : Boss_Side_Enum.Boss_Side_Left);
+        currentSide = PlayerController.curPlayer.transform.position.x >= transform.position.x ? Boss_Side_Enum.Boss_Side_Right : Boss_Side_Enum.Boss_Side_Left;
     }
 
     protected override void OnDie()

@@ -54,7 +54,7 @@ public class BossAIBase : MonoBehaviour, ITakeDamage
         currentState = Boss_State_Enum.Stage_Normal;
         currentPhase = phase;
         // A direction value of 0 is replaced by Left, so the boss always faces a side.
-        currentDirection = (int)direction == 0 ? Boss_Direction_Enum.Boss_Direction_Left : direction;
+        currentDirection = direction == Boss_Direction_Enum.none ? Boss_Direction_Enum.Boss_Direction_Left : direction;
         currentAction = Boss_Action_Enum.Idle;
         idleStartTime = Time.time;
         RotateBoss();
@@ -253,21 +253,21 @@ public class BossAIBase : MonoBehaviour, ITakeDamage
     /// </summary>
     protected virtual bool TurnAroundForwardPlayer()
     {
-        bool flag = false;
+        bool turned = false;
         // When the player shares the same x, the boss faces right.
         if (transform.position.x <= PlayerController.curPlayer.transform.position.x)
         {
-            flag = currentDirection == Boss_Direction_Enum.Boss_Direction_Left;
+            turned = currentDirection == Boss_Direction_Enum.Boss_Direction_Left;
             currentDirection = Boss_Direction_Enum.Boss_Direction_Right;
             transform.localEulerAngles = Vector3.up * 90;
         }
         else
         {
-            flag = currentDirection == Boss_Direction_Enum.Boss_Direction_Right;
+            turned = currentDirection == Boss_Direction_Enum.Boss_Direction_Right;
             currentDirection = Boss_Direction_Enum.Boss_Direction_Left;
             transform.localEulerAngles = Vector3.up * -90;
         }
-        return flag;
+        return turned;
     }
 
     #endregion

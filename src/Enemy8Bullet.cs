@@ -39,11 +39,10 @@ public class Enemy8Bullet : EnemyBullet
 		m_Damage = damage;
 		explosion = _explosion;
 
-		float f =0;
-		f = (int)m_Direction == 0 ? -xOffest : (m_Direction == Enemy_Direction.enemy_dir_left ? -xOffest : xOffest);
+		float offset = (int)m_Direction == 0 ? -xOffest : (m_Direction == Enemy_Direction.enemy_dir_left ? -xOffest : xOffest);
 		pointA.position = transform.position;
 		// A direction value of 0 throws along world Z instead of X.
-		pointB.position = (int)m_Direction == 0 ? transform.position + Vector3.forward * f : transform.position + Vector3.right * f;
+		pointB.position = (int)m_Direction == 0 ? transform.position + Vector3.forward * offset : transform.position + Vector3.right * offset;
 		
 		// Vertical speed is dy/time minus half of g times time, which cancels the added g times t
 		// so the arc returns to the start height. Example: time 1 and g 10 gives an initial
@@ -82,10 +81,10 @@ public class Enemy8Bullet : EnemyBullet
 
 	protected override void Explosion()
 	{
-		Transform t = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
-		t.GetComponent<ExplosionEffect>().Build(m_Damage, 1f, false, 0.4f);
-		t.transform.position = transform.position + Vector3.up * 0.25f;
-		t.position += new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
+		Transform effect = LevelManager.Instance.enemySpawnPool.Spawn(explosion);
+		effect.GetComponent<ExplosionEffect>().Build(m_Damage, 1f, false, 0.4f);
+		effect.transform.position = transform.position + Vector3.up * 0.25f;
+		effect.position += new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0f);
 		LevelManager.Instance.sceneCamera.StartShake(0.25f, 0.1f);
 	}
 }
