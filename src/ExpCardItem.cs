@@ -14,11 +14,11 @@ public class ExpCardItem : GameCtrlBase
 
     public static ExpCardItem ShowExpCardItem(GameObject parent,WeaponUIManager _weaponUI ,StExpCard _stExpCard,DyExpCard _dyExpCard,Action _onSelect)
     {
-        GameObject inst1 = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/ExpCardItem"));
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/ExpCardItem"));
         // Named 10 minus the card id, so a lower id gets a larger name, e.g. id 1 is named 9.
-        inst1.name = (10 - _stExpCard.id).ToString();
+        go.name = (10 - _stExpCard.id).ToString();
 
-        ExpCardItem expCardItem = inst1.GetComponent<ExpCardItem>();
+        ExpCardItem expCardItem = go.GetComponent<ExpCardItem>();
 
         expCardItem.weaponUI = _weaponUI;
         expCardItem.stExpCard = _stExpCard;
