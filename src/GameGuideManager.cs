@@ -8,9 +8,9 @@ public class GameGuideManager : GameCtrlBase
 	{
 		GameObject gameObject = NGUITools.AddChild(LevelManager.uiroot, Resources.Load<GameObject>("UIPrefabs/Guide/GameGuideManager"));
 		gameObject.name = "GuidePanel";
-		GameGuideManager component = gameObject.GetComponent<GameGuideManager>();
-		component.index = _index;
-		component.Init();
+		GameGuideManager guide = gameObject.GetComponent<GameGuideManager>();
+		guide.index = _index;
+		guide.Init();
 		return gameObject;
 	}
 

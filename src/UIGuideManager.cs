@@ -10,11 +10,11 @@ public class UIGuideManager : GameCtrlBase
 	{
 		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/Guide/UIGuideManager"));
 		gameObject.name = "GuidePanel";
-		UIGuideManager component = gameObject.GetComponent<UIGuideManager>();
-		component.index = _index;
-		component.onClick = _onClick;
-		component.onClose = _onClose;
-		component.Init();
+		UIGuideManager guide = gameObject.GetComponent<UIGuideManager>();
+		guide.index = _index;
+		guide.onClick = _onClick;
+		guide.onClose = _onClose;
+		guide.Init();
 		return gameObject;
 	}
 

@@ -10,9 +10,9 @@ public class UILevelUpEffect : GameCtrlBase
 	{
 		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_LevelUp"));
 		gameObject.name = "UILevelUpEffect";
-		UILevelUpEffect component = gameObject.GetComponent<UILevelUpEffect>();
-		component.level = _level;
-		component.Init();
+		UILevelUpEffect effect = gameObject.GetComponent<UILevelUpEffect>();
+		effect.level = _level;
+		effect.Init();
 		return gameObject;
 	}
 

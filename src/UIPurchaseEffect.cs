@@ -8,10 +8,10 @@ public class UIPurchaseEffect : GameCtrlBase
 		// The parent is found by name, so an object named PopupUIParent must exist.
 		GameObject gameObject = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("New/Effect/UI/Effect_PurchaseSuccess"));
 		gameObject.name = "UIPurchaseEffect";
-		UIPurchaseEffect component = gameObject.GetComponent<UIPurchaseEffect>();
-		component.itemType = _itemType;
-		component.id = _id;
-		component.Init();
+		UIPurchaseEffect effect = gameObject.GetComponent<UIPurchaseEffect>();
+		effect.itemType = _itemType;
+		effect.id = _id;
+		effect.Init();
 		return gameObject;
 	}
 

@@ -6,11 +6,11 @@ public class UIRefreshEffect : GameCtrlBase
 	{
 		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_UIRefresh"));
 		gameObject.name = "UIRefreshEffect";
-		UIRefreshEffect component = gameObject.GetComponent<UIRefreshEffect>();
-		component.pos = _pos;
-		component.alignment = _alignment;
-		component.height = _height;
-		component.Init();
+		UIRefreshEffect effect = gameObject.GetComponent<UIRefreshEffect>();
+		effect.pos = _pos;
+		effect.alignment = _alignment;
+		effect.height = _height;
+		effect.Init();
 		return gameObject;
 	}
 

@@ -8,9 +8,9 @@ public class UIUpgradeEffect : GameCtrlBase
 		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
 		gameObject.name = "UIUpgradeEffect";
 		gameObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
-		UIUpgradeEffect component = gameObject.GetComponent<UIUpgradeEffect>();
-		component.effectName = _effectName;
-		component.Init();
+		UIUpgradeEffect effect = gameObject.GetComponent<UIUpgradeEffect>();
+		effect.effectName = _effectName;
+		effect.Init();
 		return gameObject;
 	}
 
