@@ -23,7 +23,7 @@ public class CommonUIManager : GameCtrlBase
 	public static CommonUIManager OpenCommonPanel()
     {
         //加载资源
-        GameObject go = (GameObject)NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/CommonPanel"));
+        GameObject go = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/CommonPanel"));
         go.name = "CommonPanel";
 
         CommonUIManager ui = go.GetComponent<CommonUIManager>();

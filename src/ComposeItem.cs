@@ -18,7 +18,7 @@ public class ComposeItem : GameCtrlBase
 
     public static void ShowComposeItem(GameObject parent, StGun _stGun, Action<ComposeItem> _onSelect)
     {
-        ComposeItem composeItem = ((GameObject)NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/ComposeItem"))).GetComponent<ComposeItem>();
+        ComposeItem composeItem = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/ComposeItem")).GetComponent<ComposeItem>();
         composeItem.stGun = _stGun;
         composeItem.onSelect = _onSelect;
         composeItem.Init();

@@ -29,7 +29,7 @@ public class ComposeUIManager : GameCtrlBase
 	public static GameCtrlBase OpenComposePanel()
     {
         //加载资源
-        GameObject go = (GameObject)NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/ComposePanel"));
+        GameObject go = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/ComposePanel"));
         go.name = "ComposePanel";
 
         ComposeUIManager ui = go.GetComponent<ComposeUIManager>();

@@ -37,7 +37,7 @@ public class EquipmentUIManager : GameCtrlBase
     public static GameCtrlBase OpenEquipmentPanel()
     {
         //加载资源
-        GameObject go = (GameObject)NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/EquipmentPanel"));
+        GameObject go = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/EquipmentPanel"));
         go.name = "EquipmentPanel";
 
         EquipmentUIManager ui = go.GetComponent<EquipmentUIManager>();
