@@ -45,7 +45,7 @@ public class Loading : GameCtrlBase
 			this.progress = 1300;
 		}
 		// The label shows a percent of 1300, so 650 shows 50%.
-		this["loadinglabel"].Set(Mathf.Round((float)this.progress / 1300f * 100f) + "%");
+		this["loadinglabel"].Set(Mathf.Round(this.progress / 1300f * 100f) + "%");
 	}
 
 	private void LoadingScene()

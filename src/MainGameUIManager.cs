@@ -321,7 +321,7 @@ public class MainGameUIManager : GameCtrlBase
         // The bar is offset by the lost fraction of a 460-unit width; for example, 300 of 1000 HP
         // gives 460 * 0.7 = 322.
         this["bosshpbar"].Set(
-            new Vector2(460 * (1 - (float) hp / (float) LevelManager.Instance.boss.Data.MaxHp), 0));
+            new Vector2(460 * (1 - (float) hp / LevelManager.Instance.boss.Data.MaxHp), 0));
     }
 
     public void UpdatePrimaryWeaponBulletCount(int count)

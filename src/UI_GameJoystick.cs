@@ -59,8 +59,8 @@ public class UI_GameJoystick : UI_GameBase {
 
         float width = bg.GetComponent<UIWidget>().width;
         float height = bg.GetComponent<UIWidget>().height;
-        float posx = (float)bg.leftAnchor.absolute;
-        float posy = (float)bg.bottomAnchor.absolute;
+        float posx = bg.leftAnchor.absolute;
+        float posy = bg.bottomAnchor.absolute;
 
         // Centre comes from the background's left and bottom anchor offsets, so it is only right
         // if those anchors are measured from the same origin as touch positions.
