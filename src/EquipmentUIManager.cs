@@ -245,8 +245,8 @@ public class EquipmentUIManager : GameCtrlBase
             }
 
 
-            // True only when coins cover the price and every material is enough, despite its name.
-            bool cantUpgrade = UIManager.playerInfo.coin >= curStUpgrade.price ? materialIsEnough : false;
+            // True only when coins cover the price and every material is enough.
+            bool canUpgrade = UIManager.playerInfo.coin >= curStUpgrade.price ? materialIsEnough : false;
 
             this["material1"].target.gameObject.SetActive(materialCount >= 1);
             this["material2"].target.gameObject.SetActive(materialCount >= 2);
@@ -254,7 +254,7 @@ public class EquipmentUIManager : GameCtrlBase
             this["materials"].Set(true);
 
             this["price"].Set(curStUpgrade.price);
-            this["upgradeBtnbg"].Set(cantUpgrade ? Color.white : Color.grey);
+            this["upgradeBtnbg"].Set(canUpgrade ? Color.white : Color.grey);
 
             
         }
