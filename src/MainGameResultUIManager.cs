@@ -375,18 +375,18 @@ public class MainGameResultUIManager : GameCtrlBase
                         this["rewardnum" + (i + 1)].Set("x" + int.Parse(rewards[1]) * 3);
                         // Exp card drops use ids above 100. The stored card id is the drop id
                         // minus 100, matching the mapping used at settlement.
-                        var mat = LocalDataService.GetDyExpCardByStId(int.Parse(rewards[0]) - 100);
-                        if (mat == null)
+                        var dyExpCard = LocalDataService.GetDyExpCardByStId(int.Parse(rewards[0]) - 100);
+                        if (dyExpCard == null)
                         {
-                            mat = new DyExpCard();
-                            mat.count = int.Parse(rewards[1]) * 3;
-                            mat.st_id = int.Parse(rewards[0]) - 100;
-                            LocalDataService.InsertDyExpCar(mat);
+                            dyExpCard = new DyExpCard();
+                            dyExpCard.count = int.Parse(rewards[1]) * 3;
+                            dyExpCard.st_id = int.Parse(rewards[0]) - 100;
+                            LocalDataService.InsertDyExpCar(dyExpCard);
                         }
                         else
                         {
-                            mat.count += int.Parse(rewards[1]) * 2;
-                            LocalDataService.UpdateDyExpCard(mat);
+                            dyExpCard.count += int.Parse(rewards[1]) * 2;
+                            LocalDataService.UpdateDyExpCard(dyExpCard);
                         }
                     }
                 }
