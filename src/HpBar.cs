@@ -49,12 +49,12 @@ public class HpBar : MonoBehaviour
             child = NGUITools.AddChild(parent, Resources.Load<GameObject>("New/SceneObject/HpBar_Enemy"));
         }
         child.name = "HpBar";
-        var temp = child.GetComponent<HpBar>();
-        temp.root = root;
+        var hpBar = child.GetComponent<HpBar>();
+        hpBar.root = root;
 
-        temp.hpBar_Type = hpBarType;
-        temp.InitHpBar(hpBarType);
-        return temp;
+        hpBar.hpBar_Type = hpBarType;
+        hpBar.InitHpBar(hpBarType);
+        return hpBar;
     }
 
     private void InitHpBar(HpBar_Type hpBarType = HpBar_Type.Enemy)
