@@ -11,8 +11,8 @@ public class Loading : GameCtrlBase
 		// Integer Random.Range excludes the upper bound, so every tip index can come up.
 		this["tips"].Set(this.tips[UnityEngine.Random.Range(0, this.tips.Length)]);
 		// Picks a map id from 1 to 10; 11 is excluded.
-		StMap stMapById = LocalDataService.GetStMapById(UnityEngine.Random.Range(1, 11));
-		this["info"].Set(stMapById.target_cn);
+		StMap stMap = LocalDataService.GetStMapById(UnityEngine.Random.Range(1, 11));
+		this["info"].Set(stMap.target_cn);
 	}
 
 	private void Update()
