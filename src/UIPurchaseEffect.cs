@@ -24,35 +24,35 @@ public class UIPurchaseEffect : GameCtrlBase
 
 	private void InitUI()
 	{
-		string str = string.Empty;
+		string spriteName = string.Empty;
 		switch (this.itemType)
 		{
 		case UIPurchaseEffect.ItemType.material:
-			str = "WeaponPart_" + this.id;
+			spriteName = "WeaponPart_" + this.id;
 			break;
 		case UIPurchaseEffect.ItemType.money:
 			// For money, ids up to 4, negatives included, give diamond. Ids 5 and 6 give coin, and
 			// anything above gives sp.
 			if (this.id <= 4)
 			{
-				str = "diamond";
+				spriteName = "diamond";
 			}
 			else if (this.id >= 5 && this.id <= 6)
 			{
-				str = "coin";
+				spriteName = "coin";
 			}
 			else
 			{
-				str = "sp";
+				spriteName = "sp";
 			}
 			break;
 		case UIPurchaseEffect.ItemType.head:
-			str = "head" + this.id;
+			spriteName = "head" + this.id;
 			break;
 		}
-		this["icon"].Set(str);
+		this["icon"].Set(spriteName);
 		// Only the sp icon gets the fixed height of 166.
-		if (str.Equals("sp"))
+		if (spriteName.Equals("sp"))
 		{
 			this["icon"].target.GetComponent<UISprite>().height = 166;
 		}
