@@ -41,8 +41,8 @@ public class ComposeItem : GameCtrlBase
         this["icon"].Set("Weapon" + stGun.id);
         isComposable = true;
 
-        string[] temp = stGun.material.Split(',');
-        foreach (var item in temp)
+        string[] materialIds = stGun.material.Split(',');
+        foreach (var item in materialIds)
         {
             StMaterial stMaterial = LocalDataService.GetStMaterialById(int.Parse(item));
 
@@ -70,13 +70,13 @@ public class ComposeItem : GameCtrlBase
     {
         isComposable = true;
 
-        string[] temp = stGun.material.Split(',');
+        string[] materialIds = stGun.material.Split(',');
         // Cleared first because the map is rebuilt; adding an existing key again would duplicate
         // it.
         materials.Clear();
-        for (int i = 0; i < temp.Length; i++)
+        for (int i = 0; i < materialIds.Length; i++)
         {
-            StMaterial stMaterial = LocalDataService.GetStMaterialById(int.Parse(temp[i]));
+            StMaterial stMaterial = LocalDataService.GetStMaterialById(int.Parse(materialIds[i]));
 
             DyMaterial dyMaterial = LocalDataService.GetDyMaterialByStId(stMaterial.id);
             materials.Add(stMaterial, dyMaterial);
