@@ -42,7 +42,7 @@ public class TalkingUIManager : GameCtrlBase
                 var hostageObj = GameObject.Find("Hostage(Clone)");
                 if (linjaneObj)
                 {
-                    DrLinjane = linjaneObj.GetComponent<DrLinjane>();
+                    drLinjane = linjaneObj.GetComponent<DrLinjane>();
                 }
                 else if(hostageObj)
                 {
@@ -122,19 +122,19 @@ public class TalkingUIManager : GameCtrlBase
 
         content = stTalkings[index].content.ToCharArray();
         sb = new StringBuilder();
-        if (DrLinjane)
+        if (drLinjane)
         {
             if (stTalkings[index].icon.Equals("head_LJ"))
             {
-                DrLinjane.Talk();
+                drLinjane.Talk();
             }
             else if (stTalkings[index].icon.Equals("head_HL"))
             {
-                DrLinjane.Idle();
+                drLinjane.Idle();
             }
             else
             {
-                DrLinjane.Idle();
+                drLinjane.Idle();
             }
         }
 
@@ -180,7 +180,7 @@ public class TalkingUIManager : GameCtrlBase
         lastRole = stTalkings[index].icon;
     }
 
-    private DrLinjane DrLinjane;
+    private DrLinjane drLinjane;
     private Hostage hostage;
     private int hostageWordCount;
     void TypeWriter()
