@@ -9,7 +9,7 @@ public class RestartTween : MonoBehaviour
     public List<UITweener> Tween = new List<UITweener>();
     public List<AutoActive_enabled> Active = new List<AutoActive_enabled>();
     public List<AutoDeactive_enabled> Deactive = new List<AutoDeactive_enabled>();
-    private bool t = true;
+    private bool readyToRestart = true;
 
     private void Start()
     {
@@ -39,16 +39,16 @@ public class RestartTween : MonoBehaviour
 
     private void Update()
     {
-        if (t)
+        if (readyToRestart)
         {
             StartCoroutine(Restart());
-            t = false;
+            readyToRestart = false;
         }
     }
 
     /// <summary>
     /// Every Time seconds, rewinds and replays all collected tweens and re-enables the auto show
-    /// and hide components. Setting t back lets Update schedule the next round.
+    /// and hide components. Setting readyToRestart back lets Update schedule the next round.
     /// </summary>
     private IEnumerator Restart()
     {
@@ -65,6 +65,6 @@ public class RestartTween : MonoBehaviour
         // run restart.
         for (var i = 0; i < Deactive.Count; i++) Deactive[i].enabled = true;
 
-        t = true;
+        readyToRestart = true;
     }
 }
