@@ -114,14 +114,14 @@ public class MainGameResultUIManager : GameCtrlBase
                 // Only ten reward slots exist in the panel. Entries past the tenth are neither
                 // shown nor stored.
                 if (i >= 10) break;
-                // Empty drop columns and the literal "null" hide their slot. count is the slot of
+                // Empty drop columns and the literal "null" hide their slot. lastRewardSlot is the slot of
                 // the last filled entry, so a later filled entry keeps its own slot.
                 if (string.IsNullOrEmpty(mapReward[i])||mapReward[i].Equals("null"))
                 {
                     this["reward" + (i + 1)].target.gameObject.SetActive(false);
                     continue;
                 }
-                count = i + 1;
+                lastRewardSlot = i + 1;
                 this["reward" + (i + 1)].target.gameObject.SetActive(true);
                 // Each entry has the form "id,amount". Ids up to 100 are materials. Higher ids are
                 // exp cards offset by 100, so 103 means exp card 3.
@@ -170,14 +170,14 @@ public class MainGameResultUIManager : GameCtrlBase
             }
             // The coin takes the slot right after the last filled entry; with the tenth slot
             // filled there is none left, and the coin is only banked.
-            if (count < 10)
+            if (lastRewardSlot < 10)
             {
-                this["reward" + (count + 1)].target.gameObject.SetActive(true);
-                this["rewardicon" + (count + 1)].Set("Coinicon");
+                this["reward" + (lastRewardSlot + 1)].target.gameObject.SetActive(true);
+                this["rewardicon" + (lastRewardSlot + 1)].Set("Coinicon");
 
-                this["rewardicon" + (count + 1)].target.GetComponent<UISprite>().MakePixelPerfect();
-                this["rewardnum" + (count + 1)].Set("x" + stMap.coin);
-                this["rewardquality" + (count + 1)].Set(UIManager.QualityColorList[2]);
+                this["rewardicon" + (lastRewardSlot + 1)].target.GetComponent<UISprite>().MakePixelPerfect();
+                this["rewardnum" + (lastRewardSlot + 1)].Set("x" + stMap.coin);
+                this["rewardquality" + (lastRewardSlot + 1)].Set(UIManager.QualityColorList[2]);
             }
             SaveProgress();
         }
@@ -261,9 +261,9 @@ public class MainGameResultUIManager : GameCtrlBase
     public void ShowRewardTip(string index)
     {
         int id = int.Parse(index);
-        // Slots past count have no tip. The index is 1-based and counts from the start of
+        // Slots past lastRewardSlot have no tip. The index is 1-based and counts from the start of
         // mapReward.
-        if (id > count) return;
+        if (id > lastRewardSlot) return;
             
         this["tip"].target.gameObject.SetActive(true);
         this["tip"].target.transform.position = this["reward" + id].target.transform.position;
@@ -326,7 +326,7 @@ public class MainGameResultUIManager : GameCtrlBase
         public int exp { get; set; }
     }
 
-    int count = 0;
+    int lastRewardSlot = 0;
 
     private Camera camera3d;
     private List<string> mapReward = new List<string>();
@@ -392,8 +392,8 @@ public class MainGameResultUIManager : GameCtrlBase
                 }
                 // The coin entry sits in the slot after the last filled reward, the same slot
                 // chosen in LevelSettelment.
-                if (count < 10)
-                    this["rewardnum" + (count + 1)].Set("x" + stMap.coin * 3);
+                if (lastRewardSlot < 10)
+                    this["rewardnum" + (lastRewardSlot + 1)].Set("x" + stMap.coin * 3);
                 // The button is hidden once the ad pays out, so the triple can only be claimed
                 // from this button once.
                 this["btn_gaintp"].target.gameObject.SetActive(false);
