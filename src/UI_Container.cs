@@ -50,19 +50,19 @@ public class UI_Container : MonoBehaviour
     void Update()
     {
         {
-            int ctt = Input.touchCount;
-            if (ctt == 1)
+            int touchCount = Input.touchCount;
+            if (touchCount == 1)
             {
                 // isPhase is true only while the finger is moving, which lets controls tell a
                 // slide from a press.
                 foreachClickOne(Input.GetTouch(0).phase == TouchPhase.Moved, Input.GetTouch(0).position);
             }
-            else if (ctt >= 2)
+            else if (touchCount >= 2)
             {
                 foreachClickTwo(Input.GetTouch(0).position, Input.GetTouch(1).position,
                     Input.GetTouch(0).phase == TouchPhase.Moved, Input.GetTouch(1).phase == TouchPhase.Moved);
             }
-            else if (ctt == 0)
+            else if (touchCount == 0)
             {
                 // With no touches, every item is released, so buttons and the joystick reset when
                 // all fingers lift.
@@ -202,9 +202,9 @@ public class UI_Container : MonoBehaviour
     /// </summary>
     public static Vector2 ConvertToWindowPoint(Vector2 v2)
     {
-        float a = (v2.x / GetWidth()) * fitWidth;
-        float b = (v2.y / GetHeight()) * fitHeight;
-        return new Vector2(a, b);
+        float x = (v2.x / GetWidth()) * fitWidth;
+        float y = (v2.y / GetHeight()) * fitHeight;
+        return new Vector2(x, y);
     }
 
     public static int GetWidth()
