@@ -6,12 +6,12 @@ public class GameGuideManager : GameCtrlBase
 {
 	public static GameObject OpenGuidePanel(int _index)
 	{
-		GameObject gameObject = NGUITools.AddChild(LevelManager.uiroot, Resources.Load<GameObject>("UIPrefabs/Guide/GameGuideManager"));
-		gameObject.name = "GuidePanel";
-		GameGuideManager guide = gameObject.GetComponent<GameGuideManager>();
+		GameObject go = NGUITools.AddChild(LevelManager.uiroot, Resources.Load<GameObject>("UIPrefabs/Guide/GameGuideManager"));
+		go.name = "GuidePanel";
+		GameGuideManager guide = go.GetComponent<GameGuideManager>();
 		guide.index = _index;
 		guide.Init();
-		return gameObject;
+		return go;
 	}
 
 	/// <summary>

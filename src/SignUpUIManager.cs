@@ -13,9 +13,9 @@ public class SignUpUIManager : GameCtrlBase
 
     public static GameCtrlBase OpenSignUpPanel()
     {
-        GameObject gameObject = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/SignUpPanel"));
-        gameObject.name = "SignUpPanel";
-        SignUpUIManager signUpUIManager = gameObject.GetComponent<SignUpUIManager>();
+        GameObject go = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/SignUpPanel"));
+        go.name = "SignUpPanel";
+        SignUpUIManager signUpUIManager = go.GetComponent<SignUpUIManager>();
         signUpUIManager.Init();
         return signUpUIManager;
     }

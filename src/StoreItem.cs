@@ -30,15 +30,15 @@ public class StoreItem : GameCtrlBase
     /// </summary>
     public static StoreItem ShowStoreItem(GameObject parent, Store_Item_Type _storeItemType, StoreUIManager _storeUI, StGun _stGun, DyGun _dyGun, StMaterial _stMaterial, DyMaterial _dyMaterial, Action<StGun, DyGun, StMaterial, DyMaterial> _onSelect)
     {
-        GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/StoreItem"));
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/StoreItem"));
         switch (_storeItemType)
         {
             case Store_Item_Type.Weapon:
-                gameObject.name = MyTools.FormatWeaponName(_stGun); break;
+                go.name = MyTools.FormatWeaponName(_stGun); break;
             case Store_Item_Type.Material:
-                gameObject.name = MyTools.FormatMaterialName(_stMaterial); break;
+                go.name = MyTools.FormatMaterialName(_stMaterial); break;
         }
-        StoreItem storeItem = gameObject.GetComponent<StoreItem>();
+        StoreItem storeItem = go.GetComponent<StoreItem>();
         storeItem.storeItemType = _storeItemType;
         storeItem.storeUI = _storeUI;
         storeItem.stGun = _stGun;

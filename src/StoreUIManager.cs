@@ -32,9 +32,9 @@ public class StoreUIManager : GameCtrlBase
 
     public static GameCtrlBase OpenStorePanel()
     {
-        GameObject gameObject = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/StorePanel"));
-        gameObject.name = "StorePanel";
-        StoreUIManager storeUIManager = gameObject.GetComponent<StoreUIManager>();
+        GameObject go = NGUITools.AddChild(UIManager.uiRoot, Resources.Load<GameObject>("UIPrefabs/MainMenu/StorePanel"));
+        go.name = "StorePanel";
+        StoreUIManager storeUIManager = go.GetComponent<StoreUIManager>();
         storeUIManager.Init();
         return storeUIManager;
     }

@@ -8,14 +8,14 @@ public class UIGuideManager : GameCtrlBase
 {
 	public static GameObject OpenGuidePanel(GameObject parent, int _index, Action _onClick, Action _onClose)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/Guide/UIGuideManager"));
-		gameObject.name = "GuidePanel";
-		UIGuideManager guide = gameObject.GetComponent<UIGuideManager>();
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/Guide/UIGuideManager"));
+		go.name = "GuidePanel";
+		UIGuideManager guide = go.GetComponent<UIGuideManager>();
 		guide.index = _index;
 		guide.onClick = _onClick;
 		guide.onClose = _onClose;
 		guide.Init();
-		return gameObject;
+		return go;
 	}
 
 	protected override void Init()

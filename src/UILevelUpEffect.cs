@@ -8,12 +8,12 @@ public class UILevelUpEffect : GameCtrlBase
 	/// </summary>
 	public static GameObject ShowUILevelUpEffect(GameObject parent, int _level)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_LevelUp"));
-		gameObject.name = "UILevelUpEffect";
-		UILevelUpEffect effect = gameObject.GetComponent<UILevelUpEffect>();
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_LevelUp"));
+		go.name = "UILevelUpEffect";
+		UILevelUpEffect effect = go.GetComponent<UILevelUpEffect>();
 		effect.level = _level;
 		effect.Init();
-		return gameObject;
+		return go;
 	}
 
 	protected override void Init()

@@ -6,13 +6,13 @@ public class UIPurchaseEffect : GameCtrlBase
 	public static GameObject ShowUIPurchaseEffect(UIPurchaseEffect.ItemType _itemType, int _id)
 	{
 		// The parent is found by name, so an object named PopupUIParent must exist.
-		GameObject gameObject = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("New/Effect/UI/Effect_PurchaseSuccess"));
-		gameObject.name = "UIPurchaseEffect";
-		UIPurchaseEffect effect = gameObject.GetComponent<UIPurchaseEffect>();
+		GameObject go = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("New/Effect/UI/Effect_PurchaseSuccess"));
+		go.name = "UIPurchaseEffect";
+		UIPurchaseEffect effect = go.GetComponent<UIPurchaseEffect>();
 		effect.itemType = _itemType;
 		effect.id = _id;
 		effect.Init();
-		return gameObject;
+		return go;
 	}
 
 	protected override void Init()

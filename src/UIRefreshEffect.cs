@@ -4,14 +4,14 @@ public class UIRefreshEffect : GameCtrlBase
 {
 	public static GameObject ShowUIRefreshEffect(GameObject parent, Vector3 _pos, UIRefreshEffect.Alignment _alignment, int _height)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_UIRefresh"));
-		gameObject.name = "UIRefreshEffect";
-		UIRefreshEffect effect = gameObject.GetComponent<UIRefreshEffect>();
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_UIRefresh"));
+		go.name = "UIRefreshEffect";
+		UIRefreshEffect effect = go.GetComponent<UIRefreshEffect>();
 		effect.pos = _pos;
 		effect.alignment = _alignment;
 		effect.height = _height;
 		effect.Init();
-		return gameObject;
+		return go;
 	}
 
 	protected override void Init()

@@ -5,13 +5,13 @@ public class UIUpgradeEffect : GameCtrlBase
 {
 	public static GameObject ShowUIUpgradeEffect(GameObject parent, string _effectName)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
-		gameObject.name = "UIUpgradeEffect";
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
-		UIUpgradeEffect effect = gameObject.GetComponent<UIUpgradeEffect>();
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("Effects/Effect_EquipmentSuccess"));
+		go.name = "UIUpgradeEffect";
+		go.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		UIUpgradeEffect effect = go.GetComponent<UIUpgradeEffect>();
 		effect.effectName = _effectName;
 		effect.Init();
-		return gameObject;
+		return go;
 	}
 
 	protected override void Init()

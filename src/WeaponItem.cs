@@ -15,9 +15,9 @@ public class WeaponItem : GameCtrlBase
 
     public static WeaponItem ShowWeapon(GameObject parent, WeaponUIManager _weaponUI, StGun _stGun, DyGun _dyGun, Action _onSelect)
     {
-        GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/WeaponItem"));
-        gameObject.name = MyTools.FormatWeaponName(_stGun);
-        WeaponItem weaponItem = gameObject.GetComponent<WeaponItem>();
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainMenu/WeaponItem"));
+        go.name = MyTools.FormatWeaponName(_stGun);
+        WeaponItem weaponItem = go.GetComponent<WeaponItem>();
         weaponItem.weaponUI = _weaponUI;
         weaponItem.stGun = _stGun;
         weaponItem.dyGun = _dyGun;
