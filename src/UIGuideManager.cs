@@ -22,8 +22,7 @@ public class UIGuideManager : GameCtrlBase
 	{
 		// index is 1-based into guides.
 		this.guides[this.index - 1].SetActive(true);
-		int num = this.index;
-		switch (num)
+		switch (this.index)
 		{
 		// These guides close themselves after 3 seconds. Others wait for GuideClickEvent or an
 		// outside Close.
