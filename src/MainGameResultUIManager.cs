@@ -18,10 +18,10 @@ public class MainGameResultUIManager : GameCtrlBase
     /// </summary>
     public static GameObject OpenMainGameResultPanel(GameObject parent)
     {
-        GameObject obj = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainGame/MainGameResultPanel"));
-        obj.name = "MainGameResultPanel";
-        obj.GetComponent<MainGameResultUIManager>().Init();
-        return obj;
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainGame/MainGameResultPanel"));
+        go.name = "MainGameResultPanel";
+        go.GetComponent<MainGameResultUIManager>().Init();
+        return go;
     }
     protected override void Init()
     {
