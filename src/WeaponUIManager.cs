@@ -17,8 +17,8 @@ public class WeaponUIManager : GameCtrlBase {
         new List<DyGun>(), new List<DyGun>(), new List<DyGun>() };
 
     private List<int> equipedGunId = new List<int>() { 0, 0 };
-    private UIScrollView[] uIScrollViews;
-    private UIScrollBar[] uIScrollBars;
+    private UIScrollView[] scrollViews;
+    private UIScrollBar[] scrollBars;
     private Camera camera3d1;
     private Camera camera3d2;
 
@@ -44,13 +44,13 @@ public class WeaponUIManager : GameCtrlBase {
     private void InitUI() {
         // Only four scroll views are wired, for "weaponScrollView1" to "weaponScrollView4", each
         // joined to its scroll bar at the start.
-        uIScrollViews = new UIScrollView[4];
-        uIScrollBars = new UIScrollBar[4];
-        for (int i = 0; i < uIScrollViews.Length; i++) {
-            uIScrollViews[i] = this["weaponScrollView" + (i + 1)].target.GetComponent<UIScrollView>();
-            uIScrollBars[i] = this["weaponScrollBar" + (i + 1)].target.GetComponent<UIScrollBar>();
-            uIScrollBars[i].Set(0, true);
-            EventDelegate.Add(uIScrollBars[i].onChange, uIScrollViews[i].OnScrollBar);
+        scrollViews = new UIScrollView[4];
+        scrollBars = new UIScrollBar[4];
+        for (int i = 0; i < scrollViews.Length; i++) {
+            scrollViews[i] = this["weaponScrollView" + (i + 1)].target.GetComponent<UIScrollView>();
+            scrollBars[i] = this["weaponScrollBar" + (i + 1)].target.GetComponent<UIScrollBar>();
+            scrollBars[i].Set(0, true);
+            EventDelegate.Add(scrollBars[i].onChange, scrollViews[i].OnScrollBar);
         }
         // Must run before ShowEquipedWeaponDetail, because that method reads the equipped slots
         // this one fills.
