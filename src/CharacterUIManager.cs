@@ -54,7 +54,7 @@ public class CharacterUIManager : GameCtrlBase
         {
             players.Add(UIPlayerCtrl.ShowUIPlayer(this["character"].target.gameObject, i, "3DUI").GetComponent<UIPlayerCtrl>());
             players[i-1].transform.localPosition = Vector3.up * -10f;
-            UIManager.uIPlayerCtrls.Add(players[i-1]);
+            UIManager.uiPlayerCtrls.Add(players[i-1]);
         }
 
         SelectCharacter("1");

@@ -14,7 +14,7 @@ public class UIManager : MonoBehaviour
     public static bool IsGame = false;
 
     public static UIManager instance;
-    public static List<UIPlayerCtrl> uIPlayerCtrls = new List<UIPlayerCtrl>();
+    public static List<UIPlayerCtrl> uiPlayerCtrls = new List<UIPlayerCtrl>();
     public static bool isMap = false;
 
     public class GameData
@@ -34,7 +34,7 @@ public class UIManager : MonoBehaviour
     {
         GL.Clear(false, true, Color.black);
         instance = this;
-        uIPlayerCtrls = new List<UIPlayerCtrl>();
+        uiPlayerCtrls = new List<UIPlayerCtrl>();
         playerInfo = LocalDataService.GetPlayerInfo();
         uiRoot = GameObject.Find("UI Root");
         popupRoot = GameObject.Find("Popup Root");
