@@ -52,7 +52,7 @@ public class CharacterUIManager : GameCtrlBase
         // selected one is visible.
         for (int i = 1; i <= 6; i++ )
         {
-            players.Add(UIPlayerCtrl.ShowUIPlayer(this["character"].target.gameObject, i, "3DUI").GetComponent<UIPlayerCtrl>());
+            players.Add(UIPlayerCtrl.ShowUIPlayer(this["character"].target.gameObject, i, "3DUI"));
             players[i-1].transform.localPosition = Vector3.up * -10f;
             UIManager.uiPlayerCtrls.Add(players[i-1]);
         }
