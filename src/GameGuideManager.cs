@@ -6,12 +6,12 @@ public class GameGuideManager : GameCtrlBase
 {
 	public static GameObject OpenGuidePanel(int _index)
 	{
-		GameObject gameObject = NGUITools.AddChild(LevelManager.uiroot, Resources.Load<GameObject>("UIPrefabs/Guide/GameGuideManager"));
-		gameObject.name = "GuidePanel";
-		GameGuideManager component = gameObject.GetComponent<GameGuideManager>();
-		component.index = _index;
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(LevelManager.uiroot, Resources.Load<GameObject>("UIPrefabs/Guide/GameGuideManager"));
+		go.name = "GuidePanel";
+		GameGuideManager guide = go.GetComponent<GameGuideManager>();
+		guide.index = _index;
+		guide.Init();
+		return go;
 	}
 
 	/// <summary>

@@ -8,22 +8,21 @@ public class UIGuideManager : GameCtrlBase
 {
 	public static GameObject OpenGuidePanel(GameObject parent, int _index, Action _onClick, Action _onClose)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/Guide/UIGuideManager"));
-		gameObject.name = "GuidePanel";
-		UIGuideManager component = gameObject.GetComponent<UIGuideManager>();
-		component.index = _index;
-		component.onClick = _onClick;
-		component.onClose = _onClose;
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/Guide/UIGuideManager"));
+		go.name = "GuidePanel";
+		UIGuideManager guide = go.GetComponent<UIGuideManager>();
+		guide.index = _index;
+		guide.onClick = _onClick;
+		guide.onClose = _onClose;
+		guide.Init();
+		return go;
 	}
 
 	protected override void Init()
 	{
 		// index is 1-based into guides.
 		this.guides[this.index - 1].SetActive(true);
-		int num = this.index;
-		switch (num)
+		switch (this.index)
 		{
 		// These guides close themselves after 3 seconds. Others wait for GuideClickEvent or an
 		// outside Close.

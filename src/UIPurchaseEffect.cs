@@ -6,13 +6,13 @@ public class UIPurchaseEffect : GameCtrlBase
 	public static GameObject ShowUIPurchaseEffect(UIPurchaseEffect.ItemType _itemType, int _id)
 	{
 		// The parent is found by name, so an object named PopupUIParent must exist.
-		GameObject gameObject = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("New/Effect/UI/Effect_PurchaseSuccess"));
-		gameObject.name = "UIPurchaseEffect";
-		UIPurchaseEffect component = gameObject.GetComponent<UIPurchaseEffect>();
-		component.itemType = _itemType;
-		component.id = _id;
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(GameObject.Find("PopupUIParent"), Resources.Load<GameObject>("New/Effect/UI/Effect_PurchaseSuccess"));
+		go.name = "UIPurchaseEffect";
+		UIPurchaseEffect effect = go.GetComponent<UIPurchaseEffect>();
+		effect.itemType = _itemType;
+		effect.id = _id;
+		effect.Init();
+		return go;
 	}
 
 	protected override void Init()
@@ -24,35 +24,35 @@ public class UIPurchaseEffect : GameCtrlBase
 
 	private void InitUI()
 	{
-		string str = string.Empty;
+		string spriteName = string.Empty;
 		switch (this.itemType)
 		{
 		case UIPurchaseEffect.ItemType.material:
-			str = "WeaponPart_" + this.id;
+			spriteName = "WeaponPart_" + this.id;
 			break;
 		case UIPurchaseEffect.ItemType.money:
 			// For money, ids up to 4, negatives included, give diamond. Ids 5 and 6 give coin, and
 			// anything above gives sp.
 			if (this.id <= 4)
 			{
-				str = "diamond";
+				spriteName = "diamond";
 			}
 			else if (this.id >= 5 && this.id <= 6)
 			{
-				str = "coin";
+				spriteName = "coin";
 			}
 			else
 			{
-				str = "sp";
+				spriteName = "sp";
 			}
 			break;
 		case UIPurchaseEffect.ItemType.head:
-			str = "head" + this.id;
+			spriteName = "head" + this.id;
 			break;
 		}
-		this["icon"].Set(str);
+		this["icon"].Set(spriteName);
 		// Only the sp icon gets the fixed height of 166.
-		if (str.Equals("sp"))
+		if (spriteName.Equals("sp"))
 		{
 			this["icon"].target.GetComponent<UISprite>().height = 166;
 		}
