@@ -171,15 +171,15 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         {
             PlayerController.bulletSpawnPoolIsCreated = true;
             PrefabPool prefabPool;
-            var bossBullet = new PrefabPool(Resources.Load<Transform>("New/Bullets/Bullet" + Data.PrimaryWeapon.ID));
-            bossBullet.preloadAmount = 15;
-            bossBullet.spawnPool = (playerSpawnPool);
-            playerSpawnPool._perPrefabPoolOptions.Add(bossBullet);
+            var primaryBullet = new PrefabPool(Resources.Load<Transform>("New/Bullets/Bullet" + Data.PrimaryWeapon.ID));
+            primaryBullet.preloadAmount = 15;
+            primaryBullet.spawnPool = (playerSpawnPool);
+            playerSpawnPool._perPrefabPoolOptions.Add(primaryBullet);
             playerSpawnPool.CreatePrefabPool(playerSpawnPool._perPrefabPoolOptions[playerSpawnPool._perPrefabPoolOptions.Count - 1]);
-            var bossBulletExplosion = new PrefabPool(Resources.Load<Transform>("New/Bullets/BulletExplosion" + Data.PrimaryWeapon.ID));
-            bossBulletExplosion.preloadAmount = 15;
-            bossBulletExplosion.spawnPool = (playerSpawnPool);
-            playerSpawnPool._perPrefabPoolOptions.Add(bossBulletExplosion);
+            var primaryBulletExplosion = new PrefabPool(Resources.Load<Transform>("New/Bullets/BulletExplosion" + Data.PrimaryWeapon.ID));
+            primaryBulletExplosion.preloadAmount = 15;
+            primaryBulletExplosion.spawnPool = (playerSpawnPool);
+            playerSpawnPool._perPrefabPoolOptions.Add(primaryBulletExplosion);
             playerSpawnPool.CreatePrefabPool(playerSpawnPool._perPrefabPoolOptions[playerSpawnPool._perPrefabPoolOptions.Count - 1]);
             // A shared primary and assistant ID reuses one bullet pool. Creating it twice would
             // duplicate the prefab entry.
