@@ -816,9 +816,9 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
                     }
                     // An empty magazine takes the per-character reload time. A partial top-up
                     // always takes 1.2 s. The UI fill goes from 1 down to 0 over that time.
-                    var temp = Data.PrimaryWeapon.CurBulletCount == 0 ? reloadTime[UIManager.playerInfo.character - 1] : 1.2f;
-                    MainGameUIManager.Instance["primaryAttackReload"].Set(1 - (Time.time - primaryWeaponReloadStartTime) / temp);
-                    if (Time.time - primaryWeaponReloadStartTime >= temp)
+                    var reloadDuration = Data.PrimaryWeapon.CurBulletCount == 0 ? reloadTime[UIManager.playerInfo.character - 1] : 1.2f;
+                    MainGameUIManager.Instance["primaryAttackReload"].Set(1 - (Time.time - primaryWeaponReloadStartTime) / reloadDuration);
+                    if (Time.time - primaryWeaponReloadStartTime >= reloadDuration)
                     {
                         Data.PrimaryWeapon.CurBulletCount = Data.PrimaryWeapon.BulletCount;
                         MainGameUIManager.Instance.UpdatePrimaryWeaponBulletCount(Data.PrimaryWeapon.CurBulletCount);
@@ -884,15 +884,15 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         }
         isReloading = true;
         float startTime = Time.time;
-        bool state = true;
+        bool reloadIconShown = true;
         roleState = RoleState.reloading;
         userControlThirdPerson.state.reload = true;
         GameAudioManager.PlayBGM("reload");
         // Blinks the reload icon every 0.1 s for the per-character reload time.
         while (Time.time - startTime <= reloadTime[UIManager.playerInfo.character - 1])
         {
-            reload.SetActive(state);
-            state = !state;
+            reload.SetActive(reloadIconShown);
+            reloadIconShown = !reloadIconShown;
             yield return new WaitForSeconds(0.1f);
 
             userControlThirdPerson.state.reload = false;
