@@ -62,10 +62,10 @@ public class FxBase : MonoBehaviour {
         {
             if (enemyList.ContainsKey(collider))
             {
-                float tempDamage = 0f;
-                enemyList.TryGetValue(collider, out tempDamage);
+                float lastDamageTime = 0f;
+                enemyList.TryGetValue(collider, out lastDamageTime);
                 // With damageCDTime 0.2 and a last hit at 3.0, the next hit lands at 3.2 or later.
-                if (Time.time - tempDamage >= damageCDTime)
+                if (Time.time - lastDamageTime >= damageCDTime)
                 {
                     if (collider.GetComponent<ITakeDamage>() != null)
                     {
@@ -99,11 +99,11 @@ public class FxBase : MonoBehaviour {
 
     protected void ColliderTakeDamage(Collider collider, ITakeDamage takeDamage)
     {
-        bool isFatal = false;
+        bool isCritical = false;
 
         // Damage comes from the current player's skill attack, not from this effect.
         takeDamage.TakeDamage(
             PlayerController.curPlayer.GetRealAttackDamage(
-                DAMAGE_TYPE_ENUM.damage_type_skill, 0, 0, out isFatal), DAMAGE_TYPE_ENUM.damage_type_skill);
+                DAMAGE_TYPE_ENUM.damage_type_skill, 0, 0, out isCritical), DAMAGE_TYPE_ENUM.damage_type_skill);
     }
 }
