@@ -33,9 +33,9 @@ public class PlayerSkill02Explosion : MonoBehaviour
     {
         if (enemyList.ContainsKey(collider))
         {
-            var value = 0f;
-            enemyList.TryGetValue(collider, out value);
-            if (Time.time - value >= damageCDTime)
+            var lastDamageTime = 0f;
+            enemyList.TryGetValue(collider, out lastDamageTime);
+            if (Time.time - lastDamageTime >= damageCDTime)
             {
                 ColliderTakeDamage(collider);
                 enemyList[collider] = Time.time;
