@@ -19,11 +19,11 @@ public class Bullet4Explosion : MonoBehaviour
         // Emission modules are cached once for pooled reuse.
         if (emissionModule == null)
         {
-            ParticleSystem[] par = GetComponentsInChildren<ParticleSystem>();
-            emissionModule = new ParticleSystem.EmissionModule[par.Length];
-            for (int i = 0; i < par.Length; i++)
+            ParticleSystem[] particles = GetComponentsInChildren<ParticleSystem>();
+            emissionModule = new ParticleSystem.EmissionModule[particles.Length];
+            for (int i = 0; i < particles.Length; i++)
             {
-                emissionModule[i] = par[i].emission;
+                emissionModule[i] = particles[i].emission;
             }
         }
         releaseTime = 0.75f;
