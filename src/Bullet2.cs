@@ -24,7 +24,7 @@ public class Bullet2 : BulletBase
             GameAudioManager.PlayBGM("attack2_2");
         }
     }
-    protected override void OnUpdate(float at)
+    protected override void OnUpdate(float deltaTime)
     {
         if (type == 2)
         {

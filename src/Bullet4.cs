@@ -45,7 +45,7 @@ public class Bullet4 : BulletBase
         // A fresh dictionary per shot so targets from an earlier use get no cooldown.
         enemyList = new Dictionary<Collider, float>();
     }
-    protected override void OnUpdate(float at)
+    protected override void OnUpdate(float deltaTime)
     {
         transform.parent.position = PlayerController.curPlayer.normalShootPos.position;
         transform.parent.eulerAngles = Vector3.forward * PlayerController.curPlayer.attackAngle;

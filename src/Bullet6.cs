@@ -52,19 +52,19 @@ public class Bullet6 : BulletBase
         GameAudioManager.PlayBGM("attack6");
     }
 
-    protected override void OnUpdate(float at)
+    protected override void OnUpdate(float deltaTime)
     {
         m_LiveTime -= Time.deltaTime;
         if (type == 1 || type == 3)
         {
             if (m_LiveTime <= 0) { ShowExplosionAndDestory(null); return; } 
-            transform.position += dir * at * speed;
+            transform.position += dir * deltaTime * speed;
         }
         else
         {
             // Each hop resets the timer, so a chaining shot that misses its target still expires.
             if (m_LiveTime <= 0) { ShowExplosionAndDestory(null); return; }
-           transform.position += dir * at * speed;
+           transform.position += dir * deltaTime * speed;
         }
     }
     protected override void ColliderTakeDamage(Collider collider)

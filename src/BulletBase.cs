@@ -54,9 +54,9 @@ public class BulletBase : MonoBehaviour
         OnUpdate(Time.deltaTime);
     }
 
-    protected virtual void OnUpdate(float at)
+    protected virtual void OnUpdate(float deltaTime)
     {
-        transform.position += dir * at * speed;
+        transform.position += dir * deltaTime * speed;
     }
 
     protected virtual void OnTriggerEnter(Collider collider)
