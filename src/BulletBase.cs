@@ -37,8 +37,8 @@ public class BulletBase : MonoBehaviour
     protected Vector3 GetVector3ByAngle(float angle)
     {
         // Converts degrees to a unit direction in the XY plane; for example, 90 gives (0, 1, 0).
-        float angle2 = angle * Mathf.PI / 180;
-        return new Vector3(Mathf.Cos(angle2), Mathf.Sin(angle2), 0);
+        float radian = angle * Mathf.PI / 180;
+        return new Vector3(Mathf.Cos(radian), Mathf.Sin(radian), 0);
     }
 
     protected void RotateByDirection()
