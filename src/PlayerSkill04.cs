@@ -53,30 +53,30 @@ public class PlayerSkill04 : FxBase
     {
         if (LevelManager.Instance.boss != null)
         {
-            var temp = LevelManager.Instance.boss.GetComponent<BossAIBase>();
-            if (temp.canBeAttackedPositions[0] != null)
+            var boss = LevelManager.Instance.boss.GetComponent<BossAIBase>();
+            if (boss.canBeAttackedPositions[0] != null)
             {
-                if (temp)
+                if (boss)
                 {
-                    if (temp.bossAIData.isDead || temp.isShowUp) return;
+                    if (boss.bossAIData.isDead || boss.isShowUp) return;
                 }
-                target = temp.canBeAttackedPositions[0].transform;
+                target = boss.canBeAttackedPositions[0].transform;
                 return;
             }
         }
         for (var i = 0; i < LevelManager.Instance.enemies.Count; i++)
         {
-            var temp = LevelManager.Instance.enemies[i];
+            var enemy = LevelManager.Instance.enemies[i];
             // Enemies must be alive, active, targetable and within 8 units on x and 4 on y.
-            if (!(temp.isDead || !temp.gameObject.activeSelf || temp.isIngoreTarget || temp.distanceX > 8f || temp.distanceY > 4f))
+            if (!(enemy.isDead || !enemy.gameObject.activeSelf || enemy.isIngoreTarget || enemy.distanceX > 8f || enemy.distanceY > 4f))
             {
-                if (temp != null)
+                if (enemy != null)
                 {
                     // Enemies behind the player's facing are skipped, so only targets in front are
                     // chosen.
-                    if (transform.position.x <= temp.transform.position.x && PlayerController.curPlayer.curDirection == PlayerDirection.left) continue;
-                    if (transform.position.x >= temp.transform.position.x && PlayerController.curPlayer.curDirection == PlayerDirection.right) continue;
-                    target = temp.center.transform;
+                    if (transform.position.x <= enemy.transform.position.x && PlayerController.curPlayer.curDirection == PlayerDirection.left) continue;
+                    if (transform.position.x >= enemy.transform.position.x && PlayerController.curPlayer.curDirection == PlayerDirection.right) continue;
+                    target = enemy.center.transform;
                     break;
                 }
             }
@@ -99,8 +99,8 @@ public class PlayerSkill04 : FxBase
         {
             var enemyAiData = collider.GetComponent<EnemyAIData>();
             bool isCritical = false;
-            var temp = PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,enemyAiData.Data.Defense,enemyAiData.Data.Dodge,out isCritical);
-            collider.GetComponent<ITakeDamage>().TakeDamage(temp, isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
+            var damage = PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,enemyAiData.Data.Defense,enemyAiData.Data.Dodge,out isCritical);
+            collider.GetComponent<ITakeDamage>().TakeDamage(damage, isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
             ShowExplosion(collider);
         }
         else if (collider.tag.Equals("Wall"))
@@ -109,9 +109,9 @@ public class PlayerSkill04 : FxBase
         }
         else if (collider.tag.Equals("Target"))
         {
-            var temp = collider.GetComponent<BossHurtPart>();
+            var bossHurtPart = collider.GetComponent<BossHurtPart>();
             var isCritical = false;
-            temp.takeDamage.TakeDamage(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,temp.bossAIData.Data.Defense,temp.bossAIData.Data.Dodge,out isCritical), isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
+            bossHurtPart.takeDamage.TakeDamage(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,bossHurtPart.bossAIData.Data.Defense,bossHurtPart.bossAIData.Data.Dodge,out isCritical), isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
             ShowExplosion(null);
         }
     }
