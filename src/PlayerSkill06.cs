@@ -60,25 +60,25 @@ public class PlayerSkill06 : FxBase
     {
         if (LevelManager.Instance.boss != null)
         {
-            var temp = LevelManager.Instance.boss.GetComponent<BossAIBase>();
-            if (temp.canBeAttackedPositions[0] != null)
+            var boss = LevelManager.Instance.boss.GetComponent<BossAIBase>();
+            if (boss.canBeAttackedPositions[0] != null)
             {
-                if (temp)
+                if (boss)
                 {
-                    if (temp.bossAIData.isDead || temp.isShowUp) return;
+                    if (boss.bossAIData.isDead || boss.isShowUp) return;
                 }
-                PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06_bullet",skillRoot.position,Quaternion.identity).GetComponent<PlayerSkill06Bullet>().Build(temp.canBeAttackedPositions[0].transform);
+                PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06_bullet",skillRoot.position,Quaternion.identity).GetComponent<PlayerSkill06Bullet>().Build(boss.canBeAttackedPositions[0].transform);
                 return;
             }
         }
         for (var i = 0; i < LevelManager.Instance.enemies.Count; i++)
         {
-            var temp = LevelManager.Instance.enemies[i];
-            if (temp.isDead || !temp.gameObject.activeSelf || temp.isIngoreTarget || temp.distanceX > 8f || temp.distanceY > 4f) continue;
-            if(temp == null) continue;
+            var enemy = LevelManager.Instance.enemies[i];
+            if (enemy.isDead || !enemy.gameObject.activeSelf || enemy.isIngoreTarget || enemy.distanceX > 8f || enemy.distanceY > 4f) continue;
+            if(enemy == null) continue;
             // Besides the 8×4 window, an enemy must also be within 7.5 units of the effect.
-            if(Vector3.Distance(transform.position,temp.transform.position) > 7.5f) continue;
-            PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06_bullet",skillRoot.position,Quaternion.identity).GetComponent<PlayerSkill06Bullet>().Build(temp.center.transform);
+            if(Vector3.Distance(transform.position,enemy.transform.position) > 7.5f) continue;
+            PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06_bullet",skillRoot.position,Quaternion.identity).GetComponent<PlayerSkill06Bullet>().Build(enemy.center.transform);
             return;
         }
     }
