@@ -33,15 +33,15 @@ public class PlayerSkillBulletBase : MonoBehaviour
         {
             var enemyAiData = collider.GetComponent<EnemyAIData>();
             bool isCritical = false;
-            var temp = PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,enemyAiData.Data.Defense,enemyAiData.Data.Dodge,out isCritical);
-            collider.GetComponent<ITakeDamage>().TakeDamage(temp, isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
+            var damage = PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,enemyAiData.Data.Defense,enemyAiData.Data.Dodge,out isCritical);
+            collider.GetComponent<ITakeDamage>().TakeDamage(damage, isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
             ShowExplosionAndDestory();
         }
         else if (collider.tag.Equals("Target"))
         {
-            var temp = collider.GetComponent<BossHurtPart>();
+            var bossHurtPart = collider.GetComponent<BossHurtPart>();
             var isCritical = false;
-            temp.takeDamage.TakeDamage(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,temp.bossAIData.Data.Defense,temp.bossAIData.Data.Dodge,out isCritical), isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
+            bossHurtPart.takeDamage.TakeDamage(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_normal,bossHurtPart.bossAIData.Data.Defense,bossHurtPart.bossAIData.Data.Dodge,out isCritical), isCritical ? DAMAGE_TYPE_ENUM.damage_type_critical : DAMAGE_TYPE_ENUM.damage_type_normal);
             ShowExplosionAndDestory();
         }
     }
