@@ -24,18 +24,18 @@ public class PlayerFx : MonoBehaviour
     {
         // The prefab name uses a two-digit character number, so character 4 gives
         // "prefab_fx_skill_04". The prefab is turned 180° about Y when facing left.
-        var temp = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_" + UIManager.playerInfo.character.ToString("00"),
+        var fx = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_" + UIManager.playerInfo.character.ToString("00"),
             transform.position, PlayerController.curPlayer.curDirection == PlayerDirection.left ? Quaternion.Euler(Vector3.up*180f) : Quaternion.identity);
-        playerSkillFx.Add(temp.GetComponent<FxBase>());
+        playerSkillFx.Add(fx.GetComponent<FxBase>());
         // The effect is kept in the list so HidePlayerSkillFx can hide it later.
         playerSkillFx[playerSkillFx.Count - 1].OnSpawn();
     }
 
     public void ShowPlayerSkill2Fx(int skill2Index)
     {
-        var temp = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_" + UIManager.playerInfo.character.ToString("00"),
+        var fx = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_" + UIManager.playerInfo.character.ToString("00"),
             new Vector3(PlayerController.curPlayer.normalShootPos.position.x, PlayerController.curPlayer.normalShootPos.position.y + 0.5f,0f), Quaternion.identity);
-        playerSkill2Fx.Add(temp.GetComponent<PlayerSkill02>());
+        playerSkill2Fx.Add(fx.GetComponent<PlayerSkill02>());
         playerSkill2Fx[playerSkill2Fx.Count - 1].OnSpawn(skill2Index);
     }
 
@@ -50,15 +50,15 @@ public class PlayerFx : MonoBehaviour
         // Spawns nothing unless Start filled the bone list.
         for (var i = 0; i < skill4Pos.Count; i++)
         {
-            var temp = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_04",
+            var fx = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_04",
                 skill4Pos[i].position, PlayerController.curPlayer.curDirection == PlayerDirection.left ? Quaternion.Euler(Vector3.up*180f) : Quaternion.identity);
-            temp.GetComponent<FxBase>().OnSpawn();
+            fx.GetComponent<FxBase>().OnSpawn();
         }
     }
     public void ShowPlayerSkill6Fx()
     {
-        var temp = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06",transform.position, Quaternion.identity);
-        temp.GetComponent<FxBase>().OnSpawn(transform.parent);
+        var fx = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_06",transform.position, Quaternion.identity);
+        fx.GetComponent<FxBase>().OnSpawn(transform.parent);
     }
 
     public void HidePlayerSkillFx()
