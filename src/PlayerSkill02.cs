@@ -78,11 +78,11 @@ public class PlayerSkill02 : FxBase
     public void Explode()
     {
         bool isCritical = false;
-        var temp = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_02_explosion",
+        var explosion = PlayerController.playerSpawnPool.Spawn("prefab_fx_skill_02_explosion",
             transform.position, Quaternion.identity);
         // Skill damage is taken with zero defense and zero dodge, and the critical flag is
         // ignored.
-        temp.GetComponent<PlayerSkill02Explosion>().Build(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_skill,0f,0f,out isCritical));
+        explosion.GetComponent<PlayerSkill02Explosion>().Build(PlayerController.curPlayer.GetRealAttackDamage(DAMAGE_TYPE_ENUM.damage_type_skill,0f,0f,out isCritical));
         OnHide();
     }
     
