@@ -19,14 +19,14 @@ public class GameCtrlBase : MonoBehaviour
 
 	private PropertyReference GetPropertyFromList(string key)
 	{
-		IEnumerable<PropertyReference> enumerable = from t in this.onSceneItems
+		IEnumerable<PropertyReference> matches = from t in this.onSceneItems
 		where t.Key == key
 		select t.Value;
-		if (enumerable.Count<PropertyReference>() == 0)
+		if (matches.Count<PropertyReference>() == 0)
 		{
 			throw new Exception("Dont contain this key : " + key);
 		}
-		return enumerable.First<PropertyReference>();
+		return matches.First<PropertyReference>();
 	}
 
 	/// <summary>
