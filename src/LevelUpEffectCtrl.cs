@@ -5,10 +5,10 @@ public class LevelUpEffectCtrl : GameCtrlBase
 {
 	public static GameObject ShowLevelUpEffect(GameObject parent)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainGame/LevelUpEffect"));
-		gameObject.name = "LevelUpEffect";
-		gameObject.GetComponent<LevelUpEffectCtrl>().Init();
-		return gameObject;
+		GameObject effect = NGUITools.AddChild(parent, Resources.Load<GameObject>("UIPrefabs/MainGame/LevelUpEffect"));
+		effect.name = "LevelUpEffect";
+		effect.GetComponent<LevelUpEffectCtrl>().Init();
+		return effect;
 	}
 
 	/// <summary>
