@@ -62,7 +62,7 @@ public class GameCtrlBase : MonoBehaviour
 			this.tweenPos.ResetToBeginning();
 			// Slides in from 900 units right for a positive direction and left for a negative one.
 			// Mathf.Sign(0) is 1, so zero counts as right.
-			this.tweenPos.from = Vector3.right * 900f * Mathf.Sign((float)direction);
+			this.tweenPos.from = Vector3.right * 900f * Mathf.Sign(direction);
 			this.tweenPos.PlayForward();
 			if (this.onReopen != null)
 			{
