@@ -129,29 +129,29 @@ public class LensDirtinessZenlebex : MonoBehaviour
     {
         if (showScreenControls)
         {
-            float num = 150f;
+            float sliderX = 150f;
             GUI.Box(new Rect(15f, 15f, 250f, 200f), string.Empty);
             GUI.Label(new Rect(25f, 25f, 100f, 20f), "Gain= " + this.gain.ToString("0.0"));
-            this.gain = GUI.HorizontalSlider(new Rect(num, 30f, 100f, 20f), this.gain, 0f, 10f);
+            this.gain = GUI.HorizontalSlider(new Rect(sliderX, 30f, 100f, 20f), this.gain, 0f, 10f);
             GUI.Label(new Rect(25f, 45f, 100f, 20f), "Threshold= " + this.threshold.ToString("0.0"));
             // This slider goes up to 10 while the Inspector range for threshold is 0 to 1, so the
             // on-screen controls can push it past that range.
-            this.threshold = GUI.HorizontalSlider(new Rect(num, 50f, 100f, 20f), this.threshold, 0f, 10f);
+            this.threshold = GUI.HorizontalSlider(new Rect(sliderX, 50f, 100f, 20f), this.threshold, 0f, 10f);
             GUI.Label(new Rect(25f, 65f, 100f, 20f), "Bloom Size= " + this.bloomSize.ToString("0.0"));
-            this.bloomSize = GUI.HorizontalSlider(new Rect(num, 70f, 100f, 20f), this.bloomSize, 0f, 10f);
+            this.bloomSize = GUI.HorizontalSlider(new Rect(sliderX, 70f, 100f, 20f), this.bloomSize, 0f, 10f);
             GUI.Label(new Rect(25f, 85f, 100f, 20f), "Dirtiness= " + this.dirtiness.ToString("0.0"));
-            this.dirtiness = GUI.HorizontalSlider(new Rect(num, 90f, 100f, 20f), this.dirtiness, 0f, 10f);
+            this.dirtiness = GUI.HorizontalSlider(new Rect(sliderX, 90f, 100f, 20f), this.dirtiness, 0f, 10f);
             GUI.Label(new Rect(25f, 125f, 100f, 20f), "R= " + (this.bloomColor.r * 255f).ToString("0."));
             GUI.color = new Color(this.bloomColor.r, 0f, 0f);
-            this.bloomColor.r = GUI.HorizontalSlider(new Rect(num, 130f, 100f, 20f), this.bloomColor.r, 0f, 1f);
+            this.bloomColor.r = GUI.HorizontalSlider(new Rect(sliderX, 130f, 100f, 20f), this.bloomColor.r, 0f, 1f);
             GUI.color = Color.white;
             GUI.Label(new Rect(25f, 145f, 100f, 20f), "G= " + (this.bloomColor.g * 255f).ToString("0."));
             GUI.color = new Color(0f, this.bloomColor.g, 0f);
-            this.bloomColor.g = GUI.HorizontalSlider(new Rect(num, 150f, 100f, 20f), this.bloomColor.g, 0f, 1f);
+            this.bloomColor.g = GUI.HorizontalSlider(new Rect(sliderX, 150f, 100f, 20f), this.bloomColor.g, 0f, 1f);
             GUI.color = Color.white;
             GUI.Label(new Rect(25f, 165f, 100f, 20f), "B= " + (this.bloomColor.b * 255f).ToString("0."));
             GUI.color = new Color(0f, 0f, this.bloomColor.b);
-            this.bloomColor.b = GUI.HorizontalSlider(new Rect(num, 170f, 100f, 20f), this.bloomColor.b, 0f, 1f);
+            this.bloomColor.b = GUI.HorizontalSlider(new Rect(sliderX, 170f, 100f, 20f), this.bloomColor.b, 0f, 1f);
             GUI.color = Color.white;
             // Set through the property so the shader keywords follow the toggle.
             this.SceneColorsBloom = GUI.Toggle(new Rect(25f, 185f, 200f, 20f), this.SceneColorsBloom, "Scene colors bloom");
