@@ -7,23 +7,23 @@ public class autoshake : MonoBehaviour
     public float PowerX;
     public float PowerY;
     public float DurTime;
-    private bool t = true;
+    private bool needShake = true;
     private float RangeX;
     private float RangeY;
-    private float atime;
+    private float startTime;
 
     private void Start()
     {
-        atime = Time.time;
+        startTime = Time.time;
     }
 
     private void Update()
     {
-        // t is never set back, so the shake runs once.
-        if (t)
+        // needShake is never set back, so the shake runs once.
+        if (needShake)
         {
             StartCoroutine(shake());
-            t = false;
+            needShake = false;
         }
     }
 
@@ -36,8 +36,8 @@ public class autoshake : MonoBehaviour
         {
             // Amplitude scales by the time left until DurTime seconds after Start. For example,
             // PowerX 10 at 0.5 s of 1 s gives ±2.5.
-            RangeX = Random.Range(PowerX * -1 / 2, PowerX / 2) * (DurTime - (Time.time - atime));
-            RangeY = Random.Range(PowerY * -1 / 2, PowerY / 2) * (DurTime - (Time.time - atime));
+            RangeX = Random.Range(PowerX * -1 / 2, PowerX / 2) * (DurTime - (Time.time - startTime));
+            RangeY = Random.Range(PowerY * -1 / 2, PowerY / 2) * (DurTime - (Time.time - startTime));
             transform.localPosition = new Vector3(RangeX, RangeY, 0);
             yield return new WaitForSeconds(0.1f);
         }
