@@ -1096,7 +1096,6 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         var isHit = Random.Range(0f, 100f) <= (100 - (10 + enemyDodge) / (10 * Data.PrimaryWeapon.HitRating));
         if (isHit)
         {
-            float damage = 0;
             float atk = Data.PrimaryWeapon.AttackDamage;
             // Penetration adds a quarter of the amount by which lethality exceeds defense. It goes
             // negative when defense is higher.
@@ -1110,7 +1109,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
             float weaponCrit = isCrticalStrike ? (1.2f + Data.PrimaryWeapon.CrticalStrikeDamage * 0.01f) : 1;
             // Defense reduction is 100 / (100 + defense). Example: atk 200, defense 100, lethality
             // 140, no spread and no crit give 200 × 100 / 200 + 10 = 110.
-            damage = (100 * atk / (100 + enemyDefense) + penetration) * weaponStability * weaponCrit;
+            float damage = (100 * atk / (100 + enemyDefense) + penetration) * weaponStability * weaponCrit;
             // Weapons ranked below the map id lose 25% per step, down to 25%. Equal or higher rank
             // gets no bonus because the factor is clamped to 1. Example: rank 3 on map 5 gives
             // 0.5.
