@@ -19,14 +19,14 @@ public class GameCtrlBase : MonoBehaviour
 
 	private PropertyReference GetPropertyFromList(string key)
 	{
-		IEnumerable<PropertyReference> enumerable = from t in this.onSceneItems
+		IEnumerable<PropertyReference> matches = from t in this.onSceneItems
 		where t.Key == key
 		select t.Value;
-		if (enumerable.Count<PropertyReference>() == 0)
+		if (matches.Count<PropertyReference>() == 0)
 		{
 			throw new Exception("Dont contain this key : " + key);
 		}
-		return enumerable.First<PropertyReference>();
+		return matches.First<PropertyReference>();
 	}
 
 	/// <summary>
@@ -62,7 +62,7 @@ public class GameCtrlBase : MonoBehaviour
 			this.tweenPos.ResetToBeginning();
 			// Slides in from 900 units right for a positive direction and left for a negative one.
 			// Mathf.Sign(0) is 1, so zero counts as right.
-			this.tweenPos.from = Vector3.right * 900f * Mathf.Sign((float)direction);
+			this.tweenPos.from = Vector3.right * 900f * Mathf.Sign(direction);
 			this.tweenPos.PlayForward();
 			if (this.onReopen != null)
 			{

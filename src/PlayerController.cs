@@ -171,15 +171,15 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         {
             PlayerController.bulletSpawnPoolIsCreated = true;
             PrefabPool prefabPool;
-            var bossBullet = new PrefabPool(Resources.Load<Transform>("New/Bullets/Bullet" + Data.PrimaryWeapon.ID));
-            bossBullet.preloadAmount = 15;
-            bossBullet.spawnPool = (playerSpawnPool);
-            playerSpawnPool._perPrefabPoolOptions.Add(bossBullet);
+            var primaryBullet = new PrefabPool(Resources.Load<Transform>("New/Bullets/Bullet" + Data.PrimaryWeapon.ID));
+            primaryBullet.preloadAmount = 15;
+            primaryBullet.spawnPool = (playerSpawnPool);
+            playerSpawnPool._perPrefabPoolOptions.Add(primaryBullet);
             playerSpawnPool.CreatePrefabPool(playerSpawnPool._perPrefabPoolOptions[playerSpawnPool._perPrefabPoolOptions.Count - 1]);
-            var bossBulletExplosion = new PrefabPool(Resources.Load<Transform>("New/Bullets/BulletExplosion" + Data.PrimaryWeapon.ID));
-            bossBulletExplosion.preloadAmount = 15;
-            bossBulletExplosion.spawnPool = (playerSpawnPool);
-            playerSpawnPool._perPrefabPoolOptions.Add(bossBulletExplosion);
+            var primaryBulletExplosion = new PrefabPool(Resources.Load<Transform>("New/Bullets/BulletExplosion" + Data.PrimaryWeapon.ID));
+            primaryBulletExplosion.preloadAmount = 15;
+            primaryBulletExplosion.spawnPool = (playerSpawnPool);
+            playerSpawnPool._perPrefabPoolOptions.Add(primaryBulletExplosion);
             playerSpawnPool.CreatePrefabPool(playerSpawnPool._perPrefabPoolOptions[playerSpawnPool._perPrefabPoolOptions.Count - 1]);
             // A shared primary and assistant ID reuses one bullet pool. Creating it twice would
             // duplicate the prefab entry.
@@ -816,9 +816,9 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
                     }
                     // An empty magazine takes the per-character reload time. A partial top-up
                     // always takes 1.2 s. The UI fill goes from 1 down to 0 over that time.
-                    var temp = Data.PrimaryWeapon.CurBulletCount == 0 ? reloadTime[UIManager.playerInfo.character - 1] : 1.2f;
-                    MainGameUIManager.Instance["primaryAttackReload"].Set(1 - (Time.time - primaryWeaponReloadStartTime) / temp);
-                    if (Time.time - primaryWeaponReloadStartTime >= temp)
+                    var reloadDuration = Data.PrimaryWeapon.CurBulletCount == 0 ? reloadTime[UIManager.playerInfo.character - 1] : 1.2f;
+                    MainGameUIManager.Instance["primaryAttackReload"].Set(1 - (Time.time - primaryWeaponReloadStartTime) / reloadDuration);
+                    if (Time.time - primaryWeaponReloadStartTime >= reloadDuration)
                     {
                         Data.PrimaryWeapon.CurBulletCount = Data.PrimaryWeapon.BulletCount;
                         MainGameUIManager.Instance.UpdatePrimaryWeaponBulletCount(Data.PrimaryWeapon.CurBulletCount);
@@ -884,15 +884,15 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         }
         isReloading = true;
         float startTime = Time.time;
-        bool state = true;
+        bool reloadIconShown = true;
         roleState = RoleState.reloading;
         userControlThirdPerson.state.reload = true;
         GameAudioManager.PlayBGM("reload");
         // Blinks the reload icon every 0.1 s for the per-character reload time.
         while (Time.time - startTime <= reloadTime[UIManager.playerInfo.character - 1])
         {
-            reload.SetActive(state);
-            state = !state;
+            reload.SetActive(reloadIconShown);
+            reloadIconShown = !reloadIconShown;
             yield return new WaitForSeconds(0.1f);
 
             userControlThirdPerson.state.reload = false;
@@ -1096,7 +1096,6 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
         var isHit = Random.Range(0f, 100f) <= (100 - (10 + enemyDodge) / (10 * Data.PrimaryWeapon.HitRating));
         if (isHit)
         {
-            float damage = 0;
             float atk = Data.PrimaryWeapon.AttackDamage;
             // Penetration adds a quarter of the amount by which lethality exceeds defense. It goes
             // negative when defense is higher.
@@ -1110,7 +1109,7 @@ public class PlayerController : PlayerControllerBase, ITakeDamage
             float weaponCrit = isCrticalStrike ? (1.2f + Data.PrimaryWeapon.CrticalStrikeDamage * 0.01f) : 1;
             // Defense reduction is 100 / (100 + defense). Example: atk 200, defense 100, lethality
             // 140, no spread and no crit give 200 × 100 / 200 + 10 = 110.
-            damage = (100 * atk / (100 + enemyDefense) + penetration) * weaponStability * weaponCrit;
+            float damage = (100 * atk / (100 + enemyDefense) + penetration) * weaponStability * weaponCrit;
             // Weapons ranked below the map id lose 25% per step, down to 25%. Equal or higher rank
             // gets no bonus because the factor is clamped to 1. Example: rank 3 on map 5 gives
             // 0.5.
