@@ -11,7 +11,7 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
 
 
 
-    protected float patrolTime = ((5));
+    protected float patrolTime = 5;
     protected float m_AttackTemp;
     protected float m_IdleTemp;
 
@@ -43,15 +43,15 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
     {
         // Build resets everything DeadYield and OnWrap changed (isDead, layer, Animator, enabled),
         // so a pooled enemy can be reused.
-        m_EnemyAIData.isDead = (false);
+        m_EnemyAIData.isDead = false;
         gameObject.layer = (LayerMask.NameToLayer("Enemy"));
-        MAnimator.enabled = (true);//设置Animator可用
-        m_Collider.enabled = (true);
-        m_Collider.isTrigger = (false);
-        this.enabled = (true);
+        MAnimator.enabled = true;//设置Animator可用
+        m_Collider.enabled = true;
+        m_Collider.isTrigger = false;
+        this.enabled = true;
         MAnimator.SetTrigger(ani_Idle);
-        isAttacking = (false);
-        isForceBattle = (false);
+        isAttacking = false;
+        isForceBattle = false;
         m_Target = (PlayerController.curPlayer.gameObject);
         // Build always starts in the chase state, facing the player, whatever enemyAI was before
         // pooling.
@@ -236,14 +236,14 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
     {
         MAnimator.SetFloat(ani_MoveSpeed, 0.0f);
         enemyAI = (Enemy_AIR_AI.enemy_air_idle);
-        m_IdleTemp = (2.0f);
+        m_IdleTemp = 2.0f;
     }
     //巡逻状态
     protected void SetPatrolState()
     {
         enemyAI = (Enemy_AIR_AI.enemy_air_patrol);
-        m_IdleTemp = (0);
-        m_AttackTemp = (0);
+        m_IdleTemp = 0;
+        m_AttackTemp = 0;
     }
 
     //受到伤害
@@ -335,7 +335,7 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
     public void OnWrap()
     {
         enemyAI = (Enemy_AIR_AI.enemy_air_speical);
-        m_EnemyAIData.isDead = (true);
+        m_EnemyAIData.isDead = true;
         m_EnemyAIData.hpBar.gameObject.SetActive(false);//设置血条不可用
         MAnimator.SetTrigger(ani_Idle);
         gameObject.layer = LayerMask.NameToLayer("Skip");
@@ -352,7 +352,7 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
     /// <returns></returns>
     public IEnumerator DeadYield()
     {
-        m_EnemyAIData.isDead = (true);
+        m_EnemyAIData.isDead = true;
         m_EnemyAIData.hpBar.gameObject.SetActive(false);//设置血条不可用
         m_EnemyAIData.OnTargetLost();
         MAnimator.SetTrigger(ani_Die);
@@ -370,10 +370,10 @@ public class EnemyAirAI : EnemyControll, ITakeDamage
         }
         yield return new WaitForSeconds(m_EnemyAIData.Data.DeadTime);//暂停执行N秒 然后再继续执行
         LevelManager.Instance.enemySpawnPool.Spawn(m_EnemyAIData.m_DeadEffect).transform.position = transform.position;
-        MAnimator.enabled = (false);//设置Animatorbuke用
+        MAnimator.enabled = false;//设置Animatorbuke用
         yield return new WaitForSeconds(0.1f);
         LevelManager.Instance.enemySpawnPool.Despawn(this.transform);
-        this.enabled = (false);
+        this.enabled = false;
     }
 
     public virtual void SpeicalAI1()

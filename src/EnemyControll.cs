@@ -134,12 +134,12 @@ public class EnemyControll : EnemyComponent
     }
     protected virtual void Reset()
     {
-        m_ColliderBelow = (false);
-        m_ColliderLeft = (false);
-        m_ColliderRight = (false);
-        m_ColliderAbove = (false);
-        m_ColliderLeftBelow = (false);
-        m_ColliderRightBelow = (false);
+        m_ColliderBelow = false;
+        m_ColliderLeft = false;
+        m_ColliderRight = false;
+        m_ColliderAbove = false;
+        m_ColliderLeftBelow = false;
+        m_ColliderRightBelow = false;
     }
     public void VerticalForce(float force)
 	{
